@@ -1,0 +1,14 @@
+namespace SELTETEC.General.Text {
+    /// <summary>
+    /// Enumeración que define los diferentes metodos de comparacion
+    /// </summary>
+    public enum ComparisonTypes {
+        /// <summary>
+        /// Order is the enum value; reordering renumbers stored or passed values.
+        /// </summary>
+        Equals,
+        LikeFull,
+        LikeLeft,
+        LikeRight
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using log4net;
+
+namespace SELTETEC.General.Utilities
+{
+    /// <summary>
+    /// ExcepciÃ³n de tipo tÃ©cnica.
+    /// Principalmente es producida por errores en el desarrollo que no son
+    /// esperados.
+    /// Las excepciones tÃ©cnicas deben ser manejadas.
+    /// </summary>
+    public class TechnicalException : GenericException
+    {
+        #region Constructores
+        /// <summary>
+        /// Constructor de la clase.
+        /// </summary>
+        /// <param name="pstrCode">CÃ³digo de la excepciÃ³n tipo.</param>
+        /// <param name="pstrMessage">Mensaje para la excepciÃ³n.</param>
+        /// <param name="pexcInnerException">ExcepciÃ³n interna.</param>
+        public TechnicalException(string pstrCode, string pstrMessage, Exception pexcInnerException)
+            :base(pstrCode,pstrMessage,pexcInnerException)
+        { }
+        /// <summary>
+        /// Constructor de la clase.
+        /// </summary>
+        /// <param name="pstrCode">CÃ³digo de la excepciÃ³n tipo.</param>
+        /// <param name="pstrMessage">Mensaje para la excepciÃ³n.</param>
+        public TechnicalException(string pstrCode, string pstrMessage)
+            : base(pstrCode, pstrMessage)
+        { }
+        #endregion
+
+        /// <summary>
+        /// Cambia el mensaje de la excepciÃ³n
+        /// </summary>
+        /// <param name="pstrMessage">Mensaje nuevo de la excepciÃ³n</param>
+        public new void ChangeMessage(string pstrMessage)
+        {
+            // Hides the base method and does the same thing. A call through a GenericException
+            // reference reaches the base version directly, so the result is identical either way.
+            base.ChangeMessage(pstrMessage);
+        }
+        /// <summary>
+        /// Cambia el cÃ³digo de la excepciÃ³n
+        /// </summary>
+        /// <param name="pstrCode">CÃ³digo nuevo de la excepciÃ³n</param>
+        public new void ChangeCode(string pstrCode)
+        {
+            // Only Codigo changes. A call through a GenericException reference runs the base
+            // method with the same effect.
+            base.ChangeCode(pstrCode);
+        }
+    }
+}
