@@ -5,7 +5,6 @@ using System.Xml;
 
 using SELTETEC.Object.XmlRepresenter.Rules;
 
-using SELTETEC.General.Util.Constants;
 
 namespace SELTETEC.Object.XmlRepresenter {
 	/// <summary>

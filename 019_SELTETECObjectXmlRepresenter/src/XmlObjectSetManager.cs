@@ -67,12 +67,13 @@ namespace SELTETEC.Object.XmlRepresenter
         {
             // Only sets with external members are checked. The first member whose set or type
             // cannot be found throws, and nothing is changed.
-            pobjObjectSets.FindAll(os => os.ExternalDefinedObjectMembers.Count > 0).ForEach(delegate(XmlObjectSet os)
+            List<XmlObjectSet> objObjectSets = pobjObjectSets;
+            objObjectSets.FindAll(os => os.ExternalDefinedObjectMembers.Count > 0).ForEach(delegate(XmlObjectSet os)
                 {
                     XmlObjectSet objTmpOs;
                     foreach (XmlMember objExtMember in os.ExternalDefinedObjectMembers)
                     {
-                        objTmpOs = pobjObjectSets.Find(tmpOs => tmpOs.Name == objExtMember.FromSet);
+                        objTmpOs = objObjectSets.Find(tmpOs => tmpOs.Name == objExtMember.FromSet);
                         if (objTmpOs == null)
                             throw new XmlObjectsException("OBJECTSET_EXTERNALMEMBER_SET_ERROR", string.Format("El miembro {0} del tipo {1} referencia un conjunto de objetos {2} inexistente", objExtMember.Name, objExtMember.CustomType, objExtMember.FromSet));
                         else

@@ -11,6 +11,8 @@ using System.Text;
 
 namespace SELTETEC.General.Core.DataAccess.Db
 {
+    using PaggingInfo = SELTETEC.General.Util.General.PaggingInfo;
+
     /// <summary>
     /// Esta clase agrupa un conjunto de métodos utilitarios para la generación de <see cref="DbCommand"/> y para la recuperación de <see cref="DataSet"/> y <see cref="DataRow"/>.
     /// </summary>
@@ -322,11 +324,11 @@ namespace SELTETEC.General.Core.DataAccess.Db
                             // Existing percent signs are removed before the wildcards are placed,
                             // so "a%b" with both wildcards becomes "%ab%". Equals leaves the text
                             // untouched, including any % inside it.
-                            if (penuComparisonType == ComparisonTypes.StartsWitWildcards_NotEndsWith)
+                            if (penuComparisonType == ComparisonTypes.LikeFull)
                                 strValor = "%" + strValor.Replace("%", string.Empty) + "%";
-                            else if (penuComparisonType == ComparisonTypes.StartsWith_NotEndsWith)
+                            else if (penuComparisonType == ComparisonTypes.LikeLeft)
                                 strValor = "%" + strValor.Replace("%", string.Empty);
-                            else if (penuComparisonType == ComparisonTypes.NotStartsWith_EndsWith)
+                            else if (penuComparisonType == ComparisonTypes.LikeRight)
                                 strValor = strValor.Replace("%", string.Empty) + "%";
 
                             pobjValue = strValor;
