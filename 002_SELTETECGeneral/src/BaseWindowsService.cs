@@ -1,7 +1,3 @@
-using SELTETEC.General.Configuration;
-using SELTETEC.General.Utilities;
-using SELTETEC.General.Exceptions;
-using SELTETEC.General.Loggin;
 using System;
 using System.ServiceProcess;
 using System.Timers;

@@ -675,13 +675,13 @@ namespace SELTETEC.General
                 {
                     WebException mobjEx = pEx as WebException;
                     string mstrWebExMessage = mobjEx.Message.ToLower();
-                    // Lower-cased matching against English and Spanish words lets localized
-                    // framework messages hit the same branch.
-                    if (mstrWebExMessage.Contains("timeout") || mstrWebExMessage.Contains("tiempo"))
+                    // The status decides first, since message texts differ between runtimes (Mono);
+                    // lower-cased matching against English and Spanish words covers the rest.
+                    if (mobjEx.Status == WebExceptionStatus.Timeout || mstrWebExMessage.Contains("timeout") || mstrWebExMessage.Contains("tiempo"))
                     {
                         mstrEmessage = "El tiempo limite para realizar esta operación fue excedido.\nEs posible que su conexión tenga alguna limitante.\nReintente de nuevo en unos instantes.";
                     }
-                    else if (mstrWebExMessage.Contains("resolved") || mstrWebExMessage.Contains("resuelto"))
+                    else if (mobjEx.Status == WebExceptionStatus.NameResolutionFailure || mobjEx.Status == WebExceptionStatus.ProxyNameResolutionFailure || mstrWebExMessage.Contains("resolved") || mstrWebExMessage.Contains("resuelto"))
                     {
                         mstrEmessage = "Hay un inconveniente con su conectividad a Internet.\nSu conexión tiene alguna limitante.\nReintente de nuevo en unos instantes.";
                     }

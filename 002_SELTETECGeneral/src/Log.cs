@@ -26,6 +26,7 @@ using System.ServiceModel;
 using System.Linq;
 using SELTETEC.General.Entity;
 using System.ServiceProcess;
+using System.Runtime.CompilerServices;
 using SELTETEC.General;
 #if (!UNITYENGINE)
 using System.Deployment.Application;
@@ -182,7 +183,7 @@ namespace SELTETEC.General
                 {
                     baseApplicationDirectory = HttpContext.Current.Request.PhysicalApplicationPath; //OJO: Nivel de IIS
                 }
-                else if (ApplicationDeployment.IsNetworkDeployed)
+                else if (IsNetworkDeployed)
                 {
                     if (IsPlatformUnix)
                     {
@@ -309,20 +310,55 @@ namespace SELTETEC.General
         public static string GenerateFileName(string pUserName, string pPartNameWithExtension)
         {
             string mainFolder;
-            if (ApplicationDeployment.IsNetworkDeployed)
+            if (IsNetworkDeployed)
             {
-                mainFolder = ApplicationDeployment.CurrentDeployment.DataDirectory;
+                mainFolder = DeploymentDataDirectory();
             }
             else
             {
-                mainFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
+                mainFolder = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
             }
 
             return Path.Combine(
                 mainFolder,
                 (pUserName == null ? string.Empty : pUserName) +
                 pPartNameWithExtension
-                ).Replace(@"file:\", string.Empty);
+                );
+        }
+
+        /// <summary>
+        /// ClickOnce (System.Deployment) only where the runtime has it: Mono lacks the type, so there
+        /// the application is never network deployed.
+        /// </summary>
+        private static bool IsNetworkDeployed
+        {
+            get
+            {
+                try
+                {
+                    return DeploymentIsNetworkDeployed();
+                }
+                catch (TypeLoadException)
+                {
+                    return false;
+                }
+                catch (FileNotFoundException)
+                {
+                    return false;
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool DeploymentIsNetworkDeployed()
+        {
+            return ApplicationDeployment.IsNetworkDeployed;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string DeploymentDataDirectory()
+        {
+            return ApplicationDeployment.CurrentDeployment.DataDirectory;
         }
         #endregion
 
@@ -433,6 +469,11 @@ namespace SELTETEC.General
             try
             {
                 StopOps();
+
+                if (!string.IsNullOrEmpty(pMessage))
+                {
+                    pEx = pEx == null ? new GenericException(pMessage) : new GenericException(pMessage, pEx);
+                }
 
                 var code = GenericException.GetExceptionCode(pEx);
 
@@ -708,8 +749,12 @@ namespace SELTETEC.General
             WriteLog(pCategory, pMessage, pstrDirectoryPath, pIncludeDateTime, MaxRollerFileSizeMegas, pSeparateLine);
         }
 
+        private static readonly object WriteLogLock = new object();
+
         private static void WriteLog(string pCategory, string pMessage, string pstrDirectoryPath, bool pIncludeDateTime, byte pbytMaxSizeMegas, bool pSeparateLine)
         {
+            // One writer at a time: parallel callers (MassiveEmail) would collide on the same file.
+            lock (WriteLogLock)
             using (TextWriter textWriter = GetLogWriter(pCategory, string.Empty, pstrDirectoryPath, pbytMaxSizeMegas))
             {
                 if (pIncludeDateTime)

@@ -1,6 +1,4 @@
 using SELTETEC.General.Entity;
-using SELTETEC.General.MVP.Interfaces;
-using SELTETEC.General.Utilities;
 using System;
 using System.Collections.Generic;
 

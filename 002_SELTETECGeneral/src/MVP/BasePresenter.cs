@@ -1,9 +1,4 @@
 using SELTETEC.General.Entity;
-using SELTETEC.General.Exceptions;
-using SELTETEC.General.Loggin;
-using SELTETEC.General.Loggin.Interfaces;
-using SELTETEC.General.MVP.Interfaces;
-using SELTETEC.General.Utilities;
 using System;
 
 namespace SELTETEC.General.MVP

@@ -91,9 +91,8 @@ namespace SELTETEC.General.Network
                         sb.AppendFormat("{0}={1}&", key, pParameters[key]);
                     sb.Length -= 1;
                 }
-                // ContentLength counts characters, so it matches the byte count only when the
-                // encoded body is single-byte, such as ASCII.
-                pRequest.ContentLength = sb.Length;
+                // ContentLength counts the UTF-8 bytes that the StreamWriter writes.
+                pRequest.ContentLength = Encoding.UTF8.GetByteCount(sb.ToString());
                 {
                     StreamWriter myWriter = new StreamWriter(pRequest.GetRequestStream());
                     myWriter.Write(sb.ToString());

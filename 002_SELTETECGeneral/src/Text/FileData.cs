@@ -300,7 +300,7 @@ namespace SELTETEC.General.Text
                 {
                     if (lit.Key == 0)
                         break;
-                    if (cssIndex + lit.Key < portion.Length)
+                    if (cssIndex + lit.Key <= portion.Length)
                     {
                         value = portion.Substring(cssIndex, lit.Key);
                         if (!lit.Value.IsEmpty() && !lit.Value.Contains(value))
@@ -361,7 +361,7 @@ namespace SELTETEC.General.Text
             // Validator sets that do not check content end here, with only the name and size
             // errors.
             if (!this.ValidatorSet.ValidateTextData)
-                return true;
+                return this.IsValid;
 
             // Besides the expected encoding, UTF-8 and code page 1252 are always accepted.
             if (encoding != this.ValidatorSet.Encoding && encoding != Encoding.UTF8 && encoding != Encoding.GetEncoding(1252))

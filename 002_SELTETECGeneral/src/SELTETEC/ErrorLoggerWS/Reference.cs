@@ -375,3 +375,9 @@ namespace SELTETEC.ErrorLoggerWS {
         }
     }
 }
+
+namespace SELTETEC.ErrorLoggerWS {
+    
+    /// <remarks/>
+    public delegate void LogErrorCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
+}
