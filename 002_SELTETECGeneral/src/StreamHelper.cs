@@ -13,6 +13,14 @@ namespace SELTETEC.General
 
 
         /// <summary>
+        /// Copies the rest of the stream into the destination stream.
+        /// </summary>
+        public static void CopyToStream(this Stream stream, Stream destination)
+        {
+            stream.CopyTo(destination);
+        }
+
+        /// <summary>
         /// Returns a byte-array with all data in the stream.
         /// </summary>
         public static byte[] ReadToByteArray(this Stream stream)

@@ -51,7 +51,7 @@ namespace SELTETEC.Web
         case ".APPLICATION": pContext.Response.ContentType = "application/x-ms-application"; break;
         case ".JS": pContext.Response.ContentType = "application/x-javascript"; break;
         case ".CSS": pContext.Response.ContentType = "text/css"; break;
-        default: pContext.Response.ContentType = "application/octetstream"; break;
+        default: pContext.Response.ContentType = "application/octet-stream"; break;
       }
 
       if (pMaxAgeDays <= 0)

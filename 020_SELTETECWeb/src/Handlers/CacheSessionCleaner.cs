@@ -8,7 +8,7 @@ namespace SELTETEC.Web.Handlers
   using SELTETEC.General;
   using System.Web.Caching;
 
-  public class CacheSessionCleaner : IHttpHandler
+  public class CacheSessionCleaner : IHttpHandler, System.Web.SessionState.IRequiresSessionState
   {
 
     #region IHttpHandler Members

@@ -89,7 +89,7 @@ namespace SELTETEC.Web.Handlers
         {
           if (!string.IsNullOrEmpty(vDefaultImage))
           {
-            vDefaultImage = string.Format(vDefaultImage, new Random().Next(vMinimumRandomID, vMaximumRandomID));
+            vDefaultImage = string.Format(vDefaultImage, new Random().Next(vMinimumRandomID, vMaximumRandomID + 1));
             vOriginalImagePath = pContext.Server.MapPath(vDefaultImage);
             if (!File.Exists(vOriginalImagePath))
             {

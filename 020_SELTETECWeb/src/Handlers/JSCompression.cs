@@ -27,7 +27,7 @@ namespace SELTETEC.Web.Handlers
       {
         HttpContext.Current.Trace.Write(string.Format("Nuevo: JSCompressed_{0}", vFilenameETag));
         vFileData = File.ReadAllText(vFilename);
-        if (!Path.GetFileNameWithoutExtension(vFilename).ToUpper().StartsWith("jquery"))
+        if (!Path.GetFileNameWithoutExtension(vFilename).ToUpper().StartsWith("JQUERY"))
         {
           Minifier vMinifier = new Minifier();
           vFileData = vMinifier.MinifyJavaScript(vFileData);

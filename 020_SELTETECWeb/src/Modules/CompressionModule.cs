@@ -72,7 +72,8 @@ namespace SELTETEC.Web.Modules
             if (!ModuleHandlerHelper.ShouldCompressPage(lApp.Context))
                 return;
 
-            if (lApp.Request.Path.Contains("WebResource.axd") && lApp.Context.Request.QueryString["c"] == null)
+            if (lApp.Request.Path.Contains("WebResource.axd") && lApp.Context.Request.QueryString["c"] == null
+                && (ModuleHandlerHelper.IsEncodingAccepted(lApp.Context, "deflate") || ModuleHandlerHelper.IsEncodingAccepted(lApp.Context, "gzip")))
             {
                 string lContentEncoding;
                 string lContentType;
@@ -109,7 +110,7 @@ namespace SELTETEC.Web.Modules
         {
             byte[] lOutBuffer;
             HttpWebRequest lRequest;
-            string lCacheName = app.Context.Request.Url.OriginalString;
+            string lCacheName = app.Context.Request.Url.OriginalString + (ModuleHandlerHelper.IsEncodingAccepted(app.Context, "deflate") ? "_deflate" : "_gzip");
 
             if (app.Application[lCacheName] != null)
             {

@@ -172,7 +172,7 @@ namespace SELTETEC.Web.Modules
             {
                 pContext.Response.ContentType = "text/plain";
                 pContext.Response.Expires = -1;
-                pContext.Response.Write(string.Format(@"53|error|500|{0}|", lPlainMessage));
+                pContext.Response.Write(string.Format(@"{0}|error|500|{1}|", lPlainMessage.Length, lPlainMessage));
             }
             else
             {
@@ -204,6 +204,24 @@ namespace SELTETEC.Web.Modules
             StringBuilder lMessage;
             string lBrowserName;
 
+            if (LogAllRequests)
+            {
+                _LogRequest = new StringBuilder();
+                _DateTimeBeginRequest = DateTime.Now;
+                string lFormValue = lContext.Request.Form.ToString();
+                string lQueryValue = lContext.Request.Url.Query;
+                _LogRequest.AppendFormat("Request at {0}:", DateTime.Now);
+                if (!string.IsNullOrEmpty(lQueryValue))
+                {
+                    _LogRequest.AppendLine();
+                    _LogRequest.AppendFormat("HTTP-GET: {0}{1}", lContext.Request.Url.AbsolutePath, lQueryValue);
+                }
+                if (!string.IsNullOrEmpty(lFormValue))
+                {
+                    _LogRequest.AppendLine();
+                    _LogRequest.AppendFormat("HTTP-POST: {0}?{1}", lContext.Request.Url.AbsolutePath, lFormValue);
+                }
+            }
             //Validamos que solo pase peticiones de páginas .aspx y no de archivos de recursos como js, css, imagenes, etc
             if (System.IO.Path.GetExtension(HttpContext.Current.Request.Url.LocalPath) == ".aspx")
             {
@@ -289,24 +307,6 @@ namespace SELTETEC.Web.Modules
                     lContext.Response.Flush();
                     lContext.Response.End();
                     return;
-                }
-            }
-            if (LogAllRequests)
-            {
-                _LogRequest = new StringBuilder();
-                _DateTimeBeginRequest = DateTime.Now;
-                string lFormValue = lContext.Request.Form.ToString();
-                string lQueryValue = lContext.Request.Url.Query;
-                _LogRequest.AppendFormat("Request at {0}:", DateTime.Now);
-                if (!string.IsNullOrEmpty(lQueryValue))
-                {
-                    _LogRequest.AppendLine();
-                    _LogRequest.AppendFormat("HTTP-GET: {0}{1}", lContext.Request.Url.AbsolutePath, lQueryValue);
-                }
-                if (!string.IsNullOrEmpty(lFormValue))
-                {
-                    _LogRequest.AppendLine();
-                    _LogRequest.AppendFormat("HTTP-POST: {0}?{1}", lContext.Request.Url.AbsolutePath, lFormValue);
                 }
             }
             bool lEsExcluda, lEsPaginaWeb;

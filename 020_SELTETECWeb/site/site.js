@@ -1,0 +1,6 @@
+// A script that JSCompression serves minified
+function siteGreeting(name)
+{
+    var greeting = "Hola " + name;
+    return greeting;
+}
