@@ -32,6 +32,17 @@ namespace SELTETEC.General.Util.General
         }
 
         /// <summary>
+        /// Ends the path with the directory separator, so a file name can be appended directly; an
+        /// empty path is returned as it is.
+        /// </summary>
+        public static string AddFinalSeparator(string pstrFolderPath)
+        {
+            if (string.IsNullOrEmpty(pstrFolderPath) || pstrFolderPath.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                return pstrFolderPath;
+            return pstrFolderPath + Path.DirectorySeparatorChar;
+        }
+
+        /// <summary>
         /// A path shorter than 5 characters is refused so that roots such as "C:\" or "\" are never
         /// wiped.
         /// </summary>

@@ -530,6 +530,7 @@ namespace SELTETEC.General.Util.General
         public static void CallProcess(ProcessStartInfo pobjProcInfo, bool pblnWait)
         {
             Process objProc = null;
+            string strOutput = null, strError = null;
             // These settings are written into the caller's ProcessStartInfo, so they persist on
             // that object after the call.
             pobjProcInfo.WindowStyle = ProcessWindowStyle.Hidden;
@@ -543,6 +544,11 @@ namespace SELTETEC.General.Util.General
             {
                 objProc = Process.Start(pobjProcInfo);
 
+                // Both streams are read before waiting (the error one asynchronously), so a process
+                // that writes more than the pipe holds does not block.
+                var tskError = objProc.StandardError.ReadToEndAsync();
+                strOutput = objProc.StandardOutput.ReadToEnd();
+                strError = tskError.Result;
                 objProc.WaitForExit();
             }
             catch (Exception exc)
@@ -560,10 +566,10 @@ namespace SELTETEC.General.Util.General
                     throw new GenericException("COMPILE_ERROR",
                         string.Format("La ejecución no fue exitosa [{0}]: {1}\n\nLlamado:\n\n{2} {3}\n\nErrores: {4}",
                         objProc.ExitCode,
-                        objProc.StandardOutput.ReadToEnd(),
+                        strOutput,
                         pobjProcInfo.FileName,
                         pobjProcInfo.Arguments,
-                        objProc.StandardError.ReadToEnd()));
+                        strError));
                 }
             }
         }

@@ -105,6 +105,21 @@ namespace SELTETEC.General.Util.General
         public const string REGEX_URL = @"^((?#protocol)https?|ftp)://((?#domain)[-A-Za-z0-9.]+)((?#file)/[-A-Za-z0-9+&amp;@#/%=~_|!:,.;]*)?((?#parameters)\?[A-Za-z0-9+&amp;@#/%=~_|!:,.;]*)?$";
 
         /// <summary>
+        /// Expresión Regular para Fecha (aaaa-mm-dd)
+        /// </summary>
+        public const string REGEX_DATE = @"^\d{4}-\d{2}-\d{2}$";
+
+        /// <summary>
+        /// Expresión Regular para Fecha y Hora (aaaa-mm-dd hh:mm:ss)
+        /// </summary>
+        public const string REGEX_DATETIME = @"^\d{4}-\d{2}-\d{2}( \d{2}:\d{2}(:\d{2})?)?$";
+
+        /// <summary>
+        /// Expresión Regular para Booleano
+        /// </summary>
+        public const string REGEX_BOOLEAN = @"^([Tt]rue|[Ff]alse)$";
+
+        /// <summary>
         /// Expresión Regular para Porcentaje 
         /// </summary>
         public const string REGEX_PERCENTAGE = @"^(\d{1,3})(?:\.(\d{0,2}))?$";

@@ -351,6 +351,23 @@ namespace SELTETEC.General.Util.General
                 throw new GenericException("NOT_FILLED", string.Format("{0}, {1}: No ha sido proporcionado", ObjectFullName, pstrFieldName));
         }
 
+        public void FileExists(string pstrFieldName, string pstrFileName)
+        {
+            if (!System.IO.File.Exists(pstrFileName))
+                throw new GenericException("FILE_DOESNOTEXIST", string.Format("{0}, {1}: el archivo {2} no existe", ObjectFullName, pstrFieldName, pstrFileName));
+        }
+
+        /// <summary>
+        /// An empty path is an absent optional setting and passes, like the Verify* checks.
+        /// </summary>
+        public void DirectoryExists(string pstrFieldName, string pstrFolderPath)
+        {
+            if (IsEmpty(pstrFolderPath))
+                return;
+            if (!System.IO.Directory.Exists(pstrFolderPath))
+                throw new GenericException("FOLDER_ERROR", string.Format("{0}, {1}: el directorio {2} no existe", ObjectFullName, pstrFieldName, pstrFolderPath));
+        }
+
         public void VerityFilledAtLeastOne(string pstrFieldNames, params string[] pstrValues)
         {
             if (!IsThereFilledAtLeastOne(pstrValues))

@@ -32,6 +32,7 @@ namespace SELTETEC.General.Util.General {
         private static readonly string BASE_INVALIDVALUE_USHORT = BASE_INVALIDVALUE + "para un número entero mediano sin signo";
         private static readonly string BASE_INVALIDVALUE_UINT = BASE_INVALIDVALUE + "para un número entero sin signo";
         private static readonly string BASE_INVALIDVALUE_ULONG = BASE_INVALIDVALUE + "para un número entero grande sin signo";
+        private static readonly string BASE_INVALIDVALUE_INT = BASE_INVALIDVALUE + "para un número entero";
         private static readonly string BASE_INVALIDVALUE_BOOL = BASE_INVALIDVALUE + "para un booleano";
         private static readonly string BASE_INVALIDVALUE_DOUBLE = BASE_INVALIDVALUE + "para un número con decimales";
         private static readonly string BASE_INVALIDVALUE_DECIMAL = BASE_INVALIDVALUE + "para un número decimal";
@@ -192,6 +193,42 @@ namespace SELTETEC.General.Util.General {
             return lsng;
         }
 
+        public short? GetAttributeValueInt16(bool pblnRequired, string pstrAttributeName, string pstrFieldName) {
+            short lshr;
+            string valor = GetAttributeValue(pblnRequired, pstrAttributeName, pstrFieldName);
+            if (Validate.IsEmpty(valor)) {
+                return null;
+            }
+            if (!(short.TryParse(valor, out lshr))) {
+                throw new GenericException("INVALID_FORMAT", string.Format(BASE_INVALIDVALUE_INT, this.ObjectFullName, pstrFieldName, pstrAttributeName, valor));
+            }
+            return lshr;
+        }
+
+        public int? GetAttributeValueInt32(bool pblnRequired, string pstrAttributeName, string pstrFieldName) {
+            int lint;
+            string valor = GetAttributeValue(pblnRequired, pstrAttributeName, pstrFieldName);
+            if (Validate.IsEmpty(valor)) {
+                return null;
+            }
+            if (!(int.TryParse(valor, out lint))) {
+                throw new GenericException("INVALID_FORMAT", string.Format(BASE_INVALIDVALUE_INT, this.ObjectFullName, pstrFieldName, pstrAttributeName, valor));
+            }
+            return lint;
+        }
+
+        public long? GetAttributeValueInt64(bool pblnRequired, string pstrAttributeName, string pstrFieldName) {
+            long llng;
+            string valor = GetAttributeValue(pblnRequired, pstrAttributeName, pstrFieldName);
+            if (Validate.IsEmpty(valor)) {
+                return null;
+            }
+            if (!(long.TryParse(valor, out llng))) {
+                throw new GenericException("INVALID_FORMAT", string.Format(BASE_INVALIDVALUE_INT, this.ObjectFullName, pstrFieldName, pstrAttributeName, valor));
+            }
+            return llng;
+        }
+
         public decimal? GetAttributeValueDecimal(bool pblnRequired, string pstrAttributeName, string pstrFieldName) {
             decimal ldcm;
             string valor = GetAttributeValue(pblnRequired, pstrAttributeName, pstrFieldName);
@@ -311,10 +348,14 @@ namespace SELTETEC.General.Util.General {
         }
 
         public bool? GetAttributeValueBool(bool pblnRequired, string pstrAttributeName, string pstrFieldName) {
+            return GetAttributeValueBool(pblnRequired, pstrAttributeName, pstrFieldName, null);
+        }
+
+        public bool? GetAttributeValueBool(bool pblnRequired, string pstrAttributeName, string pstrFieldName, bool? pblnDefaultValue) {
             bool lblnValor;
             string valor = GetAttributeValue(pblnRequired, pstrAttributeName, pstrFieldName);
             if (Validate.IsEmpty(valor)) {
-                return null;
+                return pblnDefaultValue;
             }
             // bool.TryParse accepts only "True"/"False" in any letter case, with surrounding
             // spaces; "1" and "0" are rejected.

@@ -16,7 +16,7 @@ namespace SELTETEC.Object.SolutionGenerator
         /// Compared against Environment.Version.Major, an integer, so a version of 2.x passes and
         /// 1.x fails.
         /// </summary>
-        private const double MONO_MIN_VERSION = 2.4;
+        private static double MONO_MIN_VERSION = 2.4;
         private const byte MSDOTNET_MIN_VERSION = 2;
 
         #endregion
@@ -234,6 +234,15 @@ namespace SELTETEC.Object.SolutionGenerator
         #endregion
 
         /// <summary>
+        /// Genera las librerias del espacio de nombres indicado a partir de las opciones configuradas
+        /// </summary>
+        public static void GenerateLibraries(string pstrNamespace)
+        {
+            Namespace = pstrNamespace;
+            GenerateLibraries();
+        }
+
+        /// <summary>
         /// Genera las librerias a partir de las opciones configuradas
         /// </summary>
         public static void GenerateLibraries()
@@ -255,7 +264,8 @@ namespace SELTETEC.Object.SolutionGenerator
                 AddReference(string.Format("{0}{1}SELTETEC.General.Util.General.dll", ReferenceAssembliesFolder, System.IO.Path.DirectorySeparatorChar), true);
                 AddReference(string.Format("{0}{1}SELTETEC.General.Core.DataAccess.dll", ReferenceAssembliesFolder, System.IO.Path.DirectorySeparatorChar), true);
 
-                foreach (XmlObjectSet objSet in _ObjectSetManager.ObjectSets)
+                // Sets are generated after the sets they depend on, whose libraries they reference.
+                foreach (XmlObjectSet objSet in SortObjectSetsByDependencies(_ObjectSetManager.ObjectSets))
                 {
                     // Per set the order must stay Entities, DataAccesses, Controllers, because
                     // each queued compile adds its library as a reference for the next.
@@ -302,6 +312,15 @@ namespace SELTETEC.Object.SolutionGenerator
         #endregion
 
         #region Properties
+
+        /// <summary>
+        /// Versión mínima de Mono requerida para compilar
+        /// </summary>
+        public static double MonoVersion
+        {
+            get { return MONO_MIN_VERSION; }
+            set { MONO_MIN_VERSION = value; }
+        }
 
         public static XmlObjectSetManager ObjectSetManager
         {
@@ -511,7 +530,7 @@ namespace SELTETEC.Object.SolutionGenerator
             GetRuntimeToolsFolders(out strSDKFolder, out strRuntimeFolder);
             // sn must be queued before the compile because the compiler reads the key file it
             // creates.
-            objProcess.FileName = string.Format("\"{0}sn\"", strSDKFolder);
+            objProcess.FileName = string.Format("{0}sn", strSDKFolder);
             objProcess.Arguments = string.Format("-k \"{0}\"", strNameForkey);
             pobjCompileCalls.Add(objProcess);
 
@@ -591,6 +610,46 @@ namespace SELTETEC.Object.SolutionGenerator
 
             if (blnAdded)
                 ptxtWriter.Write(strUsings.ToString());
+        }
+
+        /// <summary>
+        /// Ordena los conjuntos de objetos de modo que cada uno quede después de los conjuntos de los
+        /// que depende (ExternalObjectSetsNamesDependencies); sin dependencias conserva el orden dado.
+        /// </summary>
+        public static List<XmlObjectSet> SortObjectSetsByDependencies(List<XmlObjectSet> pobjObjectSets)
+        {
+            List<XmlObjectSet> objSorted = new List<XmlObjectSet>();
+            List<XmlObjectSet> objPending = new List<XmlObjectSet>(pobjObjectSets);
+            XmlObjectSet objNext;
+
+            while (objPending.Count > 0)
+            {
+                // The first pending set that depends on no other pending set goes next; in a cycle
+                // the first pending set goes, and its compile reports the missing library.
+                objNext = objPending.Find(delegate(XmlObjectSet os)
+                {
+                    return !objPending.Exists(delegate(XmlObjectSet d) { return d != os && os.ExternalObjectSetsNamesDependencies.Contains(d.Name); });
+                });
+                if (objNext == null)
+                    objNext = objPending[0];
+                objPending.Remove(objNext);
+                objSorted.Add(objNext);
+            }
+            return objSorted;
+        }
+
+        /// <summary>
+        /// Tipo .NET (nombre de System) de un IDType; sin IDType es UInt64, como el BIGINT del script.
+        /// </summary>
+        internal static string GetDotNETType(IDTypes? penuIDType)
+        {
+            switch (penuIDType)
+            {
+                case IDTypes.Byte: return "Byte";
+                case IDTypes.UShort: return "UInt16";
+                case IDTypes.UInt: return "UInt32";
+                default: return "UInt64";
+            }
         }
 
         /// <summary>

@@ -71,6 +71,45 @@ namespace SELTETEC.Object.XmlRepresenter
 		{
 			get { return _ObjectName; }
 		}
+		public bool IsCustom
+		{
+			get { return _Type == ValueTypes.Custom; }
+		}
+		/// <summary>
+		/// The set the custom type is looked up in: FromSet, else the member's own set.
+		/// </summary>
+		public string ApplicableFromSet
+		{
+			get { return string.IsNullOrEmpty(_FromSet) ? _SetName : _FromSet; }
+		}
+		/// <summary>
+		/// The C# type of the member in a generated entity: value types are nullable, a custom
+		/// member has its custom type.
+		/// </summary>
+		public string ApplicableDotNETType
+		{
+			get
+			{
+				switch (_Type)
+				{
+					case ValueTypes.Custom: return _CustomType;
+					case ValueTypes.Bool: return "bool?";
+					case ValueTypes.Date:
+					case ValueTypes.DateTime: return "DateTime?";
+					case ValueTypes.Byte: return "byte?";
+					case ValueTypes.UnsignedShort: return "ushort?";
+					case ValueTypes.Short: return "short?";
+					case ValueTypes.UnsignedInteger: return "uint?";
+					case ValueTypes.Integer: return "int?";
+					case ValueTypes.Double: return "double?";
+					case ValueTypes.Float: return "float?";
+					case ValueTypes.UnsignedLong: return "ulong?";
+					case ValueTypes.Long: return "long?";
+					case ValueTypes.Decimal: return "decimal?";
+					default: return "string";
+				}
+			}
+		}
 		public Regex RegEx
 		{
 			get { return _RegEx; }

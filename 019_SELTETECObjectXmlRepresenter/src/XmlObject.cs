@@ -86,6 +86,8 @@ namespace SELTETEC.Object.XmlRepresenter {
 		/// </summary>
 		public List<XmlMember> CustomMembers { get { return _Members.FindAll(m => m.Type == ValueTypes.Custom); } }
 
+		public List<XmlMember> NoCustomMembers { get { return _Members.FindAll(m => m.Type != ValueTypes.Custom); } }
+
 		/// <summary>
 		/// Joins the member names and drops the trailing comma. For members A and B the result is
 		/// "A,B"; with no members it is an empty string.
@@ -107,6 +109,8 @@ namespace SELTETEC.Object.XmlRepresenter {
 		public string Alias { get { return _Alias; } }
 
 		public string Name { get { return _Name; } }
+
+		public string Label { get { return _Name; } }
 
 		public string SetName { get { return _SetName; } }
 

@@ -26,6 +26,7 @@ namespace SELTETEC.Object.XmlRepresenter
         private string _Name;
         private DateTime? _LastModificationDateTime;
         private string _FileName;
+        private string _Version = "1.0.0.0";
 
         public List<XmlObject> Objects;
 
@@ -37,6 +38,14 @@ namespace SELTETEC.Object.XmlRepresenter
         public string FileName
         {
             get { return this._FileName; }
+        }
+
+        /// <summary>
+        /// Optional root attribute "version", given to the generated libraries; 1.0.0.0 by default.
+        /// </summary>
+        public string Version
+        {
+            get { return this._Version; }
         }
 
         public XmlObject this[string pstrObjectName]
@@ -153,6 +162,10 @@ namespace SELTETEC.Object.XmlRepresenter
                                         throw new XmlObjectsException("OBJECTSET_INVALID_ATTRIBUTE", "Representer.lastModificationDateTime", "El valor no corresponde a una fecha valida", xmlObjectReader);
                                     }
                                     this._LastModificationDateTime = _parsedDateTime;
+                                }
+                                if (xmlObjectReader.MoveToAttribute("version"))
+                                {
+                                    this._Version = xmlObjectReader.Value;
                                 }
                             }
                             else if (xmlObjectReader.Depth == 1)

@@ -196,6 +196,9 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 			ptxtWriter.WriteLine ("xmlEx.ObjectOwnerName = pstrOwnerName;");
 
 			ptxtWriter.Write ("\n\t\t\t");
+			ptxtWriter.WriteLine ("xmlEx.EvaluatedNode = pxmlXML;");
+
+			ptxtWriter.Write ("\n\t\t\t");
 			ptxtWriter.WriteLine ("objI = new {0} ();", pobjObject.Name);
 
 			XmlObject objRI, objA;
@@ -207,7 +210,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 				// User-defined members are read from the child element named after the member.
 				// xmlEx.ObjectFullName is passed as the owner so nested objects report their
 				// position under this object.
-				if (objM.Type == ValueTypes.UserDefined) {
+				if (objM.Type == ValueTypes.Custom) {
 
 					objRI = SolGenerator.GetObjectBy (objM);
 					if (objRI.IsArray) {
@@ -226,7 +229,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 				} else {
 
 					// Primitive members call GetAttributeValue plus a type suffix, for example
-					// GetAttributeValueUInt32. VarChar matches no branch below, so it gets the
+					// GetAttributeValueUInt32. String matches no branch below, so it gets the
 					// unsuffixed GetAttributeValue that takes the length and pattern arguments.
 					ptxtWriter.Write ("xmlEx.GetAttributeValue");
 
@@ -234,17 +237,29 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 
 						ptxtWriter.Write ("DateTime");
 
-					} else if (objM.Type == ValueTypes.SmallInteger) {
+					} else if (objM.Type == ValueTypes.UnsignedShort) {
 
 						ptxtWriter.Write ("UInt16");
 
-					} else if (objM.Type == ValueTypes.Integer) {
+					} else if (objM.Type == ValueTypes.UnsignedInteger) {
 
 						ptxtWriter.Write ("UInt32");
 
-					} else if (objM.Type == ValueTypes.BigInteger) {
+					} else if (objM.Type == ValueTypes.UnsignedLong) {
 
 						ptxtWriter.Write ("UInt64");
+
+					} else if (objM.Type == ValueTypes.Short) {
+
+						ptxtWriter.Write ("Int16");
+
+					} else if (objM.Type == ValueTypes.Integer) {
+
+						ptxtWriter.Write ("Int32");
+
+					} else if (objM.Type == ValueTypes.Long) {
+
+						ptxtWriter.Write ("Int64");
 
 					} else if (objM.Type == ValueTypes.Decimal) {
 
@@ -273,7 +288,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 						objM.Required.ToString ().ToLower (), 
 						objM.Name);
 
-					if (objM.Type == ValueTypes.VarChar) {
+					if (objM.Type == ValueTypes.String) {
 
 						// A missing MinLength or MaxLength is written as 0, so the generated call
 						// always has both positional arguments.
@@ -458,7 +473,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 			ptxtWriter.WriteLine ();
 
 			XmlObject objRI;
-			// For non-custom members, Required adds a FilledObject check. VarChar members also get
+			// For non-custom members, Required adds a FilledObject check. String members also get
 			// Filled (required) or Verify (optional) with min/max lengths, where 0 stands for an
 			// absent limit.
 			foreach (XmlMember objM in pobjObject.NoCustomMembers) {
@@ -469,7 +484,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 					ptxtWriter.WriteLine ("objVal.FilledObject (\"{0}\", pobjI.{0});", objM.Name);
 				}
 
-				if (objM.Type == ValueTypes.VarChar) {
+				if (objM.Type == ValueTypes.String) {
 
 					if (objM.Required) {
 
@@ -499,21 +514,18 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 				}
 			}
 
-			// Only non-array custom members are validated here: FilledObject when required, Object
-			// otherwise. Array links are saved separately through Insert_ArrayOf methods.
+			// Only required non-array custom members are validated here, with FilledObject. Array
+			// links are saved separately through Insert_ArrayOf methods.
 			foreach (XmlMember objM in pobjObject.CustomMembers) {
 
 				objRI = SolGenerator.ObjectSetManager.GetObjectBy (objM);
 
-				if (!objRI.IsArray) {
+				if (!objRI.IsArray && objM.Required) {
 					
 					ptxtWriter.Write ("\n\t\t\t");
 					ptxtWriter.Write ("objVal.");
 
-					if (objM.Required) {
-
-						ptxtWriter.Write ("Filled");
-					}
+					ptxtWriter.Write ("Filled");
 
 					ptxtWriter.WriteLine ("Object (\"{0}\", pobjI.{0});", objM.Name);
 				}

@@ -334,7 +334,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 			
 			ptxtWriter.Write ("\n\t\t\t");
 			
-			ptxtWriter.WriteLine ("string strCustomFields;");
+			ptxtWriter.WriteLine ("string strCustomFields = \"\";");
 			
 			ptxtWriter.Write ("\n\t\t\t");
 			
@@ -361,8 +361,8 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 			
 			ptxtWriter.Write ("\n\t\t\t");
 			
-			// The custom fields are joined with commas, so {"A","B"} gives "A,B". The joined
-			// string is never passed on, though: the parameter binds the raw array.
+			// The custom fields are joined with commas, so {"A","B"} gives "A,B", and the joined
+			// string is what the parameter binds.
 			ptxtWriter.Write ("if (pstrCustomFields != null && pstrCustomFields.Length > 0)");
 			ptxtWriter.Write ("\n\t\t\t{\n\t\t\t\t");
 			ptxtWriter.WriteLine ("strCustomFields = pstrCustomFields [0];");
@@ -396,7 +396,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 			ptxtWriter.Write ("\n\t\t\t");
 			
 			ptxtWriter.WriteLine (
-				"DbReader.AddParameter (ref dbcCommand, \"{0}pCustomFields\", pstrCustomFields);",
+				"DbReader.AddParameter (ref dbcCommand, \"{0}pCustomFields\", strCustomFields);",
 				SolGenerator.DbParamsSeparator
 			);
 			
@@ -517,9 +517,9 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 				)
 			);
 		
-			// Closes the "if" block that GenerateInitializeAndOpenDbReader opened. The reader is
-			// never closed in this generated method.
+			// Closes the "if" block that GenerateInitializeAndOpenDbReader opened, then the reader.
 			ptxtWriter.Write ("\n\t\t\t}\n");
+			ptxtWriter.Write ("\n\t\t\tdbrReader.Close ();");
 			
 			ptxtWriter.WriteLine ("\n\t\t}\n");
 		}
@@ -679,11 +679,10 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 			ptxtWriter.Write ("try");
 			ptxtWriter.Write ("\n\t\t\t{\n\t\t\t\t");
 			
-			// Convert.To<IDType> uses the IDType enum name directly as a Convert method suffix, so
-			// it compiles only where that name matches one of Convert's methods.
+			// Convert.To<IDType> takes the .NET name of the IDType as a Convert method suffix.
 			ptxtWriter.Write (
 				"pobjI.ID = Convert.To{0} (dbcCommand.Parameters [\"{1}pID\"].Value);",
-				pobjObject.IDType,
+				SolGenerator.GetDotNETType (pobjObject.IDType),
 				SolGenerator.DbParamsSeparator
 			);
 			
@@ -1035,20 +1034,20 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 				"{0}.ID = ",
 				pstrInstanceVarName
 			);
-			// The ID reader depends on IDType: custom reads a byte, tinyint reads Int16 cast to
-			// ushort, smallint reads Int32 cast to uint, and bigint reads Int64 cast to ulong. Any
-			// other IDType writes " (intOrdinal);" with no method in front of it.
+			// The ID reader depends on IDType: Byte reads a byte, UShort reads Int16 cast to
+			// ushort, UInt reads Int32 cast to uint, and ULong, or no IDType (BIGINT in the
+			// script), reads Int64 cast to ulong.
 			switch (pobjObject.IDType) {
-				case IDTypes.custom:
+				case IDTypes.Byte:
 					sbBuilder.Append ("dbrReader.GetByte");
 					break;
-				case IDTypes.tinyint:
+				case IDTypes.UShort:
 					sbBuilder.Append ("(ushort) dbrReader.GetInt16");
 					break;
-				case IDTypes.smallint:
+				case IDTypes.UInt:
 					sbBuilder.Append ("(uint) dbrReader.GetInt32");
 					break;
-				case IDTypes.bigint:
+				default:
 					sbBuilder.Append ("(ulong) dbrReader.GetInt64");
 					break;
 			}
@@ -1065,7 +1064,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 			
 			foreach (XmlMember objMember in pobjMembers) {
 				sbBuilder.Append (pstrStringTabs + "\t");
-				if (objMember.Type == ValueTypes.custome) {
+				if (objMember.Type == ValueTypes.Custom) {
 					objReferencedObject = SolGenerator.GetObjectBy (objMember);
 				} else {
 					objReferencedObject = null;
@@ -1076,7 +1075,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 					sbBuilder.Append (
 						string.Format (
 							"intOrdinal = dbrReader.GetOrdinal (\"{0}_",
-							objMember.Object.Alias
+							objMember.ObjectAlias
 						)
 					);
 				}
@@ -1102,10 +1101,10 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 					);
 				}
 				sbBuilder.Append (pstrStringTabs + "\t");
-				// Only optional scalar or array members are wrapped in an IsDBNull check; a single
+				// Only optional scalar members are wrapped in an IsDBNull check; a single
 				// referenced object is always read, so a null foreign key column in the row would
-				// fail at read time.
-				if (!(objMember.Required) && (objReferencedObject == null || objReferencedObject.IsArray)) {
+				// fail at read time, and an array member has no column.
+				if (!(objMember.Required) && objReferencedObject == null) {
 					sbBuilder.Append ("if (!dbrReader.IsDBNull (intOrdinal))");
 					sbBuilder.Append (pstrStringTabs + "\t");
 					sbBuilder.Append ("{");
@@ -1119,7 +1118,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 					)
 				);
 				switch (objMember.Type) {
-					case ValueTypes.custome:
+					case ValueTypes.Custom:
 						// For an array member the generated code calls
 						// SelectRefArrayOf_<member>_By_<owner> on a class named BaseAdo<owner>, so
 						// the class produced by GenerateClass must use the base class name
@@ -1127,7 +1126,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 						if (objReferencedObject.IsArray) {
 							sbBuilder.AppendFormat (
 								"BaseAdo{0}.SelectRefArrayOf_{1}_By_{0} ({2});",
-								objMember.Object.Name,
+								objMember.ObjectName,
 								objMember.Name,
 								pstrInstanceVarName
 							);
@@ -1150,85 +1149,85 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 								)
 							);
 							switch (objReferencedObject.IDType) {
-								case IDTypes.custom:
+								case IDTypes.Byte:
 									sbBuilder.Append ("dbrReader.GetByte");
 									break;
-								case IDTypes.tinyint:
+								case IDTypes.UShort:
 									sbBuilder.Append ("(ushort) dbrReader.GetInt16");
 									break;
-								case IDTypes.smallint:
+								case IDTypes.UInt:
 									sbBuilder.Append ("(uint) dbrReader.GetInt32");
 									break;
-								case IDTypes.bigint:
+								default:
 									sbBuilder.Append ("(ulong) dbrReader.GetInt64");
 									break;
 							}
 							sbBuilder.Append (" (intOrdinal);");
 						}
 						break;
-					case ValueTypes.tinyint:
+					case ValueTypes.Bool:
 						sbBuilder.Append (
 							"dbrReader.GetBoolean (intOrdinal);"
 						);
 						break;
-					case ValueTypes.custom:
+					case ValueTypes.Byte:
 						sbBuilder.Append (
 							"dbrReader.GetByte (intOrdinal);"
 						);
 						break;
-					case ValueTypes.date:
-					case ValueTypes.datetime:
+					case ValueTypes.Date:
+					case ValueTypes.DateTime:
 						sbBuilder.Append (
 							"dbrReader.GetDateTime (intOrdinal);"
 						);
 						break;
-					case ValueTypes.smallint:
+					case ValueTypes.UnsignedInteger:
 						sbBuilder.Append (
 							"(uint) "
 						);
-						// The smallint case adds a (uint) cast and then falls through to the
-						// mediumint reader, so both share GetInt32 and differ only in the cast.
-						goto case ValueTypes.mediumint;
-					case ValueTypes.mediumint:
+						// The UnsignedInteger case adds a (uint) cast and then falls through to the
+						// Integer reader, so both share GetInt32 and differ only in the cast.
+						goto case ValueTypes.Integer;
+					case ValueTypes.Integer:
 						sbBuilder.Append (
 							"dbrReader.GetInt32 (intOrdinal);"
 						);
 						break;
-					case ValueTypes.bigint:
+					case ValueTypes.UnsignedLong:
 						sbBuilder.Append (
 							"(ulong) "
 						);
-						// The bigint case prepends (ulong) and then reuses the unsignedbigint
-						// reader, GetUInt64.
-						goto case ValueTypes.unsignedbigint;
-					case ValueTypes.unsignedbigint:
+						// The UnsignedLong case prepends (ulong) and then reuses the Long reader,
+						// GetInt64.
+						goto case ValueTypes.Long;
+					case ValueTypes.Long:
 						sbBuilder.Append (
-							"dbrReader.GetUInt64 (intOrdinal);"
+							"dbrReader.GetInt64 (intOrdinal);"
 						);
 						break;
-					case ValueTypes.unsignedsmallint:
+					case ValueTypes.UnsignedShort:
 						sbBuilder.Append (
 							"(ushort) "
 						);
-						// The unsignedsmallint case prepends (ushort) and then reuses the
-						// unsignedmediumint reader, GetInt16.
-						goto case ValueTypes.unsignedmediumint;
-					case ValueTypes.unsignedmediumint:
+						// The UnsignedShort case prepends (ushort) and then reuses the Short
+						// reader, GetInt16.
+						goto case ValueTypes.Short;
+					case ValueTypes.Short:
 						sbBuilder.Append (
 							"dbrReader.GetInt16 (intOrdinal);"
 						);
 						break;
-					case ValueTypes.decimalc:
+					case ValueTypes.Decimal:
 						sbBuilder.Append (
 							"dbrReader.GetDecimal (intOrdinal);"
 						);
 						break;
-					case ValueTypes.doublec:
+					case ValueTypes.Double:
 						sbBuilder.Append (
 							"dbrReader.GetDouble (intOrdinal);"
 						);
 						break;
-					case ValueTypes.floatc:
+					case ValueTypes.Float:
 						sbBuilder.Append (
 							"dbrReader.GetFloat (intOrdinal);"
 						);
@@ -1241,7 +1240,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 						);
 						break;
 				}
-				if (!(objMember.Required) && (objReferencedObject == null || objReferencedObject.IsArray)) {
+				if (!(objMember.Required) && objReferencedObject == null) {
 					sbBuilder.Append (pstrStringTabs + "\t");
 					sbBuilder.AppendLine ("}");
 				}
@@ -1251,11 +1250,11 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 		}
 		
 		/// <summary>
-		/// Emits the reader close followed by the brace that closes the HasRows block, so it must
-		/// be paired with one of the open helpers.
+		/// Emits the brace that closes the HasRows block followed by the reader close, so it must
+		/// be paired with one of the open helpers and the reader is closed with or without rows.
 		/// </summary>
 		private static string GenerateCloseDbReader (string pstrStringTabs) {
-			return pstrStringTabs + "\tdbrReader.Close ();" + pstrStringTabs + "}\n";
+			return pstrStringTabs + "}" + pstrStringTabs + "dbrReader.Close ();\n";
 		}
 		
 		/// <summary>

@@ -79,7 +79,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
             strSimpleMembers.Append("\n\t\t");
             // ID is always emitted first and typed from IDType, independent of the member list; an
             // object with no members still gets ID and empty regions.
-            strSimpleMembers.AppendFormat("public {0} ID;", pobjObject.IDType);
+            strSimpleMembers.AppendFormat("public {0} ID;", SolGenerator.GetDotNETType(pobjObject.IDType));
             strSimpleMembers.AppendLine();
 
             foreach (XmlMember objMember in pobjObject.Members)
