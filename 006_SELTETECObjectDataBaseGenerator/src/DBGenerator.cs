@@ -441,7 +441,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 				// A reference member maps to its "ID" + member name column, while a member whose
 				// referenced object is an array has no column in this table and is left out of the
 				// list.
-				if (objMember.Type == ValueTypes.UDT)
+				if (objMember.Type == ValueTypes.Custom)
 				{
 					XmlObject objObjectBy = _ObjectSetManager.GetObjectBy(objMember);
 					if (!objObjectBy.IsArray)
@@ -765,7 +765,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 		protected string GenerateColumnName(XmlMember pobjMember, bool pblnIncludeEqualsChar)
 		{
 			XmlObject objObject;
-			if (pobjMember.Type == ValueTypes.UDT)
+			if (pobjMember.Type == ValueTypes.Custom)
 			{
 				objObject = ObjectSetManager.GetObjectBy(pobjMember);
 				if (objObject.IsArray)
@@ -1028,7 +1028,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 			// member whose referenced object is an array adds nothing, since it is stored in a
 			// link table.
 			XmlObject objRefObject;
-			if (pobjMember.Type == ValueTypes.UDT)
+			if (pobjMember.Type == ValueTypes.Custom)
 			{
 				objRefObject = this.ObjectSetManager.GetObjectBy(pobjMember);
 				if (objRefObject.IsArray)
@@ -1075,8 +1075,9 @@ namespace SELTETEC.Object.DataBaseGenerator
 			 * Para el caso de los arrays asignadores(XmlObjectAssignment) nos interesa realmente el obtener el ID y no
 			 * el miembro de tipo UDT que apunta al objeto
 			 */
-			foreach (XmlMember objMember in pobjUniqueRule.Members)
+			foreach (string strMemberName in pobjUniqueRule.Members)
 			{
+				XmlMember objMember = pobjObject[strMemberName];
 				// A member with a custom type is stored as an "ID" + type column, so that column
 				// name is used; a member with type "Cust" gives "IDCust", any other member its own
 				// name.
@@ -1129,7 +1130,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 		{
 			string strBasicParameterName;
 
-			if (pobjMember.Type == ValueTypes.UDT)
+			if (pobjMember.Type == ValueTypes.Custom)
 			{
 				XmlObject objObject = this._ObjectSetManager.GetObjectBy(pobjMember);
 				if (objObject.IsArray)

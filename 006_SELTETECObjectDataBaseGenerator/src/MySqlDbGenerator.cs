@@ -112,13 +112,13 @@ namespace SELTETEC.Object.DataBaseGenerator
             XmlObject objObject;
 
             // varifica si se trata de un tipo referencia
-            if (pobjMember.Type == ValueTypes.Reference)
+            if (pobjMember.Type == ValueTypes.Custom)
             {
                 objObject = this.ObjectSetManager.GetObjectBy(pobjMember);
 
                 if (!objObject.IsArray)
                 {
-                    return this.GenerateTraslateDbType((IDTypes)objObject.IDType, objObject.IDLength, null, null);
+                    return this.GenerateTraslateDbType((ValueTypes)objObject.IDType.Value, objObject.IDLength, null, null);
                 }
             }
             else
@@ -135,7 +135,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 
             switch (pobjValueType)
             {
-                case ValueTypes.Boolean:
+                case ValueTypes.Bool:
                     strSql = "BOOLEAN";
                     break;
                 case ValueTypes.Byte:
@@ -143,10 +143,10 @@ namespace SELTETEC.Object.DataBaseGenerator
                     strSql += GenerateNumericInfo(pbytNumericPrecision, pbytNumericScale);
                     strSql += " UNSIGNED";
                     break;
-                case ValueTypes.DateTime:
+                case ValueTypes.Date:
                     strSql = "DATE";
                     break;
-                case ValueTypes.DateTime2:
+                case ValueTypes.DateTime:
                     strSql = "DATETIME";
                     break;
                 case ValueTypes.Decimal:
@@ -161,28 +161,28 @@ namespace SELTETEC.Object.DataBaseGenerator
                     strSql = "FLOAT";
                     strSql += GenerateNumericInfo(pbytNumericPrecision, pbytNumericScale);
                     break;
-                case ValueTypes.Int32:
+                case ValueTypes.Integer:
                     strSql = "MEDIUMINT";
                     strSql += GenerateNumericInfo(pbytNumericPrecision, pbytNumericScale);
                     break;
-                case ValueTypes.Int64:
+                case ValueTypes.Long:
                     strSql = "BIGINT";
                     strSql += GenerateNumericInfo(pbytNumericPrecision, pbytNumericScale);
                     break;
-                case ValueTypes.Int16:
+                case ValueTypes.Short:
                     strSql = "SMALLINT";
                     break;
-                case ValueTypes.UInt32:
+                case ValueTypes.UnsignedInteger:
                     strSql = "MEDIUMINT";
                     strSql += GenerateNumericInfo(pbytNumericPrecision, pbytNumericScale);
                     strSql += " UNSIGNED";
                     break;
-                case ValueTypes.UInt64:
+                case ValueTypes.UnsignedLong:
                     strSql = "BIGINT";
                     strSql += GenerateNumericInfo(pbytNumericPrecision, pbytNumericScale);
                     strSql += " UNSIGNED";
                     break;
-                case ValueTypes.UInt16:
+                case ValueTypes.UnsignedShort:
                     strSql = "SMALLINT";
                     strSql += GenerateNumericInfo(pbytNumericPrecision, pbytNumericScale);
                     strSql += " UNSIGNED";
@@ -217,11 +217,11 @@ namespace SELTETEC.Object.DataBaseGenerator
                         strSql = "TINYINT";
                         break;
 
-                    case IDTypes.Int32:
+                    case IDTypes.UInt:
                         strSql = "MEDIUMINT";
                         break;
 
-                    case IDTypes.Int16:
+                    case IDTypes.UShort:
                         strSql = "SMALLINT";
                         break;
 
@@ -278,12 +278,12 @@ namespace SELTETEC.Object.DataBaseGenerator
 
         protected override void AddForeignColumn(ref StringBuilder pstbSql, XmlObject pobjObject)
         {
-            pstbSql.AppendFormat("{0}ID{1}{0} {2}", this.NamesSeparator, pobjObject.Name, this.GenerateTraslateDbType((IDTypes)pobjObject.IDType, pobjObject.IDLength, null, null));
+            pstbSql.AppendFormat("{0}ID{1}{0} {2}", this.NamesSeparator, pobjObject.Name, this.GenerateTraslateDbType((ValueTypes)pobjObject.IDType.Value, pobjObject.IDLength, null, null));
         }
 
         protected override void AddForeignColumn(ref StringBuilder pstbSql, XmlMember pobjMember, XmlObject pobjExtRefObject)
         {
-            pstbSql.AppendFormat("{0}ID{1}{0} {2}", this.NamesSeparator, pobjMember.Name, this.GenerateTraslateDbType((IDTypes)pobjExtRefObject.IDType, pobjExtRefObject.IDLength, null, null));
+            pstbSql.AppendFormat("{0}ID{1}{0} {2}", this.NamesSeparator, pobjMember.Name, this.GenerateTraslateDbType((ValueTypes)pobjExtRefObject.IDType.Value, pobjExtRefObject.IDLength, null, null));
         }
 
         protected override void AddOnlyOneConstraint(ref StringBuilder pstbSql, OnlyOneRule pobjOnlyOneRule)
@@ -314,7 +314,7 @@ namespace SELTETEC.Object.DataBaseGenerator
         protected override void AddAlterUniqueConstraint(ref StringBuilder pstbSql, XmlObject pobjObject, XmlMember pobjMember, XmlObject pobjRefObject, XmlObject pobjExtRefObject)
         {
             pstbSql.AppendFormat("ALTER TABLE {1} ADD UNIQUE INDEX {0}IX_{2}.{3}{0} ", this.NamesSeparator, this.GenerateTableNameForRefArray(pobjObject, pobjMember, pobjRefObject), pobjObject.Alias, pobjRefObject.Alias);
-            pstbSql.AppendFormat("({0}ID{1}{0},", NamesSeparator, pobjMember.Object.Name);
+            pstbSql.AppendFormat("({0}ID{1}{0},", NamesSeparator, pobjMember.ObjectName);
             pstbSql.AppendFormat("{0}ID{1}{0});", NamesSeparator, pobjExtRefObject.Name);
         }
 
@@ -351,7 +351,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             stbSqlParams.Append(this.GenerateSPParameterID(pobjObject.IDType, pobjObject.IDLength));
             stbSqlParams.Append("\n\t");
             stbSqlParams.Append(",");
-            stbSqlParams.Append(this.GenerateSPParameter("UseFilter_ID", ValueTypes.Boolean));
+            stbSqlParams.Append(this.GenerateSPParameter("UseFilter_ID", ValueTypes.Bool));
 
             foreach (XmlMember objMember in pobjObject.Members)
             {
@@ -431,10 +431,10 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write(GenerateObjectParameters(pobjObject));
             _Writer.Write("\n\t");
             _Writer.Write(",");
-            _Writer.Write(GenerateSPParameter("PageOffSet", ValueTypes.UInt32));
+            _Writer.Write(GenerateSPParameter("PageOffSet", ValueTypes.UnsignedInteger));
             _Writer.Write("\n\t");
             _Writer.Write(",");
-            _Writer.Write(GenerateSPParameter("PageRowCount", ValueTypes.UInt32));
+            _Writer.Write(GenerateSPParameter("PageRowCount", ValueTypes.UnsignedInteger));
             _Writer.Write("\n\t");
             _Writer.Write(",");
             _Writer.Write(GenerateSPParameter("CustomFields", ValueTypes.String));
@@ -525,10 +525,10 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write("{0}ID{0} AS {0}{1}_ID{0}", NamesSeparator, pobjObject.Alias);
 
             _Writer.Write("\n\t\t");
-            _Writer.Write(",{0}{1}{0} AS {0}{2}_{3}{0}", NamesSeparator, pobjObject.NameMember.Name, pobjObject.Alias, pobjObject.NameMember.Alias);
+            _Writer.Write(",{0}{1}{0} AS {0}{2}_{3}{0}", NamesSeparator, pobjObject[pobjObject.NameMember].Name, pobjObject.Alias, pobjObject[pobjObject.NameMember].Alias);
 
             _Writer.Write("\n\t\t");
-            _Writer.Write(",{0}{1}{0} AS {0}{2}_{3}{0}", NamesSeparator, pobjObject.AbreviatureMember.Name, pobjObject.Alias, pobjObject.AbreviatureMember.Alias);
+            _Writer.Write(",{0}{1}{0} AS {0}{2}_{3}{0}", NamesSeparator, pobjObject[pobjObject.AbreviatureMember].Name, pobjObject.Alias, pobjObject[pobjObject.AbreviatureMember].Alias);
 
             _Writer.Write("\n\t");
             _Writer.Write("FROM");
@@ -536,7 +536,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write("{0} AS {1}{2}{1}", this.GenerateTableName(pobjObject), NamesSeparator, pobjObject.Alias);
 
             _Writer.Write("\n\t");
-            _Writer.Write("ORDER BY {0}{1}{0}.{0}{2}{0};", NamesSeparator, pobjObject.Alias, pobjObject.AbreviatureMember.Name);
+            _Writer.Write("ORDER BY {0}{1}{0}.{0}{2}{0};", NamesSeparator, pobjObject.Alias, pobjObject[pobjObject.AbreviatureMember].Name);
             AddEndSP();
         }
 
@@ -797,10 +797,17 @@ namespace SELTETEC.Object.DataBaseGenerator
             string strSql;
             ValueTypes enuValueType;
             ushort? shrMaxLength;
+            string strName = this.GenerateSPParameterName(pobjMember, false);
+
+            // un miembro arreglo no tiene parametro (ni tipo que traducir)
+            if (string.IsNullOrEmpty(strName))
+            {
+                return string.Empty;
+            }
 
             this.ObjectSetManager.TraslateRefValueType(pobjMember, out enuValueType, out shrMaxLength);
 
-            strSql = this.GenerateSPParameter(this.GenerateSPParameterName(pobjMember, false), enuValueType, shrMaxLength, penuParameterDirection, pstrDefaultValue);
+            strSql = this.GenerateSPParameter(strName, enuValueType, shrMaxLength, penuParameterDirection, pstrDefaultValue);
 
             return strSql;
         }

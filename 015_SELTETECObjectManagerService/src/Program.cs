@@ -1,5 +1,5 @@
 using SELTETEC.Object.XmlRepresenter;
-using SELTETEC.Object.XmlRepresenter.Db.DbGenerator;
+using static SELTETEC.Object.XmlRepresenter.Db.DbGenerator;
 
 namespace SELTETEC.Object.ManagerService
 {
@@ -12,15 +12,15 @@ namespace SELTETEC.Object.ManagerService
         public static void Main(string[] args)
         {
             //Generar archivos...
-            XmlObjectSetManager mngr = new XmlObjectSetManager("SELTETEC", DbProvider.MsSql);
+            XmlObjectSetManager mngr = new XmlObjectSetManager("SELTETEC", DbProvider.MySql);
             try
             {
                 // These relative paths resolve against the process working directory, so starting
                 // from another folder cannot find the files.
-                mngr.Add(@"..\..\Xml\Objects\Seguridad.xml");
-                mngr.Add(@"..\..\Xml\Objects\CMS.xml");
-                mngr.Add(@"..\..\Xml\Objects\General.xml");
-                mngr.GenerateDbScripts(@"C:\test.sql", true, true, true, GeneratorTypes.TableStructure);
+                mngr.Add(@"../../Xml/Objects/Seguridad.xml");
+                mngr.Add(@"../../Xml/Objects/CMS.xml");
+                mngr.Add(@"../../Xml/Objects/General.xml");
+                mngr.GenerateDbScripts(@"test.sql", true, true, true, GeneratorTypes.CreateAll);
                 System.Console.WriteLine(@"Listo");
             }
             catch (XmlRepresenter.XmlObjectsException ex)

@@ -200,7 +200,7 @@ namespace SELTETEC.Object.Services.Builder
                     pxmlExObjectProject.GetAttributeValueBool(false, "includeCreateDeleteDB", "Indicador de si la base de datos se recrea", false).Value,
                     true,
                     true,
-                    DbGenerator.GeneratorTypes.All);
+                    DbGenerator.GeneratorTypes.DeleteAllCreateAll);
             }
 
             // The database settings are copied into SolGenerator before GenerateLibraries, which

@@ -44,9 +44,9 @@ namespace SELTETEC.Object.Services.Manager
 
             // The switch is on a constant, so only the MySql branch ever runs and the default
             // return is unreachable.
-            switch (DbGenerator.DbProviderTypes.MySql)
+            switch (DbProviderTypes.MySql)
             {
-                case DbGenerator.DbProviderTypes.MySql:
+                case DbProviderTypes.MySql:
                     dbGenerator = new MySqlDbGenerator("SELTETEC", "SELTETEC.Testing", SolGenerator.ObjectSetManager);
                     break;
                 default:
@@ -65,9 +65,9 @@ namespace SELTETEC.Object.Services.Manager
 
             DbGenerator dbGenerator;
 
-            switch (DbGenerator.DbProviderTypes.MySql)
+            switch (DbProviderTypes.MySql)
             {
-                case DbGenerator.DbProviderTypes.MySql:
+                case DbProviderTypes.MySql:
                     dbGenerator = new MySqlDbGenerator("Demos", "Velrotec.Demos.WebMobile", SolGenerator.ObjectSetManager);
                     break;
                 default:

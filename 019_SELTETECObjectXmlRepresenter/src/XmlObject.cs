@@ -114,6 +114,10 @@ namespace SELTETEC.Object.XmlRepresenter {
 
 		public string AbreviatureMember { get { return _AbreviatureMember; } }
 
+		public bool HasNameMember { get { return !string.IsNullOrEmpty(_NameMember); } }
+
+		public bool HasAbreviatureMember { get { return !string.IsNullOrEmpty(_AbreviatureMember); } }
+
 		public string Type { get { return _Type; } }
 
 		public string FullName { get { return string.Format("{0}.{1}", _SetName, _Name); } }

@@ -15,6 +15,7 @@ namespace SELTETEC.Object.XmlRepresenter
 
         private List<XmlObjectSet> _ObjectSets;
         private DbGenerator _DbGenerator;
+        private List<XmlObject> _SortedObjects;
 
         #endregion
 
@@ -25,6 +26,19 @@ namespace SELTETEC.Object.XmlRepresenter
             get { return _ObjectSets; }
         }
 
+        /// <summary>
+        /// The objects in dependency order, as the last GenerateSortedObjects (or Close) left them.
+        /// </summary>
+        public List<XmlObject> SortedObjects
+        {
+            get { return _SortedObjects; }
+        }
+
+        public string[] SetNames
+        {
+            get { return _ObjectSets.ConvertAll(os => os.Name).ToArray(); }
+        }
+
         public XmlObjectSet this[string pstrObjectSetName]
         {
             get
@@ -32,6 +46,14 @@ namespace SELTETEC.Object.XmlRepresenter
                 // Returns null when no set has that name.
                 return _ObjectSets.Find(os => os.Name == pstrObjectSetName);
             }
+        }
+
+        /// <summary>
+        /// No generator: callers read SortedObjects after Close.
+        /// </summary>
+        public XmlObjectSetManager()
+        {
+            this._ObjectSets = new List<XmlObjectSet>();
         }
 
         /// <summary>
@@ -61,6 +83,47 @@ namespace SELTETEC.Object.XmlRepresenter
                 throw new XmlObjectsException("OBJECT_SET_MANAGER_EXISTENTSET", string.Format("Ya hay registrado un el conjunto de objetos con el mismo nombre: {0}", pobjObjectSet.Name));
             else
                 _ObjectSets.Add(pobjObjectSet);
+        }
+
+        public void Clear()
+        {
+            _ObjectSets.Clear();
+            _SortedObjects = null;
+        }
+
+        /// <summary>
+        /// Called after the last Add: checks the cross-set references and orders the objects.
+        /// </summary>
+        public void Close()
+        {
+            GenerateSortedObjects();
+        }
+
+        /// <summary>
+        /// The object a custom member points at, in its FromSet or else in its own set.
+        /// </summary>
+        public XmlObject GetObjectBy(XmlMember pobjMember)
+        {
+            return this[string.IsNullOrEmpty(pobjMember.FromSet) ? pobjMember.SetName : pobjMember.FromSet][pobjMember.CustomType];
+        }
+
+        /// <summary>
+        /// A plain member gives its type and applicable maximum length; a custom member the ID type
+        /// and IDLength of the object it points at.
+        /// </summary>
+        public void TraslateRefValueType(XmlMember pobjMember, out ValueTypes pobjValueType, out ushort? pshrMaxLength)
+        {
+            if (pobjMember.Type == ValueTypes.Custom)
+            {
+                XmlObject objObject = GetObjectBy(pobjMember);
+                pobjValueType = (ValueTypes)objObject.IDType.Value;
+                pshrMaxLength = objObject.IDLength;
+            }
+            else
+            {
+                pobjValueType = pobjMember.Type.Value;
+                pshrMaxLength = pobjMember.ApplicableMaxLength;
+            }
         }
 
         public static void ReviewSet(ref List<XmlObjectSet> pobjObjectSets)
@@ -126,7 +189,8 @@ namespace SELTETEC.Object.XmlRepresenter
             {
                 objCurrentSet = os;
 
-                _DbGenerator.AddSetName(objCurrentSet.Name);
+                if (_DbGenerator != null)
+                    _DbGenerator.AddSetName(objCurrentSet.Name);
                 lstBasicObjects.AddRange(objCurrentSet.Objects.FindAll(o => o.IsBasic));
 
                 // Unreferenced composites stay out of the tree and are appended last, since
@@ -160,7 +224,9 @@ namespace SELTETEC.Object.XmlRepresenter
             lstBasicObjects.AddRange(lstAnalysisObjects);
             lstBasicObjects.AddRange(lstElementaryAnalysis);
 
-            _DbGenerator.SetObjects(lstBasicObjects);
+            _SortedObjects = lstBasicObjects;
+            if (_DbGenerator != null)
+                _DbGenerator.SetObjects(lstBasicObjects);
 
             #endregion
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using SELTETEC.Object.XmlRepresenter;
 using Xunit;
@@ -34,6 +35,38 @@ namespace Backend.Tests
                 "<Sexo alias=\"SEXO\" IDType=\"Byte\"><Nombre type=\"String\" alias=\"NOM\"/><Nombre type=\"String\" alias=\"NOM\"/></Sexo>");
             XmlObjectsException ex = Assert.Throws<XmlObjectsException>(() => new XmlObjectSet(file));
             Assert.Equal("MEMBER_INVALID_NAME_ALIAS", ex.Code);
+        }
+
+        [Theory]
+        [InlineData("Nada", "Sexo")]
+        [InlineData("Base", "Nada")]
+        public void CloseRefusesAMemberWhoseSetOrTypeDoesNotExist(string fromSet, string type)
+        {
+            XmlObjectSetManager manager = new XmlObjectSetManager();
+            manager.Add(WriteSet("Base", "<Sexo alias=\"SEXO\" IDType=\"Byte\"><Nombre alias=\"NOM\"/></Sexo>"));
+            manager.Add(WriteSet("Uso", "<Persona alias=\"PERSO\" IDType=\"UInt\"><Sexo type=\"" + type + "\" alias=\"SEX\" fromSet=\"" + fromSet + "\"/></Persona>"));
+            XmlObjectsException ex = Assert.Throws<XmlObjectsException>(() => manager.Close());
+            Assert.Equal("OBJECTSET_EXTERNALMEMBER_SET_ERROR", ex.Code);
+        }
+
+        [Fact]
+        public void SortedObjectsPutEachObjectAfterTheObjectsItReferences()
+        {
+            XmlObjectSetManager manager = new XmlObjectSetManager();
+            foreach (string set in new[] { "CMS", "Seguridad", "General" })
+                manager.Add(Part015ManagerServiceTests.Definition(set));
+            manager.Close();
+
+            List<XmlObject> sorted = manager.SortedObjects;
+            Assert.Equal(12, sorted.Count);
+            foreach (XmlObject o in sorted)
+            {
+                if (o.IsArray)
+                    Assert.True(sorted.IndexOf(manager[o.SetName][o.Type]) < sorted.IndexOf(o), o.FullName);
+                // An array has no table of its own, so its owner may come before it.
+                foreach (XmlMember m in o.CustomMembers.FindAll(m => !manager.GetObjectBy(m).IsArray))
+                    Assert.True(sorted.IndexOf(manager.GetObjectBy(m)) < sorted.IndexOf(o), m.FullName);
+            }
         }
     }
 }

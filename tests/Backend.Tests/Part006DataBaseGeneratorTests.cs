@@ -1,0 +1,28 @@
+using SELTETEC.Object.DataBaseGenerator;
+using SELTETEC.Object.XmlRepresenter;
+using Xunit;
+
+namespace Backend.Tests
+{
+    public class Part006DataBaseGeneratorTests
+    {
+        [Fact]
+        public void MySqlGeneratorWritesDatabaseTablesAndProceduresOfTheDemoSets()
+        {
+            XmlObjectSetManager manager = new XmlObjectSetManager();
+            foreach (string set in new[] { "Seguridad", "CMS", "General" })
+                manager.Add(Part015ManagerServiceTests.Definition(set));
+            manager.Close();
+
+            MySqlDbGenerator generator = new MySqlDbGenerator("SELTETEC", "SELTETEC.Object.Demos.DB.ConnectionString", manager);
+            string sql = generator.GenerateDbScripts(true, true, true, DbGenerator.GeneratorTypes.DeleteAllCreateAll);
+
+            Assert.Contains("CREATE DATABASE IF NOT EXISTS `seltetec`;", sql);
+            Assert.Contains("CREATE TABLE IF NOT EXISTS `seltetec`.`CMS_Archivo`", sql);
+            Assert.Contains("CREATE TABLE IF NOT EXISTS `seltetec`.`General_PERSO_UBIS_General_UBIS`", sql);
+            foreach (string procedure in new[] { "CSP_Seguridad_USER_InsertUpdate", "CSP_General_PERSO_Select", "CSP_General_PERSO_Insert_ArrayOfUBIS", "CSP_General_TIPID_SelectList" })
+                Assert.Contains("CREATE PROCEDURE `seltetec`.`" + procedure + "`", sql);
+            Assert.DoesNotContain("CSP_General_SEXO_SelectList", sql);
+        }
+    }
+}
