@@ -365,7 +365,7 @@ namespace SELTETEC.General.Util.General
             if (IsEmpty(pstrFolderPath))
                 return;
             if (!System.IO.Directory.Exists(pstrFolderPath))
-                throw new GenericException("FOLDER_ERROR", string.Format("{0}, {1}: el directorio {2} no existe", ObjectFullName, pstrFieldName, pstrFolderPath));
+                throw new GenericException("FOLDER_DOESNOTEXIST", string.Format("{0}, {1}: el directorio {2} no existe", ObjectFullName, pstrFieldName, pstrFolderPath));
         }
 
         public void VerityFilledAtLeastOne(string pstrFieldNames, params string[] pstrValues)

@@ -34,9 +34,9 @@ namespace SELTETEC.Object.Services.Manager
         private static void TestingGeneral()
         {
             SolGenerator.ObjectSetManager = new XmlObjectSetManager();
-            SolGenerator.ObjectSetManager.Add("..\\..\\Xml\\Objects\\Seguridad.xml");
-            SolGenerator.ObjectSetManager.Add("..\\..\\Xml\\Objects\\CMS.xml");
-            SolGenerator.ObjectSetManager.Add("..\\..\\Xml\\Objects\\General.xml");
+            SolGenerator.ObjectSetManager.Add("../../../015_SELTETECObjectManagerService/Xml/Objects/Seguridad.xml");
+            SolGenerator.ObjectSetManager.Add("../../../015_SELTETECObjectManagerService/Xml/Objects/CMS.xml");
+            SolGenerator.ObjectSetManager.Add("../../../015_SELTETECObjectManagerService/Xml/Objects/General.xml");
             // Close is called after every Add and before any generator uses the object set.
             SolGenerator.ObjectSetManager.Close();
 
@@ -53,13 +53,13 @@ namespace SELTETEC.Object.Services.Manager
                     return;
             }
 
-            dbGenerator.GenerateDbScripts("C:\\Temp\\Test.sql", true, true, true, DbGenerator.GeneratorTypes.OracleScriptProc);
+            dbGenerator.GenerateDbScripts("Test.sql", true, true, true, DbGenerator.GeneratorTypes.DeleteAllCreateAll);
         }
 
         private static void TestingVelrotec()
         {
             SolGenerator.ObjectSetManager = new XmlObjectSetManager();
-            SolGenerator.ObjectSetManager.Add("..\\..\\Xml\\Objects\\Velrotec.Demos\\WebMobile.xml");
+            SolGenerator.ObjectSetManager.Add("../../Xml/Objects/Velrotec.Demos/WebMobile.xml");
             // Close is called after every Add and before any generator uses the object set.
             SolGenerator.ObjectSetManager.Close();
 
@@ -76,18 +76,19 @@ namespace SELTETEC.Object.Services.Manager
 
             // Scripts are written before the settings below, which copy separators and the
             // database name from this generator.
-            dbGenerator.GenerateDbScripts("C:\\Temp\\Test.sql", true, true, true, DbGenerator.GeneratorTypes.OracleScriptProc);
+            dbGenerator.GenerateDbScripts("Test.sql", true, true, true, DbGenerator.GeneratorTypes.DeleteAllCreateAll);
 
             SolGenerator.MonoVersion = 2.4;
             SolGenerator.DoCompile = true;
             SolGenerator.ConnectionStringName = "SELTETEC.DBProvider";
-            SolGenerator.CompilerType = CompilerTypes.CSharp;
+            SolGenerator.CompilerType = CompilerTypes.Mono;
             SolGenerator.DbParamsSeparator = dbGenerator.ParamsSeparator;
             SolGenerator.DbNamesSeparator = dbGenerator.NamesSeparator;
             SolGenerator.DbName = dbGenerator.DataBaseName;
-            SolGenerator.LibrariesDestinationFolder = "D:\\Proyectos\\Velrotec Projects\\Libraries";
-            SolGenerator.ReferenceAssembliesFolder = "D:\\Proyectos\\SELTETEC Projects\\Libraries";
-            SolGenerator.SourcesDestinationFolder = "C:\\Temp\\Solution";
+            SolGenerator.LibrariesDestinationFolder = "Libraries";
+            // 003 and 004 are copied beside the program by its build.
+            SolGenerator.ReferenceAssembliesFolder = ".";
+            SolGenerator.SourcesDestinationFolder = "Solution";
             // Runs only after every SolGenerator setting above is assigned.
             SolGenerator.GenerateLibraries("Velrotec.Demos");
         }
