@@ -48,6 +48,8 @@ namespace Backend.Tests
             MethodInfo doIt = typeof(SELTETEC.Object.Services.Builder.Program).GetMethod("DoIT", BindingFlags.NonPublic | BindingFlags.Static);
 
             TargetInvocationException error = Assert.Throws<TargetInvocationException>(() => doIt.Invoke(null, new object[] { new[] { file } }));
+            Directory.Delete(folder, true);
+            File.Delete(file);
             Assert.Equal(code, ((GenericException)error.InnerException).Code);
         }
     }
