@@ -220,6 +220,13 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void PagesForIEGetTheP3PHeader()
+        {
+            Part020Site.Reply reply = Part020Site.Get("Default.aspx", null, "User-Agent: Mozilla/4.0 (compatible; MSIE 8.0; Windows NT 6.1; Trident/4.0)");
+            Assert.Equal("CP=\"CAO PSA OUR\"", reply.Headers["p3p"]);
+        }
+
+        [Fact]
         public void WebResourcesAreMinifiedAndCompressedForEachEncoding()
         {
             string resource = Regex.Match(Part020Site.Get("Default.aspx").Text, "/(WebResource\\.axd[^\"]*)").Groups[1].Value.Replace("&amp;", "&");
