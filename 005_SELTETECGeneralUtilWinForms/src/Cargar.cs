@@ -48,15 +48,17 @@ namespace SELTETEC.General.Util.WinForms
                 String pstrTextoNombre
              )
         {
-            Limpiar(pcmbLista);
-            pcmbLista.ValueMember = pstrValorNombre;
-            pcmbLista.DisplayMember = pstrTextoNombre;
-            pcmbLista.DataSource = pobjListadoObjetos;
+            // A bound combo box refuses Items.Insert, so the value and text of each object are
+            // copied to a table and bound through the DataTable overload, which puts the
+            // placeholder row first.
+            var objPropiedades = System.ComponentModel.TypeDescriptor.GetProperties(typeof(T));
+            var dtbTabla = new DataTable();
+            foreach (var strNombre in new String[] { pstrValorNombre, pstrTextoNombre })
+                dtbTabla.Columns.Add(strNombre, Nullable.GetUnderlyingType(objPropiedades[strNombre].PropertyType) ?? objPropiedades[strNombre].PropertyType);
+            foreach (T objElemento in pobjListadoObjetos)
+                dtbTabla.Rows.Add(objPropiedades[pstrValorNombre].GetValue(objElemento) ?? DBNull.Value, objPropiedades[pstrTextoNombre].GetValue(objElemento) ?? DBNull.Value);
 
-            pcmbLista.Items.Insert(0, new String[] { "0", "- Seleccione uno-" });
-            pcmbLista.Enabled = true;
-
-            return true;
+            return Listado(pcmbLista, dtbTabla);
         }
 
         public static bool Listado

@@ -22,6 +22,7 @@ namespace SELTETEC.General.Utilities
         private static readonly string BASE_INVALIDVALUE_DATETIME = BASE_INVALIDVALUE + " para una fecha y hora";
 
         private static readonly string BASE_INVALIDVALUE_BYTE = BASE_INVALIDVALUE + " para un número inferior, mayor e igual que cero y no mayor a 255";
+        private static readonly string BASE_INVALIDVALUE_USHORT = BASE_INVALIDVALUE + " para un número entero mediano";
         private static readonly string BASE_INVALIDVALUE_UINT = BASE_INVALIDVALUE + " para un número entero";
         private static readonly string BASE_INVALIDVALUE_ULONG = BASE_INVALIDVALUE + " para un número entero grande";
         private static readonly string BASE_INVALIDVALUE_BOOL = BASE_INVALIDVALUE + " para un booleano";
@@ -124,19 +125,19 @@ namespace SELTETEC.General.Utilities
             return strXmlString.ToString();
         }
 
-        public byte GetAttributeValueUInt16(string ppstrAttributeName)
+        public ushort GetAttributeValueUInt16(string ppstrAttributeName)
         {
-            byte bytValor;
+            ushort shrValor;
             string strValor = GetAttributeValue(ppstrAttributeName);
 
             if (Validate.IsEmpty(strValor)) return 0;
 
-            // byte.TryParse limits the value to 0 to 255. An out-of-range value such as "300"
+            // ushort.TryParse limits the value to 0 to 65535. An out-of-range value such as "70000"
             // raises INVALID_FORMAT.
-            if (!byte.TryParse(strValor, out bytValor))
-                throw new GenericException("INVALID_FORMAT", string.Format(BASE_INVALIDVALUE_BYTE, this.EvaluatedObjectName, ppstrAttributeName));
+            if (!ushort.TryParse(strValor, out shrValor))
+                throw new GenericException("INVALID_FORMAT", string.Format(BASE_INVALIDVALUE_USHORT, this.EvaluatedObjectName, ppstrAttributeName));
 
-            return bytValor;
+            return shrValor;
         }
 
         public ulong GetAttributeValueUInt64(string ppstrAttributeName)
@@ -283,19 +284,19 @@ namespace SELTETEC.General.Utilities
         }
 
         /// <summary>
-        /// Maps a readable Spanish label to an attribute name. Articles between spaces are removed
-        /// first, then every remaining space, then accents and ñ. Example: "Número de la Cuenta"
-        /// gives NumeroCuenta. The articles are matched only with spaces on both sides, and the
+        /// Maps a readable Spanish label to an attribute name. Articles between spaces are replaced
+        /// by one space first, so a following article keeps its spaces, then every remaining space
+        /// is removed, then accents and ñ. Example: "Número de la Cuenta" gives NumeroCuenta. The
         /// order matters because removing spaces first would leave the articles glued in.
         /// </summary>
         public static string GenerateAttributeName(string pstrNombreColoquialCampo)
         {
-            return pstrNombreColoquialCampo.Replace(" de ", string.Empty)
-                                           .Replace(" del ", string.Empty)
-                                           .Replace(" los ", string.Empty)
-                                           .Replace(" la ", string.Empty)
-                                           .Replace(" el ", string.Empty)
-                                           .Replace(" y ", string.Empty)
+            return pstrNombreColoquialCampo.Replace(" de ", " ")
+                                           .Replace(" del ", " ")
+                                           .Replace(" los ", " ")
+                                           .Replace(" la ", " ")
+                                           .Replace(" el ", " ")
+                                           .Replace(" y ", " ")
                                            .Replace(" ", string.Empty)
                                            .Replace("á", "a").Replace("é", "e").Replace("í", "i").Replace("ó", "o").Replace("ú", "u").Replace("ñ", "n")
                                            .Replace("Á", "A").Replace("É", "E").Replace("Í", "I").Replace("Ó", "O").Replace("Ú", "U").Replace("Ñ", "N");

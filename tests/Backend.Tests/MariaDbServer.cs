@@ -1,9 +1,16 @@
 using System;
+using System.Configuration;
+using System.Data.Common;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
+
+// Test classes run one at a time: Mono loads App.config on first use without a lock, so a parallel
+// first use can load a second copy and drop the port SetPort wrote into the first.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Backend.Tests
 {
@@ -21,6 +28,21 @@ namespace Backend.Tests
         public static string ConnectionString(string database)
         {
             return string.Format("Server=127.0.0.1;Port={0};User ID=root;Password=;Database={1};AllowUserVariables=true", Port, database);
+        }
+
+        /// <summary>
+        /// Sets this server's port in the App.config connection string of that name, since the port
+        /// is known only at run time. The loaded settings are read-only, hence the reflection.
+        /// </summary>
+        public static void SetPort(string connectionName)
+        {
+            ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings[connectionName];
+            FieldInfo readOnly = typeof(ConfigurationElement).GetField("readOnly", BindingFlags.NonPublic | BindingFlags.Instance)
+                ?? typeof(ConfigurationElement).GetField("_bReadOnly", BindingFlags.NonPublic | BindingFlags.Instance);
+            readOnly.SetValue(settings, false);
+            DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = settings.ConnectionString };
+            builder["Port"] = Port;
+            settings.ConnectionString = builder.ConnectionString;
         }
 
         /// <summary>Runs SQL (a script with DELIMITER included) through the mariadb client.</summary>

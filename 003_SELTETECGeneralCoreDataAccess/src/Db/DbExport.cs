@@ -97,7 +97,7 @@ namespace SELTETEC.General.Core.DataAccess.Db
         if (File.Exists(pstrRutaArchivo)) File.Delete(pstrRutaArchivo);
 
         //Lanzar la excepción
-        throw new GenericException("FILE_ERROR", string.Format("No pudo generarse el archivo en {0}", pstrRutaArchivo, ex));
+        throw new GenericException("FILE_ERROR", string.Format("No pudo generarse el archivo en {0}", pstrRutaArchivo), ex);
       }
     }
 
@@ -296,7 +296,7 @@ namespace SELTETEC.General.Core.DataAccess.Db
     private static void ToXSV(string pstrConnectionName, DbCommand pdbcCommand, TextWriter pobjTextWriter, ushort pshrFlushCadaXLinea,
       char pchrSeparador, out ulong pintConteoRegistros)
     {
-      // The XSV header comes from the BaseColumnName of each schema row. Every header name and
+      // The XSV header comes from the name of each result column, alias included. Every header name and
       // every field value is followed by the separator, so each line ends with one. A NULL field
       // writes nothing but still writes its separator, which keeps the columns aligned. For
       // example, columns A and B with separator ';' and a row (1, NULL) produce "A;B;" and then
@@ -336,9 +336,9 @@ namespace SELTETEC.General.Core.DataAccess.Db
           //Crear el CSV con los nombres de las variables
           //-------------------------------------
           //Recorrer los campos del registro
-          foreach (DataRow prvrowEsquema in prvdbrReader.GetSchemaTable().Rows)
+          for (int intCamposIndice = 0; intCamposIndice < prvdbrReader.FieldCount; intCamposIndice++)
             //Incluir el nombre de la variable separado por el caracter
-            pobjTextWriter.Write(string.Format("{0}{1}", prvrowEsquema["BaseColumnName"].ToString(), pchrSeparador));
+            pobjTextWriter.Write(string.Format("{0}{1}", prvdbrReader.GetName(intCamposIndice), pchrSeparador));
 
           //Incluir el salto de línea del archivo
           pobjTextWriter.Write(pobjTextWriter.NewLine);

@@ -571,10 +571,10 @@ namespace SELTETEC.General.Core.DataAccess.Db
             }
             finally
             {
-                // This reads the connection from the adapter's SelectCommand. If Fill's setup
-                // failed before the assignment, SelectCommand is still null here.
-                if (objAd.SelectCommand.Connection.State == ConnectionState.Open)
-                    objAd.SelectCommand.Connection.Close();
+                // The command's own connection is read, since the adapter's SelectCommand is still
+                // null when opening the connection failed.
+                if (pdbcCommand.Connection.State == ConnectionState.Open)
+                    pdbcCommand.Connection.Close();
             }
 
             return dtbResult;
