@@ -58,10 +58,8 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
 
                     lstObj.Add(objI);
                 }
-                // The reader is closed only when it had rows; with no rows this method returns
-                // without closing it here.
-                objReader.Close();
             }
+            objReader.Close();
 
             return lstObj;
         }
@@ -135,8 +133,8 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
 
                     lstObj.Add(objI);
                 }
-                objReader.Close();
             }
+            objReader.Close();
 
             return lstObj;
         }
@@ -154,7 +152,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
         // Returns one page of Archivo records filtered by the fields of pobjI, and fills
         // TotalRowCount on the paging object passed by reference.
         int contador;
-        string condiciones;
+        string condiciones = null;
 
             /*Create command object*/
             DbCommand objCommand = DbReader.CreateCommand("SELTETEC.Object.Demos.DB.ConnectionString", CommandType.StoredProcedure);
@@ -181,7 +179,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
             // treats NULL as "no filter on this field".
             DbReader.AddParameter(ref objCommand, "pPageOffSet", pobjPagInfo.PageOffSet);
             DbReader.AddParameter(ref objCommand, "pPageRowCount", pobjPagInfo.PageRowCount);
-            DbReader.AddParameter(ref objCommand, "pCustomFields", pstrCustomFields);
+            DbReader.AddParameter(ref objCommand, "pCustomFields", condiciones);
 
             //Add parameter indicating if parameter Tema is being used
             if (pobjI.Use_Tema && !pobjI.IsNull_Tema)
@@ -304,8 +302,8 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
 
                     lstObj.Add(objInstance);
                 }
-                objReader.Close();
             }
+            objReader.Close();
 
             //Get PageInfo values
             objCommand = DbReader.CreateCommand("SELTETEC.Object.Demos.DB.ConnectionString", CommandType.StoredProcedure);
@@ -374,6 +372,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
                     pobjI.Usuario.ID = (ulong)objReader.GetInt64(intOrdinal);
                 }
             }
+            objReader.Close();
         }
 
     #endregion

@@ -26,7 +26,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
         // Returns one page of Descriptor records filtered by Nombre, and fills TotalRowCount on
         // the passed paging object.
         int contador;
-        string condiciones;
+        string condiciones = null;
 
             /*Create command object*/
             DbCommand objCommand = DbReader.CreateCommand("SELTETEC.Object.Demos.DB.ConnectionString", CommandType.StoredProcedure);
@@ -50,7 +50,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
 
             DbReader.AddParameter(ref objCommand, "pPageOffSet", pobjPagInfo.PageOffSet);
             DbReader.AddParameter(ref objCommand, "pPageRowCount", pobjPagInfo.PageRowCount);
-            DbReader.AddParameter(ref objCommand, "pCustomFields", pstrCustomFields);
+            DbReader.AddParameter(ref objCommand, "pCustomFields", condiciones);
 
             //Add parameter indicating if parameter Nombre is being used
             if (pobjI.Use_Nombre && !pobjI.IsNull_Nombre)
@@ -83,8 +83,8 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
 
                     lstObj.Add(objInstance);
                 }
-                objReader.Close();
             }
+            objReader.Close();
 
             //Get PageInfo values
             objCommand = DbReader.CreateCommand("SELTETEC.Object.Demos.DB.ConnectionString", CommandType.StoredProcedure);
@@ -119,6 +119,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
                     pobjI.Nombre = objReader.GetString(intOrdinal);
                 }
             }
+            objReader.Close();
         }
 
     #endregion

@@ -75,9 +75,8 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 
                     ls.Add(inst);
                 }
-                // Close reader
-                rd.Close();
             }
+            rd.Close();
             return ls;
         }
         #endregion
@@ -165,9 +164,8 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 
                     ls.Add(inst);
                 }
-                // Close reader
-                rd.Close();
             }
+            rd.Close();
             return ls;
         }
         #endregion
@@ -206,7 +204,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
             // the rows returned is decided by the procedure.
             DbReader.AddParameter(ref cmd, "pPageOffSet", pobjPagInfo.PageOffSet);
             DbReader.AddParameter(ref cmd, "pPageRowCount", pobjPagInfo.PageRowCount);
-            DbReader.AddParameter(ref cmd, "pCustomFields", pstrCustomFields);
+            DbReader.AddParameter(ref cmd, "pCustomFields", strCustomFields);
             // Each criterion follows the same rule. When Use_ is set and the value is present, the
             // value is sent with its ComparisonType_; otherwise an explicit NULL is sent. Every
             // parameter is always added, so the procedure always sees the full parameter list.
@@ -346,9 +344,8 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 
                     ls.Add(inst);
                 }
-                // Close reader
-                rd.Close();
             }
+            rd.Close();
             #region TotalRowCount
             // The count runs as a second command with no filter parameters. TotalRowCount is the
             // total from CSP_General_PERSO_Count, not the number of rows matching this search. It
@@ -423,6 +420,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 		            intOrdinal = rd.GetOrdinal("PERSO_EstaHabilitado");
 		            pobjI.EstaHabilitado =  rd.GetBoolean(intOrdinal);
             }
+            rd.Close();
         }
         #endregion
         #region Delete__ArrayOfUbicacionesByUbicacion

@@ -47,7 +47,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
             ls = new List<Sexo>();
             DbReader.AddParameter(ref cmd, "pPageOffSet", pobjPagInfo.PageOffSet);
             DbReader.AddParameter(ref cmd, "pPageRowCount", pobjPagInfo.PageRowCount);
-            DbReader.AddParameter(ref cmd, "pCustomFields", pstrCustomFields);
+            DbReader.AddParameter(ref cmd, "pCustomFields", strCustomFields);
             if(pobjI.Use_Abreviatura && !pobjI.IsNull_Abreviatura)
             {
                 DbReader.AddParameter(ref cmd, "pAbreviatura", pobjI.Abreviatura, System.Data.ParameterDirection.Input, pobjI.ComparisonType_Abreviatura);
@@ -85,9 +85,8 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 
                     ls.Add(inst);
                 }
-                // Close reader
-                rd.Close();
             }
+            rd.Close();
             #region TotalRowCount
             // The total comes from a separate unfiltered count procedure and does not depend on
             // the filters above.
@@ -125,6 +124,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 		            intOrdinal = rd.GetOrdinal("SEXO_Nombre");
 		            pobjI.Nombre = rd.GetString(intOrdinal);
             }
+            rd.Close();
         }
         #endregion
         #region DeleteByID

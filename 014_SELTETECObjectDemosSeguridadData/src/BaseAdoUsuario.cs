@@ -51,7 +51,7 @@ namespace SELTETEC.Object.Demos.Seguridad.DataAccesses
 			DbReader.AddParameter(ref cmd, "pPageRowCount", pobjPagInfo.PageRowCount);
 			
 
-			DbReader.AddParameter(ref cmd, "pCustomFields", pstrCustomFields);
+			DbReader.AddParameter(ref cmd, "pCustomFields", custFields);
 
 			if(pobjI.Use_Persona && pobjI.IsNull_Persona == false)
 				DbReader.AddParameter(ref cmd, "pPersona", pobjI.Persona.ID);
@@ -87,8 +87,8 @@ namespace SELTETEC.Object.Demos.Seguridad.DataAccesses
 
 					list.Add(objI);
 				}
-				reader.Close();
 			}
+			reader.Close();
 
 			///Get MaxRowCount for paggination info.
 			cmd= DbReader.CreateCommand(ConnectionString, CommandType.StoredProcedure);
@@ -129,6 +129,7 @@ namespace SELTETEC.Object.Demos.Seguridad.DataAccesses
 				ordinal= reader.GetOrdinal("USER_Contrasena");
 				pobjI.Contrasena= reader.GetString(ordinal);
 			}
+			reader.Close();
 		}
 
 		/// <summary>

@@ -567,14 +567,12 @@ namespace SELTETEC.General.Core.DataAccess.Db
             {
                 // Any failure, including the paging arithmetic, is rethrown wrapped together with
                 // the command so the caller can see the SQL and its parameters.
-                throw new DbGenericException(objException, objAd.SelectCommand);
+                throw new DbGenericException(objException, pdbcCommand);
             }
             finally
             {
-                // This reads the connection from the adapter's SelectCommand. If Fill's setup
-                // failed before the assignment, SelectCommand is still null here.
-                if (objAd.SelectCommand.Connection.State == ConnectionState.Open)
-                    objAd.SelectCommand.Connection.Close();
+                if (pdbcCommand.Connection.State == ConnectionState.Open)
+                    pdbcCommand.Connection.Close();
             }
 
             return dtbResult;
