@@ -433,8 +433,12 @@ namespace SELTETEC.Object.DataBaseGenerator
 		/// <returns>Regresa la cadena que contiene la Lista de Columnas de la Tabla</returns>
 		protected string GenerateListColumns(XmlObject pobjObject)
 		{
-			bool blnFound = false;
+			// The ID goes first, so every member column is written after a comma.
+			bool blnFound = true;
 			StringBuilder stbEntitiesColumns = new StringBuilder();
+
+			stbEntitiesColumns.Append("\n\t\t").Append(NamesSeparator).Append(pobjObject.Alias).Append(NamesSeparator);
+			stbEntitiesColumns.Append(".ID AS ").Append(pobjObject.Alias).Append("_ID");
 
 			foreach (XmlMember objMember in pobjObject.Members)
 			{
@@ -455,9 +459,9 @@ namespace SELTETEC.Object.DataBaseGenerator
 							stbEntitiesColumns.Append(",");
 						}
 
-						stbEntitiesColumns.Append("ID").Append(objMember.Name);
-						stbEntitiesColumns.Append(" AS ").Append(pobjObject.Alias).Append("_");
-						stbEntitiesColumns.Append(objMember.Alias);
+						stbEntitiesColumns.Append(NamesSeparator).Append(pobjObject.Alias).Append(NamesSeparator).Append(".ID").Append(objMember.Name);
+						stbEntitiesColumns.Append(" AS ").Append(pobjObject.Alias).Append("_ID");
+						stbEntitiesColumns.Append(objMember.CustomType);
 
 						blnFound = true;
 					}
@@ -471,9 +475,9 @@ namespace SELTETEC.Object.DataBaseGenerator
 						stbEntitiesColumns.Append(",");
 					}
 
-					stbEntitiesColumns.Append(objMember.Name);
+					stbEntitiesColumns.Append(NamesSeparator).Append(pobjObject.Alias).Append(NamesSeparator).Append(".").Append(objMember.Name);
 					stbEntitiesColumns.Append(" AS ").Append(pobjObject.Alias).Append("_");
-					stbEntitiesColumns.Append(objMember.Alias);
+					stbEntitiesColumns.Append(objMember.Name);
 
 					blnFound = true;
 				}
@@ -957,11 +961,18 @@ namespace SELTETEC.Object.DataBaseGenerator
 					// Each column writer prefixes its own comma, which is why the key column has
 					// none after it. The first member is read by index, so an object reaching this
 					// point is expected to have at least one member.
+					int intFirstColumn = stbSql.Length;
 					AddColumn(ref stbSql, objObject, objObject.Members[0]);
 
 					for (int i = 1; i < objObject.Members.Count; i++)
 					{
 						AddColumn(ref stbSql, objObject, objObject.Members[i]);
+					}
+
+					// Without a key column the first column's comma would follow the "(".
+					if (!objObject.IDType.HasValue)
+					{
+						stbSql.Remove(intFirstColumn, 1);
 					}
 
 					// The primary key constraint is written after all columns and only when the
@@ -1078,12 +1089,12 @@ namespace SELTETEC.Object.DataBaseGenerator
 			foreach (string strMemberName in pobjUniqueRule.Members)
 			{
 				XmlMember objMember = pobjObject[strMemberName];
-				// A member with a custom type is stored as an "ID" + type column, so that column
-				// name is used; a member with type "Cust" gives "IDCust", any other member its own
+				// A member with a custom type is stored as an "ID" + member name column, so that
+				// column name is used; a member "Cust" gives "IDCust", any other member its own
 				// name.
 				if (!string.IsNullOrEmpty(objMember.CustomType))
 				{
-					clmColumnNames.Add("ID" + objMember.CustomType);
+					clmColumnNames.Add("ID" + objMember.Name);
 				}
 				else
 				{
@@ -1138,7 +1149,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 					return string.Empty;
 				}
 
-				strBasicParameterName = "ID" + pobjMember.Name;
+				strBasicParameterName = pobjMember.Name;
 			}
 			else
 			{

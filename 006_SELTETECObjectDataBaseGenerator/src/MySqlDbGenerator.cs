@@ -162,7 +162,7 @@ namespace SELTETEC.Object.DataBaseGenerator
                     strSql += GenerateNumericInfo(pbytNumericPrecision, pbytNumericScale);
                     break;
                 case ValueTypes.Integer:
-                    strSql = "MEDIUMINT";
+                    strSql = "INT";
                     strSql += GenerateNumericInfo(pbytNumericPrecision, pbytNumericScale);
                     break;
                 case ValueTypes.Long:
@@ -173,7 +173,7 @@ namespace SELTETEC.Object.DataBaseGenerator
                     strSql = "SMALLINT";
                     break;
                 case ValueTypes.UnsignedInteger:
-                    strSql = "MEDIUMINT";
+                    strSql = "INT";
                     strSql += GenerateNumericInfo(pbytNumericPrecision, pbytNumericScale);
                     strSql += " UNSIGNED";
                     break;
@@ -218,7 +218,7 @@ namespace SELTETEC.Object.DataBaseGenerator
                         break;
 
                     case IDTypes.UInt:
-                        strSql = "MEDIUMINT";
+                        strSql = "INT";
                         break;
 
                     case IDTypes.UShort:
@@ -273,7 +273,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 
         protected override void AddForeignConstraint(ref StringBuilder pstbSql, XmlObject pobjRefObject, XmlMember pobjMember, XmlObject pobjExtRefObject)
         {
-            pstbSql.AppendFormat("CONSTRAINT {0}FK_{2}_{3}_{4}{0} FOREIGN KEY ({0}ID{1}{0}) REFERENCES {5} ({0}ID{0})", this.NamesSeparator, pobjExtRefObject.Name, pobjRefObject.Alias, pobjExtRefObject.Alias, pobjMember.Alias, this.GenerateTableName(pobjExtRefObject));
+            pstbSql.AppendFormat("CONSTRAINT {0}FK_{2}_{3}_{4}{0} FOREIGN KEY ({0}ID{1}{0}) REFERENCES {5} ({0}ID{0})", this.NamesSeparator, pobjRefObject.IsArray ? pobjExtRefObject.Name : pobjMember.Name, pobjRefObject.Alias, pobjExtRefObject.Alias, pobjMember.Alias, this.GenerateTableName(pobjExtRefObject));
         }
 
         protected override void AddForeignColumn(ref StringBuilder pstbSql, XmlObject pobjObject)
@@ -347,61 +347,44 @@ namespace SELTETEC.Object.DataBaseGenerator
 
             stbSqlParams = new StringBuilder();
 
-            stbSqlParams.Append("\n\t");
-            stbSqlParams.Append(this.GenerateSPParameterID(pobjObject.IDType, pobjObject.IDLength));
-            stbSqlParams.Append("\n\t");
-            stbSqlParams.Append(",");
-            stbSqlParams.Append(this.GenerateSPParameter("UseFilter_ID", ValueTypes.Bool));
-
             foreach (XmlMember objMember in pobjObject.Members)
             {
-                strOptional = this.GenerateSPParameter(objMember);
+                // un texto del filtro puede llevar comodines %, por lo que no se limita su largo
+                strOptional = objMember.Type == ValueTypes.String ? this.GenerateSPParameter(objMember.Name, ValueTypes.String) : this.GenerateSPParameter(objMember);
                 if (!string.IsNullOrEmpty(strOptional))
                 {
                     stbSqlParams.Append("\n\t");
                     stbSqlParams.Append(",");
                     stbSqlParams.Append(strOptional);
-                    stbSqlParams.Append("\n\t");
-                    stbSqlParams.Append(",");
-                    stbSqlParams.Append(this.GenerateSPParameter("UseFilter_" + objMember.Name, ValueTypes.Byte));
                 }
             }
 
             return stbSqlParams.ToString();
         }
 
-        private string GenerateObjectConditionsConcat(XmlObject pobjObject)
+        private string GenerateObjectConditionsConcat(XmlObject pobjObject, out string pstrUsing)
         {
             StringBuilder stbSqlParams;
+            string strColumn;
 
             stbSqlParams = new StringBuilder();
+            pstrUsing = string.Empty;
 
-            // filtro por id
-            stbSqlParams.Append("\n\t\t");
-            stbSqlParams.Append(String.Format("IF {0}pUseFilter_ID = 0 OR {0}pUseFilter_ID IS NULL THEN", this.ParamsSeparator));
-            stbSqlParams.Append("\n\t\t\t");
-            stbSqlParams.Append(String.Format("SET @strQuery = CONCAT (@strQuery, ' AND {0}{1}_ID{0} = {2}pID');", this.NamesSeparator, pobjObject.Alias, this.ParamsSeparator));
-            stbSqlParams.Append("\n\t\t");
-            stbSqlParams.AppendLine("END IF;");
-
-            // el resto de filtros
+            // un parametro nulo no filtra; un texto se compara con LIKE (admite %), lo demas con =.
+            // El valor llega a la sentencia preparada como parametro (USING), dos veces.
             foreach (XmlMember objMember in pobjObject.Members)
             {
-                // agrega el filtro igual
-                stbSqlParams.Append("\n\t\t");
-                stbSqlParams.Append(String.Format("IF {0}pUseFilter_{1} IS NULL OR {0}pUseFilter_{1} = 0 THEN", this.ParamsSeparator, objMember.Name));
-                stbSqlParams.Append("\n\t\t\t");
-                stbSqlParams.Append(String.Format("SET @strQuery = CONCAT (@strQuery, ' AND {0}{1}_{3}{0} = {2}p{3}');", this.NamesSeparator, pobjObject.Alias, this.ParamsSeparator, objMember.Name));
-                stbSqlParams.Append("\n\t\t");
-                stbSqlParams.AppendLine("END IF;");
+                strColumn = GenerateColumnName(objMember, false);
+                if (string.IsNullOrEmpty(strColumn))
+                {
+                    continue;
+                }
 
-                // agrega el filtro diferente
-                stbSqlParams.Append("\n\t\t");
-                stbSqlParams.Append(String.Format("IF {0}pUseFilter_{1} > 0 THEN", this.ParamsSeparator, objMember.Name));
-                stbSqlParams.Append("\n\t\t\t");
-                stbSqlParams.Append(String.Format("SET @strQuery = CONCAT (@strQuery, ' AND {0}{1}_{3}{0} LIKE {2}p{3}');", this.NamesSeparator, pobjObject.Alias, this.ParamsSeparator, objMember.Name));
-                stbSqlParams.Append("\n\t\t");
-                stbSqlParams.AppendLine("END IF;");
+                stbSqlParams.Append("\n\t");
+                stbSqlParams.Append(String.Format("SET @{0} = {0};", this.GenerateSPParameterName(objMember)));
+                stbSqlParams.Append("\n\t");
+                stbSqlParams.Append(String.Format("SET @strQuery = CONCAT (@strQuery, ' AND (? IS NULL OR {0}{1}{0}.{0}{2}{0} {3} ?)');", this.NamesSeparator, pobjObject.Alias, strColumn, objMember.Type == ValueTypes.String ? "LIKE" : "="));
+                pstrUsing += String.Format("@{0}, @{0}, ", this.GenerateSPParameterName(objMember));
             }
 
             return stbSqlParams.ToString();
@@ -412,12 +395,10 @@ namespace SELTETEC.Object.DataBaseGenerator
         protected override void AddCreateSPCount(XmlObject pobjObject)
         {
             this.AddStartSP(pobjObject, "Count");
-            _Writer.Write(GenerateObjectParameters(pobjObject));
             _Writer.WriteLine("\n)");
             _Writer.WriteLine("BEGIN");
             _Writer.Write("\n\t");
-            _Writer.WriteLine("SET @strQuery = 'SELECT COUNT (ID) AS {1}{2}_Count{1} FROM {0} AS {1}{2}{1} WHERE 1 = 1';", this.GenerateTableName(pobjObject), this.NamesSeparator, pobjObject.Alias);
-            _Writer.Write(this.GenerateObjectConditionsConcat(pobjObject));
+            _Writer.WriteLine("SET @strQuery = 'SELECT COUNT(ID) AS {1}{2}_Count{1} FROM {0} AS {1}{2}{1}';", this.GenerateTableName(pobjObject), this.NamesSeparator, pobjObject.Alias);
             _Writer.Write("\n\t");
             _Writer.Write("PREPARE QUERY FROM @strQuery;");
             _Writer.Write("\n\t");
@@ -427,10 +408,10 @@ namespace SELTETEC.Object.DataBaseGenerator
 
         protected override void AddCreateSPSelect(XmlObject pobjObject)
         {
+            string strUsing;
+
             AddStartSP(pobjObject, "Select");
-            _Writer.Write(GenerateObjectParameters(pobjObject));
             _Writer.Write("\n\t");
-            _Writer.Write(",");
             _Writer.Write(GenerateSPParameter("PageOffSet", ValueTypes.UnsignedInteger));
             _Writer.Write("\n\t");
             _Writer.Write(",");
@@ -438,6 +419,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write("\n\t");
             _Writer.Write(",");
             _Writer.Write(GenerateSPParameter("CustomFields", ValueTypes.String));
+            _Writer.Write(GenerateObjectParameters(pobjObject));
             _Writer.WriteLine("\n)");
             _Writer.WriteLine("BEGIN");
 
@@ -446,14 +428,13 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write("\n\t");
             _Writer.Write("IF {0}pCustomFields IS NOT NULL THEN", ParamsSeparator);
             _Writer.Write("\n\t\t");
-            _Writer.Write("SET @strQuery = CONCAT (@strQuery, {0}pCustomFields);", ParamsSeparator);
+            _Writer.Write("SET @strQuery = CONCAT (@strQuery, ' ', {0}pCustomFields);", ParamsSeparator);
             _Writer.Write("\n\t");
             _Writer.WriteLine("ELSE");
             _Writer.Write("\n\t\t");
-            _Writer.Write("SET @strQuery = '");
-            _Writer.Write("{0}ID{0} AS {0}{1}_ID{0},", NamesSeparator, pobjObject.Alias);
+            _Writer.Write("SET @strQuery = CONCAT (@strQuery, '");
             _Writer.Write(this.GenerateListColumns(pobjObject));
-            _Writer.WriteLine("';");
+            _Writer.WriteLine("');");
             _Writer.Write("\n\t");
             _Writer.WriteLine("END IF;");
 
@@ -462,7 +443,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write(" FROM {0} AS {1}{2}{1}", this.GenerateTableName(pobjObject), NamesSeparator, pobjObject.Alias);
             _Writer.WriteLine(" WHERE 1 = 1');"); // termina el código acumulado de la funcion CONCAT
 
-            _Writer.Write(GenerateObjectConditionsConcat(pobjObject));
+            _Writer.Write(GenerateObjectConditionsConcat(pobjObject, out strUsing));
 
             _Writer.Write("\n\t");
             _Writer.WriteLine("SET @strQuery = CONCAT (@strQuery, ' LIMIT ?, ?');"); // agrega el limite segun sea el caso
@@ -473,7 +454,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write("\n\t");
             _Writer.Write("PREPARE QUERY FROM @strQuery;");
             _Writer.Write("\n\t");
-            _Writer.Write("EXECUTE QUERY USING @intPageOffSet, @intPageRowCount;");
+            _Writer.Write("EXECUTE QUERY USING {0}@intPageOffSet, @intPageRowCount;", strUsing);
             AddEndSP();
         }
 
@@ -493,7 +474,7 @@ namespace SELTETEC.Object.DataBaseGenerator
         {
             AddStartSP(pobjObject, "SelectByID");
             _Writer.Write("\n\t");
-            _Writer.Write(GenerateSPParameterID(pobjObject.IDType, pobjObject.IDLength));
+            _Writer.Write(GenerateSPParameterID("intID", pobjObject.IDType, pobjObject.IDLength, ParameterDirection.InputOutput));
             _Writer.WriteLine("\n)");
             _Writer.WriteLine("BEGIN");
             _Writer.Write("\n\t");
@@ -502,7 +483,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write("\n\t");
             _Writer.Write("FROM {0} AS {1}{2}{1}", GenerateTableName(pobjObject), NamesSeparator, pobjObject.Alias);
             _Writer.Write("\n\t");
-            _Writer.Write("WHERE ID = {0}pID;", ParamsSeparator);
+            _Writer.Write("WHERE ID = {0}pintID;", ParamsSeparator);
 
             AddEndSP();
         }
@@ -520,15 +501,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.WriteLine("BEGIN");
             _Writer.Write("\n\t");
             _Writer.Write("SELECT");
-
-            _Writer.Write("\n\t\t");
-            _Writer.Write("{0}ID{0} AS {0}{1}_ID{0}", NamesSeparator, pobjObject.Alias);
-
-            _Writer.Write("\n\t\t");
-            _Writer.Write(",{0}{1}{0} AS {0}{2}_{3}{0}", NamesSeparator, pobjObject[pobjObject.NameMember].Name, pobjObject.Alias, pobjObject[pobjObject.NameMember].Alias);
-
-            _Writer.Write("\n\t\t");
-            _Writer.Write(",{0}{1}{0} AS {0}{2}_{3}{0}", NamesSeparator, pobjObject[pobjObject.AbreviatureMember].Name, pobjObject.Alias, pobjObject[pobjObject.AbreviatureMember].Alias);
+            _Writer.Write(GenerateListColumns(pobjObject));
 
             _Writer.Write("\n\t");
             _Writer.Write("FROM");
@@ -551,8 +524,12 @@ namespace SELTETEC.Object.DataBaseGenerator
 
             foreach (XmlMember objMember in pobjObject.Members)
             {
-                _Writer.Write("\n\t");
-                _Writer.Write(",{0}", GenerateSPParameter(objMember));
+                strMember = GenerateSPParameter(objMember);
+                if (!string.IsNullOrEmpty(strMember))
+                {
+                    _Writer.Write("\n\t");
+                    _Writer.Write(",{0}", strMember);
+                }
             }
 
             _Writer.WriteLine("\n)");
@@ -645,7 +622,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.WriteLine("\n)");
             _Writer.WriteLine("BEGIN");
             _Writer.Write("\n\t");
-            _Writer.Write("INSERT INTO {0}", GenerateTableNameForRefArray(pobjObject, pobjMember, pobjExtRefObject));
+            _Writer.Write("INSERT INTO {0}", GenerateTableNameForRefArray(pobjObject, pobjMember, this.ObjectSetManager.GetObjectBy(pobjMember)));
             _Writer.Write("\n\t(");
             _Writer.Write("\n\t\t");
             _Writer.Write("ID{0}, ID{1}", pobjObject.Name, pobjExtRefObject.Name);
@@ -668,7 +645,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.WriteLine("\n)");
             _Writer.WriteLine("BEGIN");
             _Writer.Write("\n\t");
-            _Writer.Write("DELETE FROM {0} WHERE ID{1} = pID{1};", GenerateTableNameForRefArray(pobjObject, pobjMember, pobjExtRefObject), pobjExtRefObject.Name);
+            _Writer.Write("DELETE FROM {0} WHERE ID{1} = pID{1};", GenerateTableNameForRefArray(pobjObject, pobjMember, this.ObjectSetManager.GetObjectBy(pobjMember)), pobjExtRefObject.Name);
 
             this.AddEndSP();
         }
@@ -681,7 +658,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.WriteLine("\n)");
             _Writer.WriteLine("BEGIN");
             _Writer.Write("\n\t");
-            _Writer.Write("DELETE FROM {0} WHERE ID{1} = pID{1};", GenerateTableNameForRefArray(pobjObject, pobjMember, pobjExtRefObject), pobjObject.Name);
+            _Writer.Write("DELETE FROM {0} WHERE ID{1} = pID{1};", GenerateTableNameForRefArray(pobjObject, pobjMember, this.ObjectSetManager.GetObjectBy(pobjMember)), pobjObject.Name);
 
             this.AddEndSP();
         }
@@ -699,7 +676,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write("\n\t");
             _Writer.Write("FROM {0} AS {1}{2}{1}", GenerateTableName(pobjExtRefObject), NamesSeparator, pobjExtRefObject.Alias);
             _Writer.Write("\n\t");
-            _Writer.Write("INNER JOIN {0} AS {1}AxB{1}", GenerateTableNameForRefArray(pobjObject, pobjMember, pobjExtRefObject), NamesSeparator);
+            _Writer.Write("INNER JOIN {0} AS {1}AxB{1}", GenerateTableNameForRefArray(pobjObject, pobjMember, this.ObjectSetManager.GetObjectBy(pobjMember)), NamesSeparator);
             _Writer.Write("\n\t\t");
             _Writer.Write("ON {1}.{0}ID{0} = {0}AxB{0}.{0}ID{2}{0}", NamesSeparator, pobjExtRefObject.Alias, pobjExtRefObject.Name);
             _Writer.Write("\n\t");
@@ -721,7 +698,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write("\n\t");
             _Writer.Write("FROM {0} AS {1}{2}{1}", GenerateTableName(pobjObject), NamesSeparator, pobjObject.Alias);
             _Writer.Write("\n\t");
-            _Writer.Write("INNER JOIN {0} AS {1}AxB{1}", GenerateTableNameForRefArray(pobjObject, pobjMember, pobjExtRefObject), NamesSeparator);
+            _Writer.Write("INNER JOIN {0} AS {1}AxB{1}", GenerateTableNameForRefArray(pobjObject, pobjMember, this.ObjectSetManager.GetObjectBy(pobjMember)), NamesSeparator);
             _Writer.Write("\n\t\t");
             _Writer.Write("ON {1}.{0}ID{0} = {0}AxB{0}.{0}ID{2}{0}", NamesSeparator, pobjObject.Alias, pobjObject.Name);
             _Writer.Write("\n\t");
@@ -815,12 +792,12 @@ namespace SELTETEC.Object.DataBaseGenerator
         protected override string GenerateStartSPParameter(string pstrBasicParameterName, ParameterDirection penuParameterDirection)
         {
             string strSql;
-            pstrBasicParameterName = this.GenerateSPParameterName(pstrBasicParameterName);
 
             if (string.IsNullOrEmpty(pstrBasicParameterName))
             {
                 return string.Empty;
             }
+            pstrBasicParameterName = this.GenerateSPParameterName(pstrBasicParameterName);
 
             switch (penuParameterDirection)
             {

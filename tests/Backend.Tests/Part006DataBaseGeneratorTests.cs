@@ -24,5 +24,13 @@ namespace Backend.Tests
                 Assert.Contains("CREATE PROCEDURE `seltetec`.`" + procedure + "`", sql);
             Assert.DoesNotContain("CSP_General_SEXO_SelectList", sql);
         }
+
+        [Fact]
+        public void ScriptOfTheDemoSetsLoadsIntoMariaDb()
+        {
+            Assert.NotEmpty(DemoDatabase.Script);
+            string procedures = MariaDbServer.RunScript("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = 'seltetec';");
+            Assert.Contains("\n61\n", procedures);
+        }
     }
 }

@@ -37,6 +37,9 @@ namespace Backend.Tests
             Assert.Contains("CREATE DATABASE IF NOT EXISTS SELTETEC;", sql);
             foreach (string table in new[] { "General.Persona", "General.PERSO.UBIS_General.UBIS", "Seguridad.Usuario", "CMS.Imagen" })
                 Assert.Contains("CREATE TABLE IF NOT EXISTS `SELTETEC`.`" + table + "`", sql);
+            // It loads without a USE, and loads again over what it created.
+            MariaDbServer.RunScript(sql);
+            MariaDbServer.RunScript(sql);
         }
     }
 }

@@ -386,11 +386,15 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 						}
 
 						/// Tipos o Columnas
+						int intFirstColumn = stbSql.Length;
 						this.BasicAddColumn(ref stbSql, pobjObject, pobjObject.Members[0]);
 						for (int intI = 1; intI < pobjObject.Members.Count; intI++)
 						{
 							this.BasicAddColumn(ref stbSql, pobjObject, pobjObject.Members[intI]);	
 						}
+						// Sin columna ID, la coma de la primera columna quedaria tras el "("
+						if (!pobjObject.IDType.HasValue)
+							stbSql.Remove(intFirstColumn, 1);
 
 						/// Primary Key
 						if (pobjObject.IDType.HasValue)
@@ -402,15 +406,13 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 						// before the unique and only-one rules.
 						stbSql.Append(stbExtraFKs.ToString());
 
-						/// Reglas
+						/// Reglas (el proveedor escribe la coma de la restriccion que agregue)
 						pobjObject.UniqueRules.ForEach(pobjUniqueRule =>
 							{
-								stbSql.Append(",\n\t");
 								this.AddUniqueConstraint(ref stbSql, pobjUniqueRule);
 							});
 						pobjObject.OnlyOneRules.ForEach(pobjOnlyOneRule =>
 							{
-								stbSql.Append(",\n\t");
 								this.AddOnlyOneConstraint(ref stbSql, pobjOnlyOneRule);
 							});
 

@@ -101,7 +101,7 @@ namespace SELTETEC.Object.XmlRepresenter.Db
                     this.AddNumericInfo(ref pstbSql, pbytNumericPrecision, pbytNumericScale);
                     break;
                 case ValueTypes.Integer:
-                    pstbSql.Append("MEDIUMINT");
+                    pstbSql.Append("INT");
                     this.AddNumericInfo(ref pstbSql, pbytNumericPrecision, pbytNumericScale);
                     break;
                 case ValueTypes.Long:
@@ -112,7 +112,7 @@ namespace SELTETEC.Object.XmlRepresenter.Db
                     pstbSql.Append("SMALLINT");
                     break;
                 case ValueTypes.UnsignedInteger:
-                    pstbSql.Append("MEDIUMINT");
+                    pstbSql.Append("INT");
                     this.AddNumericInfo(ref pstbSql, pbytNumericPrecision, pbytNumericScale);
                     pstbSql.Append(" UNSIGNED");
                     break;
@@ -170,7 +170,7 @@ namespace SELTETEC.Object.XmlRepresenter.Db
                     pstbSql.Append("TINYINT");
                     break;
                 case IDTypes.UInt:
-                    pstbSql.Append("MEDIUMINT");
+                    pstbSql.Append("INT");
                     break;
                 case IDTypes.ULong:
                     pstbSql.Append("BIGINT");
@@ -198,29 +198,31 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 
         protected override void AddForeignConstraint(ref StringBuilder pstbSql, XmlObject pobjRefObject, XmlMember pobjRefMember, XmlObject pobjExtRefObject)
         {
-            // The column is "ID" plus the referenced object's Name. The target `Set.Name` carries
-            // no database prefix, so it only resolves when the script runs in the database it
-            // creates. With aliases A, B and member alias C, the constraint name is FK_A_B_C.
-            pstbSql.AppendFormat("CONSTRAINT {0}FK_{2}_{3}_{4}{0} FOREIGN KEY ({0}ID{1}{0}) REFERENCES {0}{5}.{1}{0} ({0}ID{0})",
-                this.NamesSeparator, pobjExtRefObject.Name, pobjRefObject.Alias, pobjExtRefObject.Alias, pobjRefMember.Alias, pobjExtRefObject.SetName);
+            // The column is "ID" plus the member's Name for a reference member, and "ID" plus the
+            // referenced object's Name in a collection's link table (whose member is the array).
+            // With set S, aliases A, B and member alias C, the constraint name is FK_S.A_B_C: an
+            // alias is unique only inside its set, while the name must be unique in the database.
+            pstbSql.AppendFormat("CONSTRAINT {0}FK_{8}.{2}_{3}_{4}{0} FOREIGN KEY ({0}ID{6}{0}) REFERENCES {0}{7}{0}.{0}{5}.{1}{0} ({0}ID{0})",
+                this.NamesSeparator, pobjExtRefObject.Name, pobjRefObject.Alias, pobjExtRefObject.Alias, pobjRefMember.Alias, pobjExtRefObject.SetName,
+                pobjRefMember.CustomType == pobjExtRefObject.Name ? pobjRefMember.Name : pobjExtRefObject.Name, this.DataBaseName, pobjRefObject.SetName);
         }
         protected override void AddForeignConstraint(ref StringBuilder pstbSql, XmlObject pobjRefObject, String pstrExtRefObjectAlias)
         {
             // The name is built from the referencing object's alias and the given alias. The
             // column and target, though, come from pobjRefObject itself, so this points back at
             // that object's own table.
-            pstbSql.AppendFormat("CONSTRAINT {0}FK_{2}_{3}{0} FOREIGN KEY ({0}ID{1}{0}) REFERENCES {0}{4}.{1}{0} ({0}ID{0})",
-                this.NamesSeparator, pobjRefObject.Name, pobjRefObject.Alias, pstrExtRefObjectAlias, pobjRefObject.SetName);
+            pstbSql.AppendFormat("CONSTRAINT {0}FK_{4}.{2}_{3}{0} FOREIGN KEY ({0}ID{1}{0}) REFERENCES {0}{5}{0}.{0}{4}.{1}{0} ({0}ID{0})",
+                this.NamesSeparator, pobjRefObject.Name, pobjRefObject.Alias, pstrExtRefObjectAlias, pobjRefObject.SetName, this.DataBaseName);
         }
 
         protected override void AddOnlyOneConstraint(ref StringBuilder pstbSql, OnlyOneRule pobjOnlyOneRule)
         {
-            // Nothing to do. MySQL doesn't support Groups
+            // Nothing to do (so no comma either). MySQL doesn't support Groups
         }
 
         protected override void AddUniqueConstraint(ref StringBuilder pstbSql, UniqueRule pobjUniqueRule)
         {
-            // Nothing to do. MySQL doesn't support Groups
+            // Nothing to do (so no comma either). MySQL doesn't support Groups
         }
 
         protected override void AddForeignColumn(ref StringBuilder pstbSql, String pstrColumnName, ValueTypes pobjValueType, UInt16? pshrApplicableLength, Byte? pbytNumericPrecision, Byte? pbytNumericScale)

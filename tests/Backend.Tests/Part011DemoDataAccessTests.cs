@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using SELTETEC.General.Util.General;
+using SELTETEC.Object.Demos.General.DataAccesses;
+using SELTETEC.Object.Demos.General.Entities;
+using Xunit;
+
+namespace Backend.Tests
+{
+    /// <summary>The demo data accesses against the database of 006's script (one class, so they run one after another).</summary>
+    public class Part011DemoDataAccessTests
+    {
+        public Part011DemoDataAccessTests()
+        {
+            Assert.NotEmpty(DemoDatabase.Script);
+        }
+
+        [Fact]
+        public void SexoInsertsUpdatesSelectsCountsAndDeletes()
+        {
+            PaggingInfo page = new PaggingInfo { PageRowCount = 1 };
+            BaseAdoSexo.Select(new Sexo(), ref page);
+            uint before = page.TotalRowCount.Value;
+
+            Sexo femenino = new Sexo { Abreviatura = "F", Nombre = "Femenina" };
+            Sexo masculino = new Sexo { Abreviatura = "M", Nombre = "Masculino" };
+            BaseAdoSexo.InsertUpdate(ref femenino);
+            BaseAdoSexo.InsertUpdate(ref masculino);
+            femenino.Nombre = "Femenino";
+            byte id = femenino.ID;
+            BaseAdoSexo.InsertUpdate(ref femenino);
+            Assert.Equal(id, femenino.ID);
+
+            List<Sexo> found = BaseAdoSexo.Select(new Sexo { Nombre = "%ino", ComparisonType_Nombre = ComparisonTypes.LikeLeft }, ref page);
+            Assert.Equal(new[] { "Femenino" }, found.ConvertAll(s => s.Nombre));
+            Assert.Equal(before + 2, page.TotalRowCount);
+            page.PageIndex = 1;
+            Assert.Equal("M", Assert.Single(BaseAdoSexo.Select(new Sexo { Nombre = "%ino", ComparisonType_Nombre = ComparisonTypes.LikeLeft }, ref page)).Abreviatura);
+
+            Sexo read = new Sexo { ID = masculino.ID };
+            BaseAdoSexo.SelectByID(ref read);
+            Assert.Equal("Masculino", read.Nombre);
+
+            BaseAdoSexo.DeleteByID(femenino);
+            BaseAdoSexo.DeleteByID(masculino);
+            page.PageIndex = 0;
+            Assert.Empty(BaseAdoSexo.Select(new Sexo { Abreviatura = "F" }, ref page));
+            Assert.Equal(before, page.TotalRowCount);
+        }
+
+        [Fact]
+        public void PersonaWithItsUbicacionesInsertsUpdatesSelectsLinksUnlinksAndDeletes()
+        {
+            // An ID above MEDIUMINT's range, and the rows Persona refers to, which no demo data access writes.
+            MariaDbServer.RunScript("ALTER TABLE General_Persona AUTO_INCREMENT = 20000000;" +
+                "INSERT IGNORE INTO General_TipoIdentificacion (ID, Abreviatura, Nombre) VALUES (1, 'CC', 'Cedula');" +
+                "INSERT IGNORE INTO General_Ubicacion (ID, Direccion, EsLaPrincipal, EstaHabilitado) VALUES (5000000000, 'Calle 1', 1, 1);", "seltetec");
+            Ubicacion ubicacion = new Ubicacion { ID = 5000000000 };
+            Sexo sexo = new Sexo { Abreviatura = "X", Nombre = "Otro" };
+            BaseAdoSexo.InsertUpdate(ref sexo);
+            PaggingInfo page = new PaggingInfo { PageRowCount = 10 };
+            BaseAdoPersona.Select(new Persona(), ref page);
+            uint before = page.TotalRowCount.Value;
+
+            Persona persona = new Persona
+            {
+                TipoIdentificacion = new TipoIdentificacion { ID = 1 }, NumeroIdentificacion = "1234567", PrimerNombre = "Ana",
+                PrimerApellido = "Lopez", CorreoElectronico = "ana@example.com", FechaNacimiento = new DateTime(1990, 5, 17), Sexo = sexo, EstaHabilitado = true
+            };
+            BaseAdoPersona.InsertUpdate(ref persona);
+            Assert.True(persona.ID > 16777215);
+            persona.SegundoNombre = "Maria";
+            BaseAdoPersona.InsertUpdate(ref persona);
+            BaseAdoPersona.Insert_ArrayOfUbicaciones(persona, ubicacion);
+
+            Persona found = Assert.Single(BaseAdoPersona.Select(new Persona { PrimerApellido = "Lop%", ComparisonType_PrimerApellido = ComparisonTypes.LikeRight, Sexo = sexo }, ref page));
+            Assert.Equal(new object[] { persona.ID, "Maria", sexo.ID, "Calle 1" }, new object[] { found.ID, found.SegundoNombre, found.Sexo.ID, Assert.Single(found.Ubicaciones).Direccion });
+            Assert.Equal(before + 1, page.TotalRowCount);
+            page.PageIndex = 1;
+            Assert.Empty(BaseAdoPersona.Select(new Persona { PrimerApellido = "Lopez" }, ref page));
+
+            Persona read = new Persona { ID = persona.ID };
+            BaseAdoPersona.SelectByID(ref read);
+            Assert.Equal(new DateTime(1990, 5, 17), read.FechaNacimiento);
+            Assert.Equal(persona.ID, Assert.Single(BaseAdoPersona.SelectSelfArrayOf_Persona_By_Ubicaciones(ubicacion)).ID);
+
+            BaseAdoPersona.Delete_ArrayOfUbicacionesByPersona(persona);
+            Assert.Empty(BaseAdoPersona.SelectRefArrayOf_Ubicaciones_By_Persona(persona));
+            BaseAdoPersona.Insert_ArrayOfUbicaciones(persona, ubicacion);
+            BaseAdoPersona.Delete_ArrayOfUbicacionesByUbicacion(ubicacion);
+            Assert.Empty(BaseAdoPersona.SelectRefArrayOf_Ubicaciones_By_Persona(persona));
+
+            BaseAdoPersona.DeleteByID(persona);
+            page.PageIndex = 0;
+            Assert.Empty(BaseAdoPersona.Select(new Persona { NumeroIdentificacion = "1234567" }, ref page));
+            Assert.Equal(before, page.TotalRowCount);
+        }
+    }
+}
