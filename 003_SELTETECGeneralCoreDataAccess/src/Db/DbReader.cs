@@ -567,7 +567,7 @@ namespace SELTETEC.General.Core.DataAccess.Db
             {
                 // Any failure, including the paging arithmetic, is rethrown wrapped together with
                 // the command so the caller can see the SQL and its parameters.
-                throw new DbGenericException(objException, objAd.SelectCommand);
+                throw new DbGenericException(objException, pdbcCommand);
             }
             finally
             {
