@@ -14,8 +14,17 @@ namespace Backend.Tests
 
         private static readonly Lazy<string> _Script = new Lazy<string>(Load);
 
-        /// <summary>The script that was loaded.</summary>
-        public static string Script { get { return _Script.Value; } }
+        /// <summary>The script that was loaded. The port is set again on every read, since Mono may reload the
+        /// configuration during the run (once System.Web has run), losing what was set before.</summary>
+        public static string Script
+        {
+            get
+            {
+                string strScript = _Script.Value;
+                MariaDbServer.SetPort(ConnectionStringName);
+                return strScript;
+            }
+        }
 
         private static string Load()
         {
@@ -25,8 +34,6 @@ namespace Backend.Tests
             manager.Close();
             string sql = new MySqlDbGenerator("SELTETEC", ConnectionStringName, manager).GenerateDbScripts(true, true, true, DbGenerator.GeneratorTypes.DeleteAllCreateAll);
             MariaDbServer.RunScript(sql);
-
-            MariaDbServer.SetPort(ConnectionStringName);
             return sql;
         }
 

@@ -13,9 +13,14 @@ namespace Backend.Tests
     {
         private const string DB = "Part003";
 
+        public Part003DataAccessTests()
+        {
+            // Set for every test: Mono may reload the configuration during the run.
+            MariaDbServer.SetPort(DB);
+        }
+
         static Part003DataAccessTests()
         {
-            MariaDbServer.SetPort(DB);
             MariaDbServer.RunScript(@"CREATE DATABASE IF NOT EXISTS part003; USE part003;
 CREATE TABLE persona (id INT AUTO_INCREMENT PRIMARY KEY, nombre VARCHAR(50) NOT NULL, edad INT NULL);
 INSERT INTO persona (nombre, edad) VALUES ('Ana', 30), ('Juana', 25), ('Pedro', NULL);
