@@ -61,13 +61,15 @@ namespace SELTETEC.Data
       // A null or empty array leaves a template with no placeholders unchanged.
       this.ConnectionStringParams = pParams;
 
-      // Only these three providers get the "@" prefix. For every other provider the separator is
+      // Only these providers get the "@" prefix. For every other provider the separator is
       // empty, and names and regex patterns use the bare word.
       switch (this.ProviderName)
       {
         case "System.Data.SqlClient": 
         case "System.Data.OleDb": 
         case "System.Data.SQLite": 
+        case "MySql.Data.MySqlClient":
+        case "MySqlConnector":
           this._ParameterSeparator = "@";
           break;
         default:
@@ -987,10 +989,10 @@ namespace SELTETEC.Data
 
       foreach (System.Text.RegularExpressions.Match item in lregParemetersInQuery.Matches(pCommand.CommandText))
       {
-        // Each placeholder occurrence is matched to a supplied parameter by name with the
-        // separator in front. The match order is the order in which the "?" marks will appear,
+        // Each placeholder occurrence is matched to a supplied parameter by name, which already
+        // carries the separator. The match order is the order in which the "?" marks will appear,
         // because providers that use "?" bind by position.
-        ldbpParam = ldbpParams.Find(p => this._ParameterSeparator + p.ParameterName == item.Value);
+        ldbpParam = ldbpParams.Find(p => p.ParameterName == item.Value);
         if (ldbpParam == null) { throw new SELTETEC.General.GenericException(string.Format("El parametro {0} no fue proporcionado", item.Value)); }
 
         // A placeholder that occurs more than once gets its own positional copy, each with a
@@ -1091,6 +1093,7 @@ namespace SELTETEC.Data
 
             break;
           case "MySql.Data.MySqlClient":
+          case "MySqlConnector":
             if (pCommand.Parameters.Count > 0)
             {
               foreach (System.Data.Common.DbParameter item in pCommand.Parameters)

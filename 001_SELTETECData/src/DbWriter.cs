@@ -25,7 +25,7 @@ namespace SELTETEC.Data
 
         public ContextSingleTransactionScope CreateContextSingleTransactionScope(IsolationLevel pIsolationLevel)
         {
-            return new ContextSingleTransactionScope(ConnectionName, pIsolationLevel, new string[0]);
+            return new ContextSingleTransactionScope(ConnectionName, pIsolationLevel, ConnectionStringParams);
         }
 
         public int Execute(IDbCommand pCommand, NameValueCollection pPartErrorMsg_ClientMsg = null)

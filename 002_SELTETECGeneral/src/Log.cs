@@ -614,6 +614,11 @@ namespace SELTETEC.General
             WriteLog(pCategory, pMessage, DirectoryLog, false, false);
         }
 
+        public static void WriteLineDataBase(string pMessage)
+        {
+            WriteLineHistory("DataBase", pMessage);
+        }
+
         public static void WriteLineDebug(string pMessage)
         {
             WriteDebug(pMessage + Environment.NewLine);

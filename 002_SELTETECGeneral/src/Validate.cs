@@ -41,5 +41,20 @@ namespace SELTETEC.General
                 return value;
             throw new GenericException(GenericException.INFO_INVALID_FORMAT, string.Format("{0}: no tiene el formato de un número entero, se encontro: {1}", pName, pValue));
         }
+
+        public static object FilledObject(bool pRequired, string pName, object pValue)
+        {
+            if (pRequired && pValue == null)
+                throw new GenericException(GenericException.INFO_NOT_FILLED, string.Format("{0}: no ha sido proporcionado", pName));
+            return pValue;
+        }
+
+        /// <summary>
+        /// Cero marca un ID no asignado.
+        /// </summary>
+        public static bool IsFilledID(long pID)
+        {
+            return pID != 0;
+        }
     }
 }

@@ -9,6 +9,13 @@ namespace SELTETEC.General.Text {
         Equals,
         LikeFull,
         LikeLeft,
-        LikeRight
+        LikeRight,
+        /// <summary>
+        /// Los nombres de SELTETEC.Data para los mismos valores: StartsWith da "%x" y EndsWith "x%".
+        /// </summary>
+        Equal = Equals,
+        Contains = LikeFull,
+        StartsWith = LikeLeft,
+        EndsWith = LikeRight
     }
 }
