@@ -46,6 +46,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             XmlExtractor objExp = new XmlExtractor();
             objExp.ObjectName = "Archivo";
             objExp.ObjectOwnerName = pstrOwnerName;
+            objExp.EvaluatedNode = pxmlXML;
 
             Archivo objReturn = new Archivo();
             // Tema, Restrictores and Usuario come from child elements; when one is absent the

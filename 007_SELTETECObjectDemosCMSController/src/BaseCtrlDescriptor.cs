@@ -40,6 +40,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             XmlExtractor objExp = new XmlExtractor();
             objExp.ObjectName = "Descriptor";
             objExp.ObjectOwnerName = pstrOwnerName;
+            objExp.EvaluatedNode = pxmlXML;
 
             Descriptor objReturn = new Descriptor();
             // Nombre is required with up to 150 characters; the minimum of zero leaves the

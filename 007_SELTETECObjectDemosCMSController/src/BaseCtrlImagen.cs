@@ -40,6 +40,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             XmlExtractor objExp = new XmlExtractor();
             objExp.ObjectName = "Imagen";
             objExp.ObjectOwnerName = pstrOwnerName;
+            objExp.EvaluatedNode = pxmlXML;
 
             Imagen objReturn = new Imagen();
             // The nested Archivo gets this Imagen's full name as its owner, so its parse labels

@@ -41,6 +41,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             XmlExtractor objExp = new XmlExtractor();
             objExp.ObjectName = "Restrictor";
             objExp.ObjectOwnerName = pstrOwnerName;
+            objExp.EvaluatedNode = pxmlXML;
 
             Restrictor objReturn = new Restrictor();
             objReturn.Descriptor = BaseCtrlDescriptor.Instanciate(pxmlXML["Descriptor"], objExp.ObjectFullName);

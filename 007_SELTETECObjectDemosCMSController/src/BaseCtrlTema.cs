@@ -41,6 +41,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             XmlExtractor objExp = new XmlExtractor();
             objExp.ObjectName = "Tema";
             objExp.ObjectOwnerName = pstrOwnerName;
+            objExp.EvaluatedNode = pxmlXML;
 
             Tema objReturn = new Tema();
             // Nombre is required with a maximum of 150 characters.

@@ -52,6 +52,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 			objTool					= new XmlExtractor();
 			objTool.ObjectName		= "Persona";
 			objTool.ObjectOwnerName	= pstrOwnerName;
+			objTool.EvaluatedNode	= pxmlXML;
 
 			S	= new Persona();
 

@@ -46,6 +46,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 			objTool					= new XmlExtractor();
 			objTool.ObjectName		= "Sexo";
 			objTool.ObjectOwnerName	= pstrOwnerName;
+			objTool.EvaluatedNode	= pxmlXML;
 
 			S	= new Sexo();
 

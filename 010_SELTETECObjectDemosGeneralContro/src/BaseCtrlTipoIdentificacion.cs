@@ -47,6 +47,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 			objTool					= new XmlExtractor();
 			objTool.ObjectName		= "TipoIdentificacion";
 			objTool.ObjectOwnerName	= pstrOwnerName;
+			objTool.EvaluatedNode	= pxmlXML;
 
 			S	= new TipoIdentificacion();
 

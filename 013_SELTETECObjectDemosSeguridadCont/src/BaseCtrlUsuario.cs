@@ -44,6 +44,7 @@ namespace SELTETEC.Object.Demos.Seguridad.Controllers
 			lobjEx.ObjectName = "Usuario";
 			//Asignamos la propiedad del espacio de nombres auxiliar.
 			lobjEx.ObjectOwnerName = pstrOwnerName;
+			lobjEx.EvaluatedNode = pxmlXML;
 			//Instanciamos el obj. de negocio
 			lobjRetorno = new Usuario();
 			//Asignamos las propiedades de Persona.
