@@ -8,6 +8,7 @@ using Xunit;
 namespace Backend.Tests
 {
     /// <summary>The demo data accesses against the database of 006's script (one class, so they run one after another).</summary>
+    [Collection("DemoDatabase")]
     public class Part011DemoDataAccessTests
     {
         public Part011DemoDataAccessTests()
