@@ -27,10 +27,20 @@ namespace Backend.Tests
             Assert.Contains("CSP_General_PERSO_InsertUpdate", File.ReadAllText(Path.Combine(folder, "SELTETEC.Object.Demos.sql")));
             foreach (string set in new[] { "General", "Seguridad", "CMS" })
                 foreach (string library in new[] { "Entities", "DataAccesses", "Controllers" })
-                {
                     Assert.NotEmpty(Directory.GetFiles(Path.Combine(folder, "Sources", set, "Core", library), "*.cs"));
-                    Assert.NotEmpty(Assembly.LoadFrom(Path.Combine(folder, "Libraries", "SELTETEC.Object.Demos." + set + "." + library + ".dll")).GetTypes());
-                }
+            // The libraries are loaded in a domain of their own: they have the names of the demo
+            // libraries that the other tests use from this domain.
+            AppDomain domain = AppDomain.CreateDomain("Libraries", null, AppDomain.CurrentDomain.SetupInformation);
+            domain.SetData("Libraries", Path.Combine(folder, "Libraries"));
+            domain.DoCallBack(LoadLibraries);
+        }
+
+        private static void LoadLibraries()
+        {
+            string folder = (string)AppDomain.CurrentDomain.GetData("Libraries");
+            foreach (string set in new[] { "General", "Seguridad", "CMS" })
+                foreach (string library in new[] { "Entities", "DataAccesses", "Controllers" })
+                    Assert.NotEmpty(Assembly.LoadFrom(Path.Combine(folder, "SELTETEC.Object.Demos." + set + "." + library + ".dll")).GetTypes());
         }
 
         [Theory]
