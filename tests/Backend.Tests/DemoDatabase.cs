@@ -14,8 +14,9 @@ namespace Backend.Tests
 
         private static readonly Lazy<string> _Script = new Lazy<string>(Load);
 
-        /// <summary>The script that was loaded.</summary>
-        public static string Script { get { return _Script.Value; } }
+        /// <summary>The script that was loaded. Each use sets the port again: once System.Web's config has
+        /// taken over (a SOAP client has run), the connection strings are read afresh.</summary>
+        public static string Script { get { MariaDbServer.SetPort(ConnectionStringName); return _Script.Value; } }
 
         private static string Load()
         {
@@ -25,8 +26,6 @@ namespace Backend.Tests
             manager.Close();
             string sql = new MySqlDbGenerator("SELTETEC", ConnectionStringName, manager).GenerateDbScripts(true, true, true, DbGenerator.GeneratorTypes.DeleteAllCreateAll);
             MariaDbServer.RunScript(sql);
-
-            MariaDbServer.SetPort(ConnectionStringName);
             return sql;
         }
 
