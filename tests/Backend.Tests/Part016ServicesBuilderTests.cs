@@ -62,6 +62,7 @@ namespace Backend.Tests
                     Assert.NotEmpty(Assembly.LoadFrom(Path.Combine(libraries, "SELTETEC.Object.Demos." + set + "." + library + ".dll")).GetTypes());
 
             Assembly access = Assembly.LoadFrom(Path.Combine(libraries, "SELTETEC.Object.Demos.General.DataAccesses.dll"));
+            Assert.Equal(Path.Combine(libraries, "SELTETEC.Object.Demos.General.DataAccesses.dll"), access.Location);
             Func<string, string, object[], object> call = (type, method, arguments) =>
                 access.GetType("SELTETEC.Object.Demos.General.DataAccesses.BaseAdo" + type).GetMethod(method).Invoke(null, arguments);
             Func<string, object[], object> entity = (type, fields) =>
