@@ -498,19 +498,19 @@ namespace SELTETEC.Object.XmlRepresenter
 				switch (RegExType)
 				{
 					case RegExTypes.Alfa:
-						lstrRegEx = @"^[A-Za-záéíóúñ\s]*$";
+						lstrRegEx = SELTETEC.General.Util.General.Texts.REGEX_ALFA;
 						break;
 					case RegExTypes.AlfaNumeric:
-						lstrRegEx = @"^[A-Za-záéíóúñ\s0-9]*$";
+						lstrRegEx = SELTETEC.General.Util.General.Texts.REGEX_ALFANUMERIC;
 						break;
 					case RegExTypes.Integer:
-						lstrRegEx = @"d(6)";
+						lstrRegEx = SELTETEC.General.Util.General.Texts.REGEX_INTEGER;
 						break;
 					case RegExTypes.Decimal:
 						lstrRegEx = null;
 						break;
 					case RegExTypes.Email:
-						lstrRegEx = @"^[A-Za-z@a-zA-Z.com]$";
+						lstrRegEx = SELTETEC.General.Util.General.Texts.REGEX_EMAIL;
 						break;
 					case RegExTypes.Date:
 						lstrRegEx = null;

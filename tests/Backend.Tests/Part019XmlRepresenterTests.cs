@@ -37,6 +37,15 @@ namespace Backend.Tests
             Assert.Equal("MEMBER_INVALID_NAME_ALIAS", ex.Code);
         }
 
+        [Fact]
+        public void NamedPatternTypesAcceptTheirValues()
+        {
+            XmlObject persona = new XmlObjectSet(Part015ManagerServiceTests.Definition("General"))["Persona"];
+            Assert.Matches(persona["NumeroIdentificacion"].RegEx, "1234567");
+            Assert.Matches(persona["CorreoElectronico"].RegEx, "ana@example.com");
+            Assert.Matches(persona["PrimerNombre"].RegEx, "José Ángel");
+        }
+
         [Theory]
         [InlineData("Nada", "Sexo")]
         [InlineData("Base", "Nada")]
