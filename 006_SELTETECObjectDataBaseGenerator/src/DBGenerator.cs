@@ -461,7 +461,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 
 						stbEntitiesColumns.Append(NamesSeparator).Append(pobjObject.Alias).Append(NamesSeparator).Append(".ID").Append(objMember.Name);
 						stbEntitiesColumns.Append(" AS ").Append(pobjObject.Alias).Append("_ID");
-						stbEntitiesColumns.Append(objMember.CustomType);
+						stbEntitiesColumns.Append(objMember.Name);
 
 						blnFound = true;
 					}

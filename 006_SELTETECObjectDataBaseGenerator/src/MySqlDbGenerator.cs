@@ -772,8 +772,6 @@ namespace SELTETEC.Object.DataBaseGenerator
         protected override string GenerateSPParameter(XmlMember pobjMember, ParameterDirection penuParameterDirection, string pstrDefaultValue)
         {
             string strSql;
-            ValueTypes enuValueType;
-            ushort? shrMaxLength;
             string strName = this.GenerateSPParameterName(pobjMember, false);
 
             // un miembro arreglo no tiene parametro (ni tipo que traducir)
@@ -782,9 +780,8 @@ namespace SELTETEC.Object.DataBaseGenerator
                 return string.Empty;
             }
 
-            this.ObjectSetManager.TraslateRefValueType(pobjMember, out enuValueType, out shrMaxLength);
-
-            strSql = this.GenerateSPParameter(strName, enuValueType, shrMaxLength, penuParameterDirection, pstrDefaultValue);
+            // el tipo es el de la columna del miembro, con su precision y escala
+            strSql = String.Format("{0} {1}", this.GenerateStartSPParameter(strName, penuParameterDirection), this.GenerateTraslateDbType(pobjMember));
 
             return strSql;
         }

@@ -580,6 +580,8 @@ namespace SELTETEC.Object.XmlRepresenter
 			pxmlWriter.WriteStartElement(Name);
 			if (pblnIncludeMemberAttributes)
 			{
+				if (!string.IsNullOrEmpty(_Alias))
+					pxmlWriter.WriteAttributeString("alias", _Alias);
 				if (!string.IsNullOrEmpty(_DefaultValue))
 					pxmlWriter.WriteAttributeString("defaultValue", _DefaultValue);
 				if (_Length != null && _Length > 0)
@@ -598,8 +600,10 @@ namespace SELTETEC.Object.XmlRepresenter
 				if (_Required)
 					pxmlWriter.WriteAttributeString("required", "true");
 				// Always true after construction, because the constructor defaults Type to String.
+				// Written as the loader reads it: the custom type's name, and UInt, Int, UShort
+				// and ULong for the unsigned and integer types.
 				if (_Type != null )
-					pxmlWriter.WriteAttributeString("type", _Type.Value.ToString());
+					pxmlWriter.WriteAttributeString("type", IsCustom ? _CustomType : _Type.Value.ToString().Replace("Unsigned", "U").Replace("Integer", "Int"));
 				if (_Encrypted)
 					pxmlWriter.WriteAttributeString("encrypted", "true");
 				if (!string.IsNullOrEmpty(_FromSet))

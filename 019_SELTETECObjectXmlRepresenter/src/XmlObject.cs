@@ -580,6 +580,23 @@ namespace SELTETEC.Object.XmlRepresenter {
 			//Comenzamos el elemento
 			pxmlWriter.WriteStartElement(this.Name);
 
+			//Incluimos los atributos que lee el cargador, cada uno solo si tiene valor
+			if (pblnIncludeGeneralAttributes) {
+				pxmlWriter.WriteAttributeString("alias", this._Alias);
+				if (this._IDType != null)
+					pxmlWriter.WriteAttributeString("IDType", this._IDType.Value.ToString());
+				if (this._IDLength != null)
+					pxmlWriter.WriteAttributeString("IDLength", this._IDLength.Value.ToString());
+				if (this.HasNameMember)
+					pxmlWriter.WriteAttributeString("nameMember", this._NameMember);
+				if (this.HasAbreviatureMember)
+					pxmlWriter.WriteAttributeString("abreviatureMember", this._AbreviatureMember);
+				if (this._IsArray)
+					pxmlWriter.WriteAttributeString("isArray", "true");
+				if (this._Type != this._Name)
+					pxmlWriter.WriteAttributeString("type", this._Type);
+			}
+
 			//Incluimos los miembros
 			if (pblnIncludeMembers) {
 				// Members are written before the Rules element, in list order.

@@ -10,41 +10,78 @@ namespace Backend.Tests
 {
     public class Part016ServicesBuilderTests
     {
+        private static readonly string Folder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "016_SELTETECObjectServicesBuilder", "bin", "Debug"));
+
         [Fact]
         public void BuilderWritesTheScriptSourcesAndLibrariesOfTheDemoSets()
         {
-            string folder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "016_SELTETECObjectServicesBuilder", "bin", "Debug"));
-            string log = Path.Combine(folder, "Log_Application_Console.txt");
-            foreach (string file in new[] { log, Path.Combine(folder, "SELTETEC.Object.Demos.sql") })
+            string log = Path.Combine(Folder, "Log_Application_Console.txt");
+            foreach (string file in new[] { log, Path.Combine(Folder, "SELTETEC.Object.Demos.sql") })
                 if (File.Exists(file))
                     File.Delete(file);
-            if (Directory.Exists(Path.Combine(folder, "Libraries")))
-                Directory.Delete(Path.Combine(folder, "Libraries"), true);
-            ProcessStartInfo start = new ProcessStartInfo("mono", "SELTETEC.Object.Services.Builder.exe") { WorkingDirectory = folder, UseShellExecute = false };
-            using (Process program = Process.Start(start))
-                program.WaitForExit();
+            if (Directory.Exists(Path.Combine(Folder, "Libraries")))
+                Directory.Delete(Path.Combine(Folder, "Libraries"), true);
+            RunBuilder("");
 
             Assert.Contains("Ejecución finalizada exitosamente.", File.ReadAllText(log));
-            Assert.Contains("CSP_General_PERSO_InsertUpdate", File.ReadAllText(Path.Combine(folder, "SELTETEC.Object.Demos.sql")));
+            Assert.Contains("CSP_General_PERSO_InsertUpdate", File.ReadAllText(Path.Combine(Folder, "SELTETEC.Object.Demos.sql")));
             foreach (string set in new[] { "General", "Seguridad", "CMS" })
                 foreach (string library in new[] { "Entities", "DataAccesses", "Controllers" })
-                    Assert.NotEmpty(Directory.GetFiles(Path.Combine(folder, "Sources", set, "Core", library), "*.cs"));
+                    Assert.NotEmpty(Directory.GetFiles(Path.Combine(Folder, "Sources", set, "Core", library), "*.cs"));
 
-            // The libraries and their data access, against the database of the script it wrote, in a
-            // domain of their own: Mono binds them to the demo libraries (011, 012) of the same names
-            // once those are loaded or beside the tests. Its config names that database on this server.
-            MariaDbServer.RunScript(File.ReadAllText(Path.Combine(folder, "SELTETEC.Object.Demos.sql")));
+            RunAgainstItsScript(Path.Combine(Folder, "SELTETEC.Object.Demos.sql"), "seltetec_demos", Path.Combine(Folder, "Libraries"), LibrariesLoadAndTheGeneralDataAccessWorks);
+        }
+
+        [Fact]
+        public void GeneratedDataAccessKeepsDecimalScaleAnEmptyOptionalReferenceAndTwoMembersOfOneType()
+        {
+            string sets = Path.GetDirectoryName(Part019XmlRepresenterTests.WriteSet("Tienda",
+                "<Categoria alias=\"CAT\" IDType=\"UShort\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\" required=\"true\"/></Categoria>" +
+                "<Producto alias=\"PROD\" IDType=\"UInt\"><Categoria type=\"Categoria\" alias=\"CAT\" required=\"true\"/><Origen type=\"Categoria\" alias=\"ORI\" required=\"true\"/>" +
+                "<Precio type=\"Decimal\" alias=\"PRE\" numericPrecision=\"10\" numericScale=\"2\"/><Alterna type=\"Categoria\" alias=\"ALT\"/></Producto>"));
+            File.WriteAllText(sets + ".project", string.Format("<ObjectsProjects monoBinPath=\"../../../stubs\"><ObjectProject enabled=\"true\" objectSetFolder=\"{0}\" doCompile=\"true\" namespace=\"Prueba\" " +
+                "librariesDestinationFolder=\"{0}/Libraries\" referenceAssembliesFolder=\".\" sourcesDestinationFolder=\"{0}/Sources\" compilerType=\"Mono\"><DbGenerator dbProviderType=\"MySql\" dataBaseName=\"Tienda\" " +
+                "connectionStringName=\"SELTETEC.Object.Demos.DB.ConnectionString\" generateScript=\"true\" scriptFileName=\"{0}/Tienda.sql\" includeCreateDeleteDB=\"true\"/></ObjectProject></ObjectsProjects>", sets));
+            RunBuilder(sets + ".project");
+
+            RunAgainstItsScript(Path.Combine(sets, "Tienda.sql"), "tienda", Path.Combine(sets, "Libraries"), () =>
+            {
+                Load("Prueba.Tienda");
+                object uno = Save("Categoria", Entity("Categoria", "Nombre", "Uno")), dos = Save("Categoria", Entity("Categoria", "Nombre", "Dos"));
+                object producto = Save("Producto", Entity("Producto", "Categoria", uno, "Origen", dos, "Precio", 12.50m));
+                object[] read = { Entity("Producto", "ID", Field(producto, "ID")) };
+                Call("Producto", "SelectByID", read);
+                Assert.Equal(new object[] { Field(uno, "ID"), Field(dos, "ID"), "12.50", null }, new[] { Field(Field(read[0], "Categoria"), "ID"), Field(Field(read[0], "Origen"), "ID"), Field(read[0], "Precio").ToString(), Field(read[0], "Alterna") });
+            });
+        }
+
+        private static void RunBuilder(string project)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("mono", "SELTETEC.Object.Services.Builder.exe " + project) { WorkingDirectory = Folder, UseShellExecute = false };
+            using (Process program = Process.Start(start))
+                program.WaitForExit();
+        }
+
+        /// <summary>
+        /// Loads the script into the test server and runs the test in a domain of its own, whose config names that
+        /// database: Mono binds generated libraries to the demo libraries (011, 012) of the same names once those are
+        /// loaded or beside the tests.
+        /// </summary>
+        private static void RunAgainstItsScript(string script, string database, string libraries, CrossAppDomainDelegate test)
+        {
+            MariaDbServer.RunScript(File.ReadAllText(script));
             AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
-            string config = File.ReadAllText(setup.ConfigurationFile).Replace("Server=127.0.0.1;Port=3306;User ID=root;Password=;Database=seltetec\"", MariaDbServer.ConnectionString("seltetec_demos") + "\"");
-            setup.ConfigurationFile = Path.Combine(folder, "Libraries", "Part016.config");
+            string config = File.ReadAllText(setup.ConfigurationFile).Replace("Server=127.0.0.1;Port=3306;User ID=root;Password=;Database=seltetec\"", MariaDbServer.ConnectionString(database) + "\"");
+            setup.ConfigurationFile = Path.Combine(libraries, "Part016.config");
             File.WriteAllText(setup.ConfigurationFile, config);
             AppDomain domain = AppDomain.CreateDomain("Part016", null, setup);
-            domain.SetData("Libraries", Path.Combine(folder, "Libraries"));
+            domain.SetData("Libraries", libraries);
+            domain.SetData("Test", test);
             try
             {
                 domain.DoCallBack(() =>
                 {
-                    try { LibrariesLoadAndTheGeneralDataAccessWorks(); }
+                    try { ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("Test"))(); }
                     catch (Exception error) { throw new InvalidOperationException(error.ToString()); } // xunit's exceptions do not cross domains
                 });
             }
@@ -54,6 +91,36 @@ namespace Backend.Tests
             }
         }
 
+        // The generated data access of the domain's libraries, called by reflection.
+        private static Assembly _Access;
+        private static string _Namespace;
+
+        private static void Load(string name)
+        {
+            _Namespace = name + ".DataAccesses";
+            _Access = Assembly.LoadFrom(Path.Combine((string)AppDomain.CurrentDomain.GetData("Libraries"), _Namespace + ".dll"));
+        }
+
+        private static object Call(string type, string method, object[] arguments) => _Access.GetType(_Namespace + ".BaseAdo" + type).GetMethod(method).Invoke(null, arguments);
+
+        private static object Entity(string type, params object[] fields)
+        {
+            Type entityType = _Access.GetType(_Namespace + ".BaseAdo" + type).GetMethod("DeleteByID").GetParameters()[0].ParameterType;
+            object value = Activator.CreateInstance(entityType);
+            for (int i = 0; i < fields.Length; i += 2)
+                entityType.GetField((string)fields[i]).SetValue(value, fields[i + 1]);
+            return value;
+        }
+
+        private static object Field(object value, string name) => value.GetType().GetField(name).GetValue(value);
+
+        private static object Save(string type, object value)
+        {
+            object[] arguments = { value };
+            Call(type, "InsertUpdate", arguments);
+            return arguments[0];
+        }
+
         private static void LibrariesLoadAndTheGeneralDataAccessWorks()
         {
             string libraries = (string)AppDomain.CurrentDomain.GetData("Libraries");
@@ -61,46 +128,34 @@ namespace Backend.Tests
                 foreach (string library in new[] { "Entities", "DataAccesses", "Controllers" })
                     Assert.NotEmpty(Assembly.LoadFrom(Path.Combine(libraries, "SELTETEC.Object.Demos." + set + "." + library + ".dll")).GetTypes());
 
-            Assembly access = Assembly.LoadFrom(Path.Combine(libraries, "SELTETEC.Object.Demos.General.DataAccesses.dll"));
-            Assert.Equal(Path.Combine(libraries, "SELTETEC.Object.Demos.General.DataAccesses.dll"), access.Location);
-            Func<string, string, object[], object> call = (type, method, arguments) =>
-                access.GetType("SELTETEC.Object.Demos.General.DataAccesses.BaseAdo" + type).GetMethod(method).Invoke(null, arguments);
-            Func<string, object[], object> entity = (type, fields) =>
-            {
-                Type entityType = access.GetType("SELTETEC.Object.Demos.General.DataAccesses.BaseAdo" + type).GetMethod("DeleteByID").GetParameters()[0].ParameterType;
-                object value = Activator.CreateInstance(entityType);
-                for (int i = 0; i < fields.Length; i += 2)
-                    entityType.GetField((string)fields[i]).SetValue(value, fields[i + 1]);
-                return value;
-            };
-            Func<object, string, object> field = (value, name) => value.GetType().GetField(name).GetValue(value);
-            Func<string, object, object> save = (type, value) => { object[] arguments = { value }; call(type, "InsertUpdate", arguments); return arguments[0]; };
+            Load("SELTETEC.Object.Demos.General");
+            Assert.Equal(Path.Combine(libraries, "SELTETEC.Object.Demos.General.DataAccesses.dll"), _Access.Location);
 
-            object tipo = save("TipoIdentificacion", entity("TipoIdentificacion", new object[] { "Abreviatura", "CC", "Nombre", "Cedula" }));
-            Assert.Equal("Cedula", field(Assert.Single((IEnumerable)call("TipoIdentificacion", "SelectList", new object[0])), "Nombre"));
-            object sexo = save("Sexo", entity("Sexo", new object[] { "Abreviatura", "F", "Nombre", "Femenino" }));
-            object ubicacion = save("Ubicacion", entity("Ubicacion", new object[] { "Direccion", "Calle 1", "EsLaPrincipal", true, "EstaHabilitado", true }));
-            object persona = save("Persona", entity("Persona", new object[] { "TipoIdentificacion", tipo, "NumeroIdentificacion", "1234567", "PrimerNombre", "Ana",
+            object tipo = Save("TipoIdentificacion", Entity("TipoIdentificacion", new object[] { "Abreviatura", "CC", "Nombre", "Cedula" }));
+            Assert.Equal("Cedula", Field(Assert.Single((IEnumerable)Call("TipoIdentificacion", "SelectList", new object[0])), "Nombre"));
+            object sexo = Save("Sexo", Entity("Sexo", new object[] { "Abreviatura", "F", "Nombre", "Femenino" }));
+            object ubicacion = Save("Ubicacion", Entity("Ubicacion", new object[] { "Direccion", "Calle 1", "EsLaPrincipal", true, "EstaHabilitado", true }));
+            object persona = Save("Persona", Entity("Persona", new object[] { "TipoIdentificacion", tipo, "NumeroIdentificacion", "1234567", "PrimerNombre", "Ana",
                 "PrimerApellido", "Lopez", "CorreoElectronico", "ana@example.com", "FechaNacimiento", new DateTime(1990, 5, 17), "Sexo", sexo, "EstaHabilitado", true }));
             persona.GetType().GetField("SegundoNombre").SetValue(persona, "Maria");
-            Assert.Equal(field(persona, "ID"), field(save("Persona", persona), "ID"));
-            call("Persona", "Insert_ArrayOfUbicaciones", new[] { persona, ubicacion });
+            Assert.Equal(Field(persona, "ID"), Field(Save("Persona", persona), "ID"));
+            Call("Persona", "Insert_ArrayOfUbicaciones", new[] { persona, ubicacion });
 
             PaggingInfo page = new PaggingInfo { PageRowCount = 1 };
-            object filter = entity("Persona", new object[] { "PrimerApellido", "Lop%", "ComparisonType_PrimerApellido", ComparisonTypes.LikeRight, "Sexo", sexo });
-            object found = Assert.Single((IEnumerable)call("Persona", "Select", new[] { filter, page, new string[0] }));
-            Assert.Equal(new object[] { field(persona, "ID"), "Maria", "Calle 1", 1u }, new[] { field(found, "ID"), field(found, "SegundoNombre"), field(Assert.Single((IEnumerable)field(found, "Ubicaciones")), "Direccion"), page.TotalRowCount });
+            object filter = Entity("Persona", new object[] { "PrimerApellido", "Lop%", "ComparisonType_PrimerApellido", ComparisonTypes.LikeRight, "Sexo", sexo });
+            object found = Assert.Single((IEnumerable)Call("Persona", "Select", new[] { filter, page, new string[0] }));
+            Assert.Equal(new object[] { Field(persona, "ID"), "Maria", "Calle 1", 1u }, new[] { Field(found, "ID"), Field(found, "SegundoNombre"), Field(Assert.Single((IEnumerable)Field(found, "Ubicaciones")), "Direccion"), page.TotalRowCount });
             page.PageIndex = 1;
-            Assert.Empty((IEnumerable)call("Persona", "Select", new[] { filter, page, new string[0] }));
-            object[] read = { entity("Persona", new object[] { "ID", field(persona, "ID") }) };
-            call("Persona", "SelectByID", read);
-            Assert.Equal(new DateTime(1990, 5, 17), field(read[0], "FechaNacimiento"));
-            Assert.Single((IEnumerable)call("Persona", "SelectSelfArrayOf_Persona_By_Ubicaciones", new[] { ubicacion }));
-            call("Persona", "Delete_ArrayOfUbicacionesByPersona", new[] { persona });
-            Assert.Empty((IEnumerable)call("Persona", "SelectRefArrayOf_Ubicaciones_By_Persona", new[] { persona }));
-            call("Persona", "DeleteByID", new[] { persona });
+            Assert.Empty((IEnumerable)Call("Persona", "Select", new[] { filter, page, new string[0] }));
+            object[] read = { Entity("Persona", new object[] { "ID", Field(persona, "ID") }) };
+            Call("Persona", "SelectByID", read);
+            Assert.Equal(new DateTime(1990, 5, 17), Field(read[0], "FechaNacimiento"));
+            Assert.Single((IEnumerable)Call("Persona", "SelectSelfArrayOf_Persona_By_Ubicaciones", new[] { ubicacion }));
+            Call("Persona", "Delete_ArrayOfUbicacionesByPersona", new[] { persona });
+            Assert.Empty((IEnumerable)Call("Persona", "SelectRefArrayOf_Ubicaciones_By_Persona", new[] { persona }));
+            Call("Persona", "DeleteByID", new[] { persona });
             page.PageIndex = 0;
-            Assert.Empty((IEnumerable)call("Persona", "Select", new[] { filter, page, new string[0] }));
+            Assert.Empty((IEnumerable)Call("Persona", "Select", new[] { filter, page, new string[0] }));
         }
 
         [Theory]

@@ -46,6 +46,21 @@ namespace Backend.Tests
             Assert.Matches(persona["PrimerNombre"].RegEx, "José Ángel");
         }
 
+        [Fact]
+        public void ASavedSetLoadsAgainAsItWas()
+        {
+            string file = WriteSet("Ventas",
+                "<Cliente alias=\"CLI\" IDType=\"UInt\" IDLength=\"8\" nameMember=\"Nombre\" abreviatureMember=\"Codigo\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"60\" required=\"true\"/>" +
+                "<Codigo type=\"String\" alias=\"COD\" length=\"3\"/><Puntos type=\"UInt\" alias=\"PTS\"/></Cliente><Clientes alias=\"CLIS\" isArray=\"true\" type=\"Cliente\"/>" +
+                "<Factura alias=\"FAC\" IDType=\"ULong\"><Cliente type=\"Cliente\" alias=\"CLI\" required=\"true\"/><Total type=\"Decimal\" alias=\"TOT\" numericPrecision=\"10\" numericScale=\"2\"/><Avales type=\"Clientes\" alias=\"AVAL\"/></Factura>");
+            string copy = Path.Combine(Path.GetDirectoryName(file), "Copia.xml");
+            new XmlObjectSet(file).SaveAs(copy);
+
+            System.Func<string, List<string>> describe = name => new XmlObjectSet(name).Objects.ConvertAll(o => string.Join(" ", o.Name, o.Alias, o.IDType, o.IDLength, o.NameMember, o.AbreviatureMember, o.IsArray, o.Type,
+                string.Join(",", o.Members.ConvertAll(m => string.Join(" ", m.Name, m.Alias, m.Type, m.CustomType, m.Required, m.ApplicableMaxLength, m.NumericPrecision, m.NumericScale)))));
+            Assert.Equal(describe(file), describe(copy));
+        }
+
         [Theory]
         [InlineData("Nada", "Sexo")]
         [InlineData("Base", "Nada")]

@@ -1081,13 +1081,13 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 				}
 				if (objReferencedObject != null) {
 					if (!objReferencedObject.IsArray) {
-						// A single referenced object's column is named "<owner alias>_ID<custom
-						// type>". For an owner alias "Usr" and a custom type "Role", the column is
+						// A single referenced object's column is named "<owner alias>_ID<member
+						// name>". For an owner alias "Usr" and a member "Role", the column is
 						// "Usr_IDRole".
 						sbBuilder.AppendLine (
 							string.Format (
 								"ID{0}\");",
-								objMember.CustomType
+								objMember.Name
 							)
 						);
 					}
@@ -1101,10 +1101,9 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 					);
 				}
 				sbBuilder.Append (pstrStringTabs + "\t");
-				// Only optional scalar members are wrapped in an IsDBNull check; a single
-				// referenced object is always read, so a null foreign key column in the row would
-				// fail at read time, and an array member has no column.
-				if (!(objMember.Required) && objReferencedObject == null) {
+				// Optional members with a column are wrapped in an IsDBNull check, leaving the
+				// member null; an array member has no column.
+				if (!(objMember.Required) && (objReferencedObject == null || !objReferencedObject.IsArray)) {
 					sbBuilder.Append ("if (!dbrReader.IsDBNull (intOrdinal))");
 					sbBuilder.Append (pstrStringTabs + "\t");
 					sbBuilder.Append ("{");
@@ -1240,7 +1239,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 						);
 						break;
 				}
-				if (!(objMember.Required) && objReferencedObject == null) {
+				if (!(objMember.Required) && (objReferencedObject == null || !objReferencedObject.IsArray)) {
 					sbBuilder.Append (pstrStringTabs + "\t");
 					sbBuilder.AppendLine ("}");
 				}
