@@ -313,6 +313,23 @@ namespace Backend.Tests
             }
         }
 
+        [Fact]
+        public void WebRequestHelperFreesTheConnectionOfEachAnswer()
+        {
+            int port = TcpHelper.FindNextAvailablePort(18750);
+            using (HttpListener server = new HttpListener())
+            {
+                server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                server.Start();
+                server.BeginGetContext(Echo, server);
+                long ms;
+                HttpStatusCode status;
+                string description;
+                for (int i = 0; i < 3; i++)
+                    Assert.Equal("GET /q ", WebRequestHelper.GetResponse(WebRequestHelper.CreateRequest("http://127.0.0.1:" + port + "/q", WebRequestHelper.RequestMethod.GET, null, 4000), null, out ms, out status, out description));
+            }
+        }
+
         private static void Echo(IAsyncResult pResult)
         {
             HttpListener server = (HttpListener)pResult.AsyncState;
@@ -328,6 +345,7 @@ namespace Backend.Tests
             }
             string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
             byte[] answer = Encoding.UTF8.GetBytes(context.Request.HttpMethod + " " + Uri.UnescapeDataString(context.Request.RawUrl) + " " + body);
+            context.Response.ContentLength64 = answer.Length;
             context.Response.OutputStream.Write(answer, 0, answer.Length);
             context.Response.Close();
         }

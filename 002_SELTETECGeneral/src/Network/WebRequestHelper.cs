@@ -102,11 +102,13 @@ namespace SELTETEC.General.Network
 
             try
             {
-                HttpWebResponse myHttpWebResponse = (HttpWebResponse)pRequest.GetResponse();
-                pStatusCode = myHttpWebResponse.StatusCode;
-                pStatusDescription = myHttpWebResponse.StatusDescription;
-                StreamReader sr = new StreamReader(myHttpWebResponse.GetResponseStream());
-                return sr.ReadToEnd();
+                using (HttpWebResponse myHttpWebResponse = (HttpWebResponse)pRequest.GetResponse())
+                {
+                    pStatusCode = myHttpWebResponse.StatusCode;
+                    pStatusDescription = myHttpWebResponse.StatusDescription;
+                    StreamReader sr = new StreamReader(myHttpWebResponse.GetResponseStream());
+                    return sr.ReadToEnd();
+                }
             }
             catch (WebException e)
             {
