@@ -207,6 +207,18 @@ namespace Backend.Tests
             Assert.Empty(manager.OriginalObject);
         }
 
+        [Fact]
+        public void CommandManagerKeepsNoMoreUndoStepsThanItsMaximum()
+        {
+            CommandManager<List<int>> manager = new CommandManager<List<int>>(new List<int>(), 3);
+            for (int i = 0; i < 4; i++)
+                manager.Add(new ConcreteCommand<List<int>>((List<int> state, ref Dictionary<string, object> parameters) => { state.Add(state.Count + 1); return state; }));
+            manager.Undo(4);
+            Assert.Equal(new[] { 1, 2, 3, 4 }, manager.CurrentObject);
+            manager.Undo(2);
+            Assert.Equal(new[] { 1, 2 }, manager.CurrentObject);
+        }
+
         // ---- FileData
 
         private static FileRegisterValidatorSet ValidatorSet(bool pValidateTextData)

@@ -208,12 +208,12 @@ namespace SELTETEC.General.Commands
             //no supera el limite maximo de operaciones revertibles
             if (_Commands.Count + 1 > _MaxCommandCount)
             {
-                // The oldest entries beyond _MaxCommandCount are dropped, and the index moves down
-                // by the same amount so it still points at the same command. With 21 commands, a
-                // limit of 20 and index 20, one entry goes and the index becomes 19.
-                _CurrentCommandIndex = _CurrentCommandIndex - (_Commands.Count - _MaxCommandCount)
+                // The oldest entries are dropped to leave room for the new one within _MaxCommandCount,
+                // and the index moves down by the same amount so it still points at the same command.
+                // With 20 commands, a limit of 20 and index 19, one entry goes and the index becomes 18.
+                _CurrentCommandIndex = _CurrentCommandIndex - (_Commands.Count + 1 - _MaxCommandCount)
                  ;
-                _Commands.RemoveRange(0, _Commands.Count - _MaxCommandCount)
+                _Commands.RemoveRange(0, _Commands.Count + 1 - _MaxCommandCount)
                  ;
             }
 
