@@ -113,6 +113,18 @@ DELIMITER ;");
             Assert.False(objPagina.IsThereNext);
         }
 
+        [Theory]
+        [InlineData(2u, false)]
+        [InlineData(9u, true)]
+        public void GetPagedTableMustBeAtStartPageOnlyPastTheLastRow(uint pintPagina, bool pblnAlInicio)
+        {
+            DbCommand objCommand = DbReader.CreateCommand(DB, CommandType.StoredProcedure);
+            objCommand.CommandText = "persona_paginada";
+            PaggingInfo objPagina = new PaggingInfo { PageIndex = pintPagina, PageRowCount = 2 };
+            DbReader.GetPagedTable(DB, objCommand, ref objPagina);
+            Assert.Equal(pblnAlInicio, objPagina.MustBeAtStartPage);
+        }
+
         [Fact]
         public void ExportsToXmlAndXsvWithColumnAliases()
         {

@@ -560,7 +560,7 @@ namespace SELTETEC.General.Core.DataAccess.Db
                     // next page. With 30 in total it is also false, because the boundary is
                     // exclusive.
                     inpInfoPaginacion.IsThereNext = inpInfoPaginacion.PageIndex * inpInfoPaginacion.PageRowCount < inpInfoPaginacion.TotalRowCount;
-                    inpInfoPaginacion.MustBeAtStartPage = (inpInfoPaginacion.TotalRowCount * inpInfoPaginacion.PageIndex) - inpInfoPaginacion.TotalRowCount > inpInfoPaginacion.PageRowCount;
+                    inpInfoPaginacion.MustBeAtStartPage = ((long)inpInfoPaginacion.PageIndex - 1) * inpInfoPaginacion.PageRowCount >= inpInfoPaginacion.TotalRowCount;
                 }
             }
             catch (Exception objException)
