@@ -218,5 +218,17 @@ namespace Backend.Tests
             Assert.Equal(" A\n-- B\n---- C\n---- E\n-- D\n", objRaiz.ToString());
             Assert.Throws<NotImplementedException>(() => new FLeaf<string>("F").Add(objHijo));
         }
+
+        [Fact]
+        public void FactoryTreeSearchPassesOverLeaves()
+        {
+            FComposite<string> objRaiz = new FComposite<string>("A");
+            objRaiz.Add(new FLeaf<string>("B"));
+            objRaiz.Add(new FComposite<string>("C"));
+            FComposite<string> objEncontrado = null;
+            Assert.True(objRaiz.Search("C", ref objEncontrado));
+            Assert.True(objRaiz.CustomSearch(ref objEncontrado, s => s == "C"));
+            Assert.Equal("C", objEncontrado.Object);
+        }
     }
 }

@@ -64,11 +64,10 @@ namespace SELTETEC.General.Util.General.Factory
 
             foreach (var objComponent in Children)
             {
-                // Every child is cast to FComposite, so a searched tree must contain only
-                // composites. Any other FComponent child throws InvalidCastException.
-                var objComp = (FComposite<Obj>)objComponent;
+                // Only composites can be returned through pobjComposite, so leaves are passed over.
+                var objComp = objComponent as FComposite<Obj>;
 
-                if (objComp.Search(pobjObject, ref pobjComposite))
+                if (objComp != null && objComp.Search(pobjObject, ref pobjComposite))
                     return true;
             }
 
@@ -85,9 +84,9 @@ namespace SELTETEC.General.Util.General.Factory
 
             foreach (var objComponent in Children)
             {
-                var objComp = (FComposite<Obj>)objComponent;
+                var objComp = objComponent as FComposite<Obj>;
 
-                if (objComp.CustomSearch(ref pobjComposite, pdelComparator))
+                if (objComp != null && objComp.CustomSearch(ref pobjComposite, pdelComparator))
                     return true;
             }
 
