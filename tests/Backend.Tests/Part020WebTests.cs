@@ -227,6 +227,15 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ExcludedURLsGoWithoutTheP3PHeaderAtTheSiteRoot()
+        {
+            File.WriteAllText(Path.Combine(Part020Site.Folder, "Temp", "excluded.htm"), "<p>excluded</p>");
+            Part020Site.Reply reply = Part020Site.Get("Temp/excluded.htm", null, "User-Agent: Mozilla/4.0 (compatible; MSIE 8.0; Windows NT 6.1; Trident/4.0)");
+            Assert.Equal("<p>excluded</p>", reply.Text);
+            Assert.Null(reply.Headers["p3p"]);
+        }
+
+        [Fact]
         public void WebResourcesAreMinifiedAndCompressedForEachEncoding()
         {
             string resource = Regex.Match(Part020Site.Get("Default.aspx").Text, "/(WebResource\\.axd[^\"]*)").Groups[1].Value.Replace("&amp;", "&");

@@ -345,7 +345,7 @@ namespace SELTETEC.Web.Modules
             pEsPaginaWeb = (lCurrentURLPath.EndsWith(".aspx") || lCurrentURLPath.EndsWith(".html") || lCurrentURLPath.EndsWith(".htm"));
             foreach (string xURLLocalPath in lExcludedURLs)
             {
-                if (lCurrentURLPath == pContext.Request.ApplicationPath.ToLower() + xURLLocalPath)
+                if (lCurrentURLPath == pContext.Request.ApplicationPath.ToLower().TrimEnd('/') + xURLLocalPath)
                 {
                     pEsExcluida = true;
                     return;
