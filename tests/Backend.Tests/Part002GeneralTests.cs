@@ -207,6 +207,18 @@ namespace Backend.Tests
             Assert.Empty(manager.OriginalObject);
         }
 
+        [Fact]
+        public void CommandManagerKeepsNoMoreUndoStepsThanItsMaximum()
+        {
+            CommandManager<List<int>> manager = new CommandManager<List<int>>(new List<int>(), 3);
+            for (int i = 0; i < 4; i++)
+                manager.Add(new ConcreteCommand<List<int>>((List<int> state, ref Dictionary<string, object> parameters) => { state.Add(state.Count + 1); return state; }));
+            manager.Undo(4);
+            Assert.Equal(new[] { 1, 2, 3, 4 }, manager.CurrentObject);
+            manager.Undo(2);
+            Assert.Equal(new[] { 1, 2 }, manager.CurrentObject);
+        }
+
         // ---- FileData
 
         private static FileRegisterValidatorSet ValidatorSet(bool pValidateTextData)
@@ -313,6 +325,23 @@ namespace Backend.Tests
             }
         }
 
+        [Fact]
+        public void WebRequestHelperFreesTheConnectionOfEachAnswer()
+        {
+            int port = TcpHelper.FindNextAvailablePort(18750);
+            using (HttpListener server = new HttpListener())
+            {
+                server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                server.Start();
+                server.BeginGetContext(Echo, server);
+                long ms;
+                HttpStatusCode status;
+                string description;
+                for (int i = 0; i < 3; i++)
+                    Assert.Equal("GET /q ", WebRequestHelper.GetResponse(WebRequestHelper.CreateRequest("http://127.0.0.1:" + port + "/q", WebRequestHelper.RequestMethod.GET, null, 4000), null, out ms, out status, out description));
+            }
+        }
+
         private static void Echo(IAsyncResult pResult)
         {
             HttpListener server = (HttpListener)pResult.AsyncState;
@@ -328,6 +357,7 @@ namespace Backend.Tests
             }
             string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
             byte[] answer = Encoding.UTF8.GetBytes(context.Request.HttpMethod + " " + Uri.UnescapeDataString(context.Request.RawUrl) + " " + body);
+            context.Response.ContentLength64 = answer.Length;
             context.Response.OutputStream.Write(answer, 0, answer.Length);
             context.Response.Close();
         }
