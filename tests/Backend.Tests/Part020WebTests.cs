@@ -209,6 +209,14 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void TheErrorPageShowsTheRequestTextItEchoesAsText()
+        {
+            string page = Part020Site.Get("Default.aspx?nombre=" + HttpUtility.UrlEncode("a<b")).Text;
+            Assert.Contains("(nombre=&quot;a&lt;b&quot;)", page);
+            Assert.DoesNotContain("a<b", page);
+        }
+
+        [Fact]
         public void BrowserCheckTurnsAwayABrowserWithoutCookiesAndTheRequestIsLogged()
         {
             string probe = Guid.NewGuid().ToString("N");

@@ -114,7 +114,7 @@ namespace SELTETEC.Web.Modules
             {
                 HttpException lHttpException = pEx as HttpException;
 
-                lMessage = lHttpException.Message;
+                lMessage = HttpUtility.HtmlEncode(lHttpException.Message);
                 lPlainMessage = lHttpException.Message;
 
                 if (lHttpException.GetHttpCode() != 404)
@@ -159,7 +159,7 @@ namespace SELTETEC.Web.Modules
                 Log.Error(pEx);
                 lMessage = GenericException.GetClientMessage(pEx);
                 lPlainMessage = lPlainMessage + ", " + lMessage;
-                lMessage = lMessage + @"<br/><br/>El administrador ha sido notificado para atender y resolver la causa.<br /><br />Por favor disculpe las molestias.";
+                lMessage = HttpUtility.HtmlEncode(lMessage) + @"<br/><br/>El administrador ha sido notificado para atender y resolver la causa.<br /><br />Por favor disculpe las molestias.";
             }
 
             if (pClearException)
