@@ -60,6 +60,7 @@ namespace Backend.Tests
             foreach (string[] header in headers.Select(h => h.Split(new[] { ": " }, 2, StringSplitOptions.None)))
             {
                 if (header[0] == "User-Agent") request.UserAgent = header[1];
+                else if (header[0] == "Host") request.Host = header[1];
                 else request.Headers[header[0]] = header[1];
             }
             HttpWebResponse response;
@@ -256,6 +257,15 @@ namespace Backend.Tests
             Assert.Equal(deflate.Text, gzip.Text);
             Assert.Single(Regex.Matches(plain.Text, "function WebFormValidation_Initialize"));
             Assert.True(gzip.Text.Length < plain.Text.Length);
+        }
+
+        [Fact]
+        public void WebResourcesAreServedUnderAHostNameThatOnlyTheVisitorResolves()
+        {
+            string resource = Regex.Match(Part020Site.Get("Default.aspx").Text, "/(WebResource\\.axd[^\"]*)").Groups[1].Value.Replace("&amp;", "&");
+            Part020Site.Reply reply = Part020Site.Get(resource, null, "Accept-Encoding: gzip", "Host: site.invalid");
+            Assert.Equal("gzip", reply.Encoding);
+            Assert.Single(Regex.Matches(reply.Text, "function WebFormValidation_Initialize"));
         }
     }
 }

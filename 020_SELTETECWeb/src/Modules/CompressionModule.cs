@@ -119,7 +119,8 @@ namespace SELTETEC.Web.Modules
                 return (byte[])app.Application[lCacheName];
             }
 
-            lRequest = (HttpWebRequest)WebRequest.Create(app.Context.Request.Url.OriginalString + "&c=1");
+            lRequest = (HttpWebRequest)WebRequest.Create(new UriBuilder(app.Context.Request.Url) { Host = app.Context.Request.ServerVariables["LOCAL_ADDR"] }.Uri.AbsoluteUri + "&c=1");
+            lRequest.Host = app.Context.Request.Url.Authority;
             lRequest.KeepAlive = false;
             lRequest.Method = "GET";
             lRequest.CookieContainer = new CookieContainer();
