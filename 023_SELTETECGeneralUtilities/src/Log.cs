@@ -250,9 +250,9 @@ namespace SELTETEC.General.Utilities
             }
             else
             {
-                // For any other exception the stack trace is sent to the client along with the
-                // message.
-                strMsg = pexcEx.Message + pexcEx.StackTrace;
+                // For any other exception only the message goes to the client; the stack trace
+                // stays in the log.
+                strMsg = pexcEx.Message;
                 Log.Error(pexcEx);
             }
 

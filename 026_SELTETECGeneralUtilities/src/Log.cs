@@ -188,7 +188,7 @@ namespace SELTETEC.General.Utilities
         /// The order of the type tests matters. ArgumentException becomes a Client fault and is not
         /// logged. GenericException uses its Code as the fault code and is logged. An existing
         /// SoapException is logged and returned unchanged. Anything else becomes a Server fault
-        /// whose message includes the stack trace. Requires HttpContext.Current, so it works only
+        /// with its message only; the stack trace is logged. Requires HttpContext.Current, so it works only
         /// inside an HTTP request.
         /// </summary>
         public static SoapException TreatExceptions(Exception pexcEx)
@@ -224,7 +224,7 @@ namespace SELTETEC.General.Utilities
                     }
                     else
                     {
-                        strMensaje = pexcEx.Message + pexcEx.StackTrace;
+                        strMensaje = pexcEx.Message;
                         Log.Error(pexcEx);
                     }
 

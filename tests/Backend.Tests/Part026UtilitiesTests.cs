@@ -34,6 +34,8 @@ namespace Backend.Tests
                 Assert.Equal("Falta el nombre", excCliente.Detail.InnerText);
                 Assert.Equal("NOT_FILLED", Log.TreatExceptions(new GenericException("NOT_FILLED", "Vacio")).Code.Name);
                 Assert.Equal(SoapException.ServerFaultCode, Log.TreatExceptions(new InvalidOperationException("Fallo")).Code);
+                InvalidOperationException excLanzada = Assert.Throws<InvalidOperationException>(new Action(() => { throw new InvalidOperationException("Fallo"); }));
+                Assert.Equal("Fallo", Log.TreatExceptions(excLanzada).Message);
             });
         }
 
