@@ -384,7 +384,7 @@ namespace SELTETEC.General.Utilities
         public void Fill(string pstrFieldName, string pstrValue, ushort pshrMinLength, ushort pshrMaxLength, string pstrRegEx)
         {
             //Verificar si ha sido definido
-            if (string.IsNullOrEmpty(pstrValue))
+            if (IsEmpty(pstrValue))
                 throw new GenericException("NOT_FILLED", string.Format("{0}, {1}: esta vacio", this.EvaluatedObjectName, pstrFieldName));
 
             //Quitarle espacios en blanco a orillas

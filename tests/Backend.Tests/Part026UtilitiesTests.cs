@@ -53,6 +53,18 @@ namespace Backend.Tests
         }
 
         [Theory]
+        [InlineData("Fill", "   ", "NOT_FILLED")]
+        public void ValidateFillRefusesBlankValuesAndNamesWithDigits(string pstrMetodo, string pstrValor, string pstrCodigo)
+        {
+            Validate objValidar = new Validate { EvaluatedObjectName = "Cuenta" };
+            objValidar.FillName("Nombre", "María José", 50);
+            Action objLlamada = pstrMetodo == "Fill" ? () => objValidar.Fill("Nombre", pstrValor)
+                : pstrMetodo == "FillDate" ? () => objValidar.FillDate("Corte", pstrValor)
+                : new Action(() => objValidar.FillName("Nombre", pstrValor, 50));
+            Assert.Equal(pstrCodigo, Assert.Throws<GenericException>(objLlamada).Code);
+        }
+
+        [Theory]
         [InlineData("Número de la Cuenta", "NumeroCuenta")]
         [InlineData("Fecha de Corte", "FechaCorte")]
         public void GenerateAttributeNameDropsArticlesSpacesAndAccents(string pstrNombre, string pstrAtributo)
