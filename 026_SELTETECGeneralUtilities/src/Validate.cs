@@ -285,6 +285,9 @@ namespace SELTETEC.General.Utilities
         /// <param name="pstrDate">Valor a verificar</param>
         public void FillDate(string pstrEtiqueta, string pstrDate)
         {
+            if (IsEmpty(pstrDate))
+                throw new GenericException("NOT_FILLED", string.Format("{0}, {1}: esta vacio", this.EvaluatedObjectName, pstrEtiqueta));
+
             VerifyDate(pstrEtiqueta, pstrDate);
         }
 

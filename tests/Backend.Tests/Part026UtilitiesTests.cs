@@ -54,6 +54,7 @@ namespace Backend.Tests
 
         [Theory]
         [InlineData("Fill", "   ", "NOT_FILLED")]
+        [InlineData("FillDate", "", "NOT_FILLED")]
         public void ValidateFillRefusesBlankValuesAndNamesWithDigits(string pstrMetodo, string pstrValor, string pstrCodigo)
         {
             Validate objValidar = new Validate { EvaluatedObjectName = "Cuenta" };
