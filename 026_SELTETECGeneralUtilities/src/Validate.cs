@@ -334,10 +334,7 @@ namespace SELTETEC.General.Utilities
 
         public void FillName(string pstrFieldName, string pstrValue, ushort pshrMinLength, ushort pshrMaxLength)
         {
-            // The pattern has no ^ or $ anchors and its star allows zero characters, so
-            // Regex.IsMatch finds an empty match in any string. This pattern therefore never
-            // fails, and only the length bounds take effect.
-            Fill(pstrFieldName, pstrValue, pshrMinLength, pshrMaxLength, "[A-Za-záéíóúñÁÉÍÓÚÑ&\\s]*");
+            Fill(pstrFieldName, pstrValue, pshrMinLength, pshrMaxLength, "^[A-Za-záéíóúñÁÉÍÓÚÑ&\\s]*$");
         }
 
 

@@ -55,6 +55,7 @@ namespace Backend.Tests
         [Theory]
         [InlineData("Fill", "   ", "NOT_FILLED")]
         [InlineData("FillDate", "", "NOT_FILLED")]
+        [InlineData("FillName", "Ana 2", "INVALID_FORMAT")]
         public void ValidateFillRefusesBlankValuesAndNamesWithDigits(string pstrMetodo, string pstrValor, string pstrCodigo)
         {
             Validate objValidar = new Validate { EvaluatedObjectName = "Cuenta" };
