@@ -408,9 +408,9 @@ namespace SELTETEC.General.Utilities.DataAccess
                     inpInfoPaginacion.IsTherePrevious = inpInfoPaginacion.PageIndex != 1;
                     // With PageIndex 2, 10 per page and 25 rows: 20 < 25, so there is a next page.
                     inpInfoPaginacion.IsThereNext = (inpInfoPaginacion.PageIndex * inpInfoPaginacion.PageRowCount) < inpInfoPaginacion.TotalRowCount;
-                    // Computes TotalRowCount × (PageIndex − 1) > PageRowCount in unsigned
-                    // arithmetic; with PageIndex 0 the subtraction wraps to a huge value.
-                    inpInfoPaginacion.MustBeAtStartPage = ((inpInfoPaginacion.TotalRowCount * inpInfoPaginacion.PageIndex) - inpInfoPaginacion.TotalRowCount) > inpInfoPaginacion.PageRowCount;
+                    // True only when the page starts past the last row: with 25 rows and 10 per
+                    // page, page 4 (from row 31) must go back to the start, page 2 not.
+                    inpInfoPaginacion.MustBeAtStartPage = ((long)inpInfoPaginacion.PageIndex - 1) * inpInfoPaginacion.PageRowCount >= inpInfoPaginacion.TotalRowCount;
                 }
             }
             catch (DbException dbeExcepcion)
