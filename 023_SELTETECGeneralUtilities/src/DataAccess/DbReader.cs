@@ -722,7 +722,7 @@ namespace SELTETEC.General.Utilities.DataAccess
                         // Every column name and every row value is followed by the separator, so
                         // each line ends with a trailing separator. Values are neither quoted nor
                         // escaped.
-                        string strTexto = string.Format("{0}{1}", dtrEncabezado["BaseColumnName"].ToString(), pchrSeparador);
+                        string strTexto = string.Format("{0}{1}", dtrEncabezado["ColumnName"].ToString(), pchrSeparador);
                         pobjTextWriter.Write(strTexto);
                     }
                     pobjTextWriter.Write(pobjTextWriter.NewLine);
