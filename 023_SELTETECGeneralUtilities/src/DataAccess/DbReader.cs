@@ -720,8 +720,8 @@ namespace SELTETEC.General.Utilities.DataAccess
                     foreach (DataRow dtrEncabezado in dbrResult.GetSchemaTable().Rows)
                     {
                         // Every column name and every row value is followed by the separator, so
-                        // each line ends with a trailing separator. Values are neither quoted nor
-                        // escaped.
+                        // each line ends with a trailing separator. A value holding the separator,
+                        // a quote or a line break is quoted, its quotes doubled.
                         string strTexto = string.Format("{0}{1}", dtrEncabezado["ColumnName"].ToString(), pchrSeparador);
                         pobjTextWriter.Write(strTexto);
                     }
@@ -733,7 +733,10 @@ namespace SELTETEC.General.Utilities.DataAccess
                         {
                             if (!dbrResult.IsDBNull(intIndiceCampo))
                             {
-                                pobjTextWriter.Write(Convert.ToString(dbrResult[intIndiceCampo]));
+                                string strValor = Convert.ToString(dbrResult[intIndiceCampo]);
+                                if (strValor.IndexOfAny(new char[] { pchrSeparador, '"', '\r', '\n' }) >= 0)
+                                    strValor = "\"" + strValor.Replace("\"", "\"\"") + "\"";
+                                pobjTextWriter.Write(strValor);
                             }
                             pobjTextWriter.Write(pchrSeparador);
                         }
