@@ -87,7 +87,7 @@ namespace SELTETEC.General.Utilities.DataAccess
                         dbcCurrentCommand.Transaction = dbtTran;
                         object objResult = dbcCurrentCommand.ExecuteScalar();
 
-                        if (objResult == null)
+                        if (objResult == null || objResult == DBNull.Value)
                             intResult = 0;
                         else
                             intResult = Convert.ToInt32(objResult.ToString());
