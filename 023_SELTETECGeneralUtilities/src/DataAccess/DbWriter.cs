@@ -69,9 +69,10 @@ namespace SELTETEC.General.Utilities.DataAccess
                     dbcCurrentCommand = dbcCommand;
                     dbcCurrentCommand.Connection = dbcCxn;
                     dbcCurrentCommand.Transaction = dbtTran;
-                    // The sum of affected rows over all commands; it is replaced by the identity
-                    // value when pblnReturnID is set on SqlClient.
-                    intResult += dbcCurrentCommand.ExecuteNonQuery();
+                    // The sum of affected rows over all commands (a command reporting -1, no
+                    // count, adds nothing); it is replaced by the identity value when
+                    // pblnReturnID is set on SqlClient.
+                    intResult += Math.Max(dbcCurrentCommand.ExecuteNonQuery(), 0);
                 }
                 if (pblnReturnID)
                 {
@@ -108,8 +109,6 @@ namespace SELTETEC.General.Utilities.DataAccess
                     dbcCxn.Close();
                 }
             }
-            // A negative intResult (for example -1 counts from commands that report no rows) wraps
-            // to a very large ulong in this cast.
             return (ulong)intResult;
         }
 
