@@ -251,11 +251,14 @@ namespace Backend.Tests
             Part020Site.Reply deflate = Part020Site.Get(resource, null, "Accept-Encoding: deflate");
             Part020Site.Reply gzip = Part020Site.Get(resource, null, "Accept-Encoding: gzip");
             Part020Site.Reply plain = Part020Site.Get(resource);
+            Part020Site.Reply ie6 = Part020Site.Get(resource, null, "User-Agent: Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)", "Accept-Encoding: gzip, deflate");
             Assert.Equal("deflate", deflate.Encoding);
             Assert.Equal("gzip", gzip.Encoding);
             Assert.Null(plain.Encoding);
             Assert.Equal(deflate.Text, gzip.Text);
             Assert.Single(Regex.Matches(plain.Text, "function WebFormValidation_Initialize"));
+            Assert.Null(ie6.Encoding);
+            Assert.Equal(plain.Text, ie6.Text);
             Assert.True(gzip.Text.Length < plain.Text.Length);
         }
 

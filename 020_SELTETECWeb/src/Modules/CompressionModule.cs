@@ -57,7 +57,7 @@ namespace SELTETEC.Web.Modules
                 SetCachingHeaders(lApp.Context);
                 if (lApp.Context.Request.QueryString["c"] == null)
                 {
-                    if (ModuleHandlerHelper.IsEncodingAccepted(lApp.Context, "deflate") || ModuleHandlerHelper.IsEncodingAccepted(lApp.Context, "gzip"))
+                    if (ModuleHandlerHelper.ShouldCompressPage(lApp.Context) && (ModuleHandlerHelper.IsEncodingAccepted(lApp.Context, "deflate") || ModuleHandlerHelper.IsEncodingAccepted(lApp.Context, "gzip")))
                     {
                         lApp.CompleteRequest();
                     }
