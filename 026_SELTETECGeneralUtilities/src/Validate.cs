@@ -285,6 +285,9 @@ namespace SELTETEC.General.Utilities
         /// <param name="pstrDate">Valor a verificar</param>
         public void FillDate(string pstrEtiqueta, string pstrDate)
         {
+            if (IsEmpty(pstrDate))
+                throw new GenericException("NOT_FILLED", string.Format("{0}, {1}: esta vacio", this.EvaluatedObjectName, pstrEtiqueta));
+
             VerifyDate(pstrEtiqueta, pstrDate);
         }
 
@@ -331,10 +334,7 @@ namespace SELTETEC.General.Utilities
 
         public void FillName(string pstrFieldName, string pstrValue, ushort pshrMinLength, ushort pshrMaxLength)
         {
-            // The pattern has no ^ or $ anchors and its star allows zero characters, so
-            // Regex.IsMatch finds an empty match in any string. This pattern therefore never
-            // fails, and only the length bounds take effect.
-            Fill(pstrFieldName, pstrValue, pshrMinLength, pshrMaxLength, "[A-Za-záéíóúñÁÉÍÓÚÑ&\\s]*");
+            Fill(pstrFieldName, pstrValue, pshrMinLength, pshrMaxLength, "^[A-Za-záéíóúñÁÉÍÓÚÑ&\\s]*$");
         }
 
 
@@ -384,7 +384,7 @@ namespace SELTETEC.General.Utilities
         public void Fill(string pstrFieldName, string pstrValue, ushort pshrMinLength, ushort pshrMaxLength, string pstrRegEx)
         {
             //Verificar si ha sido definido
-            if (string.IsNullOrEmpty(pstrValue))
+            if (IsEmpty(pstrValue))
                 throw new GenericException("NOT_FILLED", string.Format("{0}, {1}: esta vacio", this.EvaluatedObjectName, pstrFieldName));
 
             //Quitarle espacios en blanco a orillas

@@ -60,6 +60,7 @@ namespace Backend.Tests
             foreach (string[] header in headers.Select(h => h.Split(new[] { ": " }, 2, StringSplitOptions.None)))
             {
                 if (header[0] == "User-Agent") request.UserAgent = header[1];
+                else if (header[0] == "Host") request.Host = header[1];
                 else request.Headers[header[0]] = header[1];
             }
             HttpWebResponse response;
@@ -209,6 +210,14 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void TheErrorPageShowsTheRequestTextItEchoesAsText()
+        {
+            string page = Part020Site.Get("Default.aspx?nombre=" + HttpUtility.UrlEncode("a<b")).Text;
+            Assert.Contains("(nombre=&quot;a&lt;b&quot;)", page);
+            Assert.DoesNotContain("a<b", page);
+        }
+
+        [Fact]
         public void BrowserCheckTurnsAwayABrowserWithoutCookiesAndTheRequestIsLogged()
         {
             string probe = Guid.NewGuid().ToString("N");
@@ -242,12 +251,24 @@ namespace Backend.Tests
             Part020Site.Reply deflate = Part020Site.Get(resource, null, "Accept-Encoding: deflate");
             Part020Site.Reply gzip = Part020Site.Get(resource, null, "Accept-Encoding: gzip");
             Part020Site.Reply plain = Part020Site.Get(resource);
+            Part020Site.Reply ie6 = Part020Site.Get(resource, null, "User-Agent: Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)", "Accept-Encoding: gzip, deflate");
             Assert.Equal("deflate", deflate.Encoding);
             Assert.Equal("gzip", gzip.Encoding);
             Assert.Null(plain.Encoding);
             Assert.Equal(deflate.Text, gzip.Text);
             Assert.Single(Regex.Matches(plain.Text, "function WebFormValidation_Initialize"));
+            Assert.Null(ie6.Encoding);
+            Assert.Equal(plain.Text, ie6.Text);
             Assert.True(gzip.Text.Length < plain.Text.Length);
+        }
+
+        [Fact]
+        public void WebResourcesAreServedUnderAHostNameThatOnlyTheVisitorResolves()
+        {
+            string resource = Regex.Match(Part020Site.Get("Default.aspx").Text, "/(WebResource\\.axd[^\"]*)").Groups[1].Value.Replace("&amp;", "&");
+            Part020Site.Reply reply = Part020Site.Get(resource, null, "Accept-Encoding: gzip", "Host: site.invalid");
+            Assert.Equal("gzip", reply.Encoding);
+            Assert.Single(Regex.Matches(reply.Text, "function WebFormValidation_Initialize"));
         }
     }
 }

@@ -34,6 +34,8 @@ namespace Backend.Tests
                 Assert.Equal("Falta el nombre", excCliente.Detail.InnerText);
                 Assert.Equal("NOT_FILLED", Log.TreatExceptions(new GenericException("NOT_FILLED", "Vacio")).Code.Name);
                 Assert.Equal(SoapException.ServerFaultCode, Log.TreatExceptions(new InvalidOperationException("Fallo")).Code);
+                InvalidOperationException excLanzada = Assert.Throws<InvalidOperationException>(new Action(() => { throw new InvalidOperationException("Fallo"); }));
+                Assert.Equal("Fallo", Log.TreatExceptions(excLanzada).Message);
             });
         }
 
@@ -48,6 +50,20 @@ namespace Backend.Tests
             Assert.Equal("Cuenta, Nombre: esta vacio", Assert.Throws<GenericException>(() => objValidar.Fill("Nombre", "")).Message);
             Assert.Equal("INVALID_FORMAT", Assert.Throws<GenericException>(() => objValidar.FillEmail("Correo", "a@b", 50)).Code);
             Assert.Equal("INVALID_FORMAT", Assert.Throws<GenericException>(() => objValidar.FillNumber("Edad", 11, 1, 10)).Code);
+        }
+
+        [Theory]
+        [InlineData("Fill", "   ", "NOT_FILLED")]
+        [InlineData("FillDate", "", "NOT_FILLED")]
+        [InlineData("FillName", "Ana 2", "INVALID_FORMAT")]
+        public void ValidateFillRefusesBlankValuesAndNamesWithDigits(string pstrMetodo, string pstrValor, string pstrCodigo)
+        {
+            Validate objValidar = new Validate { EvaluatedObjectName = "Cuenta" };
+            objValidar.FillName("Nombre", "María José", 50);
+            Action objLlamada = pstrMetodo == "Fill" ? () => objValidar.Fill("Nombre", pstrValor)
+                : pstrMetodo == "FillDate" ? () => objValidar.FillDate("Corte", pstrValor)
+                : new Action(() => objValidar.FillName("Nombre", pstrValor, 50));
+            Assert.Equal(pstrCodigo, Assert.Throws<GenericException>(objLlamada).Code);
         }
 
         [Theory]

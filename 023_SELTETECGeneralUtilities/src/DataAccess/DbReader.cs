@@ -408,9 +408,9 @@ namespace SELTETEC.General.Utilities.DataAccess
                     inpInfoPaginacion.IsTherePrevious = inpInfoPaginacion.PageIndex != 1;
                     // With PageIndex 2, 10 per page and 25 rows: 20 < 25, so there is a next page.
                     inpInfoPaginacion.IsThereNext = (inpInfoPaginacion.PageIndex * inpInfoPaginacion.PageRowCount) < inpInfoPaginacion.TotalRowCount;
-                    // Computes TotalRowCount × (PageIndex − 1) > PageRowCount in unsigned
-                    // arithmetic; with PageIndex 0 the subtraction wraps to a huge value.
-                    inpInfoPaginacion.MustBeAtStartPage = ((inpInfoPaginacion.TotalRowCount * inpInfoPaginacion.PageIndex) - inpInfoPaginacion.TotalRowCount) > inpInfoPaginacion.PageRowCount;
+                    // True only when the page starts past the last row: with 25 rows and 10 per
+                    // page, page 4 (from row 31) must go back to the start, page 2 not.
+                    inpInfoPaginacion.MustBeAtStartPage = ((long)inpInfoPaginacion.PageIndex - 1) * inpInfoPaginacion.PageRowCount >= inpInfoPaginacion.TotalRowCount;
                 }
             }
             catch (DbException dbeExcepcion)
@@ -720,9 +720,9 @@ namespace SELTETEC.General.Utilities.DataAccess
                     foreach (DataRow dtrEncabezado in dbrResult.GetSchemaTable().Rows)
                     {
                         // Every column name and every row value is followed by the separator, so
-                        // each line ends with a trailing separator. Values are neither quoted nor
-                        // escaped.
-                        string strTexto = string.Format("{0}{1}", dtrEncabezado["BaseColumnName"].ToString(), pchrSeparador);
+                        // each line ends with a trailing separator. A value holding the separator,
+                        // a quote or a line break is quoted, its quotes doubled.
+                        string strTexto = string.Format("{0}{1}", dtrEncabezado["ColumnName"].ToString(), pchrSeparador);
                         pobjTextWriter.Write(strTexto);
                     }
                     pobjTextWriter.Write(pobjTextWriter.NewLine);
@@ -733,7 +733,10 @@ namespace SELTETEC.General.Utilities.DataAccess
                         {
                             if (!dbrResult.IsDBNull(intIndiceCampo))
                             {
-                                pobjTextWriter.Write(Convert.ToString(dbrResult[intIndiceCampo]));
+                                string strValor = Convert.ToString(dbrResult[intIndiceCampo]);
+                                if (strValor.IndexOfAny(new char[] { pchrSeparador, '"', '\r', '\n' }) >= 0)
+                                    strValor = "\"" + strValor.Replace("\"", "\"\"") + "\"";
+                                pobjTextWriter.Write(strValor);
                             }
                             pobjTextWriter.Write(pchrSeparador);
                         }
