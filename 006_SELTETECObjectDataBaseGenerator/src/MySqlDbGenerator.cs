@@ -394,15 +394,21 @@ namespace SELTETEC.Object.DataBaseGenerator
 
         protected override void AddCreateSPCount(XmlObject pobjObject)
         {
+            string strUsing;
+
             this.AddStartSP(pobjObject, "Count");
+            // los mismos filtros que Select (sin la coma inicial), para contar solo las filas que cumplen
+            _Writer.Write("\n\t");
+            _Writer.Write(GenerateObjectParameters(pobjObject).TrimStart('\n', '\t', ','));
             _Writer.WriteLine("\n)");
             _Writer.WriteLine("BEGIN");
             _Writer.Write("\n\t");
-            _Writer.WriteLine("SET @strQuery = 'SELECT COUNT(ID) AS {1}{2}_Count{1} FROM {0} AS {1}{2}{1}';", this.GenerateTableName(pobjObject), this.NamesSeparator, pobjObject.Alias);
+            _Writer.WriteLine("SET @strQuery = 'SELECT COUNT(ID) AS {1}{2}_Count{1} FROM {0} AS {1}{2}{1} WHERE 1 = 1';", this.GenerateTableName(pobjObject), this.NamesSeparator, pobjObject.Alias);
+            _Writer.Write(GenerateObjectConditionsConcat(pobjObject, out strUsing));
             _Writer.Write("\n\t");
             _Writer.Write("PREPARE QUERY FROM @strQuery;");
             _Writer.Write("\n\t");
-            _Writer.Write("EXECUTE QUERY;");
+            _Writer.Write(strUsing.Length == 0 ? "EXECUTE QUERY;" : "EXECUTE QUERY USING {0};", strUsing.TrimEnd(',', ' '));
             this.AddEndSP();
         }
 

@@ -308,6 +308,75 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
             //Get PageInfo values
             objCommand = DbReader.CreateCommand("SELTETEC.Object.Demos.DB.ConnectionString", CommandType.StoredProcedure);
             objCommand.CommandText = "CSP_CMS_ARCH_Count";
+            //Add parameter indicating if parameter Tema is being used
+            if (pobjI.Use_Tema && !pobjI.IsNull_Tema)
+            {
+                DbReader.AddParameter(ref objCommand, "pTema", pobjI.Tema.ID);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref objCommand, "pTema");
+            }
+
+            //Add parameter indicating if parameter UbicacionArchivo is being used
+            if (pobjI.Use_UbicacionArchivo && !pobjI.IsNull_UbicacionArchivo)
+            {
+                DbReader.AddParameter(ref objCommand, "pUbicacionArchivo", pobjI.UbicacionArchivo, ParameterDirection.Input, pobjI.ComparisonType_UbicacionArchivo);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref objCommand, "pUbicacionArchivo");
+            }
+
+            //Add parameter indicating if parameter TamanoKiloBytes is being used
+            if (pobjI.Use_TamanoKiloBytes && !pobjI.IsNull_TamanoKiloBytes)
+            {
+                DbReader.AddParameter(ref objCommand, "pTamanoKiloBytes", pobjI.TamanoKiloBytes, ParameterDirection.Input, pobjI.ComparisonType_TamanoKiloBytes);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref objCommand, "pTamanoKiloBytes");
+            }
+
+            //Add parameter indicating if parameter Titulo is being used
+            if (pobjI.Use_Titulo && !pobjI.IsNull_Titulo)
+            {
+                DbReader.AddParameter(ref objCommand, "pTitulo", pobjI.Titulo, ParameterDirection.Input, pobjI.ComparisonType_Titulo);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref objCommand, "pTitulo");
+            }
+
+            //Add parameter indicating if parameter Descripcion is being used
+            if (pobjI.Use_Descripcion && !pobjI.IsNull_Descripcion)
+            {
+                DbReader.AddParameter(ref objCommand, "pDescripcion", pobjI.Descripcion, ParameterDirection.Input, pobjI.ComparisonType_Descripcion);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref objCommand, "pDescripcion");
+            }
+
+            //Add parameter indicating if parameter EstaHabilitado is being used
+            if (pobjI.Use_EstaHabilitado && !pobjI.IsNull_EstaHabilitado)
+            {
+                DbReader.AddParameter(ref objCommand, "pEstaHabilitado", pobjI.EstaHabilitado, ParameterDirection.Input, pobjI.ComparisonType_EstaHabilitado);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref objCommand, "pEstaHabilitado");
+            }
+
+            //Add parameter indicating if parameter Usuario is being used
+            if (pobjI.Use_Usuario && !pobjI.IsNull_Usuario)
+            {
+                DbReader.AddParameter(ref objCommand, "pUsuario", pobjI.Usuario.ID);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref objCommand, "pUsuario");
+            }
             // The boolean argument and label are passed to GetUInt32 as shown; the total is stored
             // as uint.
             pobjPagInfo.TotalRowCount = DbReader.GetUInt32("SELTETEC.Object.Demos.DB.ConnectionString", objCommand, "Count of Archivo(s)", true);

@@ -89,6 +89,15 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
             //Get PageInfo values
             objCommand = DbReader.CreateCommand("SELTETEC.Object.Demos.DB.ConnectionString", CommandType.StoredProcedure);
             objCommand.CommandText = "CSP_CMS_DESC_Count";
+            //Add parameter indicating if parameter Nombre is being used
+            if (pobjI.Use_Nombre && !pobjI.IsNull_Nombre)
+            {
+                DbReader.AddParameter(ref objCommand, "pNombre", pobjI.Nombre, ParameterDirection.Input, pobjI.ComparisonType_Nombre);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref objCommand, "pNombre");
+            }
             pobjPagInfo.TotalRowCount = DbReader.GetUInt32("SELTETEC.Object.Demos.DB.ConnectionString", objCommand, "Count of Descriptor(s)", true);
 
             return lstObj;

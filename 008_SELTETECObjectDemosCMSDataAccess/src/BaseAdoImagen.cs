@@ -134,6 +134,46 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
 
 			dbcCommand.CommandText = "CSP_CMS_IMG_Count";
 				
+			if (pobjI.Use_Archivo && !pobjI.IsNull_Archivo)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pArchivo", pobjI.Archivo.ID);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pArchivo");
+			}
+
+
+			if (pobjI.Use_Ancho && !pobjI.IsNull_Ancho)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pAncho", pobjI.Ancho, ParameterDirection.Input, pobjI.ComparisonType_Ancho);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pAncho");
+			}
+
+
+			if (pobjI.Use_Alto && !pobjI.IsNull_Alto)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pAlto", pobjI.Alto, ParameterDirection.Input, pobjI.ComparisonType_Alto);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pAlto");
+			}
+
+
+			if (pobjI.Use_EstaHabilitado && !pobjI.IsNull_EstaHabilitado)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pEstaHabilitado", pobjI.EstaHabilitado, ParameterDirection.Input, pobjI.ComparisonType_EstaHabilitado);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pEstaHabilitado");
+			}
+
+
 			pobjPagInfo.TotalRowCount = DbReader.GetUInt32 ("SELTETEC.Object.Demos.DB.ConnectionString", dbcCommand, "Count of Imagen(s)", true);
 
 

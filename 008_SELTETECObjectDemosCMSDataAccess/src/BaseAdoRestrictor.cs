@@ -108,6 +108,26 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
 
 			dbcCommand.CommandText = "CSP_CMS_REST_Count";
 				
+			if (pobjI.Use_Descriptor && !pobjI.IsNull_Descriptor)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pDescriptor", pobjI.Descriptor.ID);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pDescriptor");
+			}
+
+
+			if (pobjI.Use_Nombre && !pobjI.IsNull_Nombre)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pNombre", pobjI.Nombre, ParameterDirection.Input, pobjI.ComparisonType_Nombre);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pNombre");
+			}
+
+
 			pobjPagInfo.TotalRowCount = DbReader.GetUInt32 ("SELTETEC.Object.Demos.DB.ConnectionString", dbcCommand, "Count of Restrictor(s)", true);
 
 

@@ -94,6 +94,16 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
 
 			dbcCommand.CommandText = "CSP_CMS_TEMA_Count";
 				
+			if (pobjI.Use_Nombre && !pobjI.IsNull_Nombre)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pNombre", pobjI.Nombre, ParameterDirection.Input, pobjI.ComparisonType_Nombre);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pNombre");
+			}
+
+
 			pobjPagInfo.TotalRowCount = DbReader.GetUInt32 ("SELTETEC.Object.Demos.DB.ConnectionString", dbcCommand, "Count of Tema(s)", true);
 
 

@@ -347,11 +347,92 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
             }
             rd.Close();
             #region TotalRowCount
-            // The count runs as a second command with no filter parameters. TotalRowCount is the
-            // total from CSP_General_PERSO_Count, not the number of rows matching this search. It
-            // is filled even when the page is empty.
+            // The count runs as a second command with the same filter parameters. TotalRowCount is
+            // the number of rows matching this search, not only those of this page. It is filled
+            // even when the page is empty.
             cmd = DbReader.CreateCommand("SELTETEC.Object.Demos.DB.ConnectionString", System.Data.CommandType.StoredProcedure);
             cmd.CommandText = "CSP_General_PERSO_Count";
+            if (pobjI.Use_TipoIdentificacion && !pobjI.IsNull_TipoIdentificacion)
+            {
+                DbReader.AddParameter(ref cmd, "pTipoIdentificacion", pobjI.TipoIdentificacion.ID);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pTipoIdentificacion");
+            }
+
+            if(pobjI.Use_NumeroIdentificacion && !pobjI.IsNull_NumeroIdentificacion)
+            {
+                DbReader.AddParameter(ref cmd, "pNumeroIdentificacion", pobjI.NumeroIdentificacion, System.Data.ParameterDirection.Input, pobjI.ComparisonType_NumeroIdentificacion);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pNumeroIdentificacion");
+            }
+            if(pobjI.Use_PrimerNombre && !pobjI.IsNull_PrimerNombre)
+            {
+                DbReader.AddParameter(ref cmd, "pPrimerNombre", pobjI.PrimerNombre, System.Data.ParameterDirection.Input, pobjI.ComparisonType_PrimerNombre);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pPrimerNombre");
+            }
+            if(pobjI.Use_SegundoNombre && !pobjI.IsNull_SegundoNombre)
+            {
+                DbReader.AddParameter(ref cmd, "pSegundoNombre", pobjI.SegundoNombre, System.Data.ParameterDirection.Input, pobjI.ComparisonType_SegundoNombre);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pSegundoNombre");
+            }
+            if(pobjI.Use_PrimerApellido && !pobjI.IsNull_PrimerApellido)
+            {
+                DbReader.AddParameter(ref cmd, "pPrimerApellido", pobjI.PrimerApellido, System.Data.ParameterDirection.Input, pobjI.ComparisonType_PrimerApellido);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pPrimerApellido");
+            }
+            if(pobjI.Use_SegundoApellido && !pobjI.IsNull_SegundoApellido)
+            {
+                DbReader.AddParameter(ref cmd, "pSegundoApellido", pobjI.SegundoApellido, System.Data.ParameterDirection.Input, pobjI.ComparisonType_SegundoApellido);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pSegundoApellido");
+            }
+            if(pobjI.Use_CorreoElectronico && !pobjI.IsNull_CorreoElectronico)
+            {
+                DbReader.AddParameter(ref cmd, "pCorreoElectronico", pobjI.CorreoElectronico, System.Data.ParameterDirection.Input, pobjI.ComparisonType_CorreoElectronico);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pCorreoElectronico");
+            }
+            if(pobjI.Use_FechaNacimiento && !pobjI.IsNull_FechaNacimiento)
+            {
+                DbReader.AddParameter(ref cmd, "pFechaNacimiento", pobjI.FechaNacimiento, System.Data.ParameterDirection.Input, pobjI.ComparisonType_FechaNacimiento);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pFechaNacimiento");
+            }
+            if (pobjI.Use_Sexo && !pobjI.IsNull_Sexo)
+            {
+                DbReader.AddParameter(ref cmd, "pSexo", pobjI.Sexo.ID);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pSexo");
+            }
+            if(pobjI.Use_EstaHabilitado && !pobjI.IsNull_EstaHabilitado)
+            {
+                DbReader.AddParameter(ref cmd, "pEstaHabilitado", pobjI.EstaHabilitado, System.Data.ParameterDirection.Input, pobjI.ComparisonType_EstaHabilitado);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pEstaHabilitado");
+            }
             // The trailing arguments are a label for the count and a flag passed to
             // DbReader.GetUInt32. What they do is decided inside that method.
             pobjPagInfo.TotalRowCount = DbReader.GetUInt32("SELTETEC.Object.Demos.DB.ConnectionString", cmd, "Count of Persona(s)", true);

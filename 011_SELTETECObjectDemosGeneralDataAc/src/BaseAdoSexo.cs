@@ -88,10 +88,25 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
             }
             rd.Close();
             #region TotalRowCount
-            // The total comes from a separate unfiltered count procedure and does not depend on
-            // the filters above.
+            // The total comes from a separate count procedure, given the same filters as above.
             cmd = DbReader.CreateCommand("SELTETEC.Object.Demos.DB.ConnectionString", System.Data.CommandType.StoredProcedure);
             cmd.CommandText = "CSP_General_SEXO_Count";
+            if(pobjI.Use_Abreviatura && !pobjI.IsNull_Abreviatura)
+            {
+                DbReader.AddParameter(ref cmd, "pAbreviatura", pobjI.Abreviatura, System.Data.ParameterDirection.Input, pobjI.ComparisonType_Abreviatura);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pAbreviatura");
+            }
+            if(pobjI.Use_Nombre && !pobjI.IsNull_Nombre)
+            {
+                DbReader.AddParameter(ref cmd, "pNombre", pobjI.Nombre, System.Data.ParameterDirection.Input, pobjI.ComparisonType_Nombre);
+            }
+            else
+            {
+                DbReader.AddNullParameter(ref cmd, "pNombre");
+            }
             pobjPagInfo.TotalRowCount = DbReader.GetUInt32("SELTETEC.Object.Demos.DB.ConnectionString", cmd, "Count of Sexo(s)", true);
             #endregion
             return ls;

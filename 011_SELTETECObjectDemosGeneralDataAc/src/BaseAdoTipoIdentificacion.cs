@@ -107,6 +107,26 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 
 			dbcCommand.CommandText = "CSP_General_TIPID_Count";
 				
+			if (pobjI.Use_Abreviatura && !pobjI.IsNull_Abreviatura)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pAbreviatura", pobjI.Abreviatura, ParameterDirection.Input, pobjI.ComparisonType_Abreviatura);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pAbreviatura");
+			}
+
+
+			if (pobjI.Use_Nombre && !pobjI.IsNull_Nombre)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pNombre", pobjI.Nombre, ParameterDirection.Input, pobjI.ComparisonType_Nombre);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pNombre");
+			}
+
+
 			pobjPagInfo.TotalRowCount = DbReader.GetUInt32 ("SELTETEC.Object.Demos.DB.ConnectionString", dbcCommand, "Count of TipoIdentificacion(s)", true);
 
 

@@ -141,6 +141,46 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 
 			dbcCommand.CommandText = "CSP_General_UBI_Count";
 				
+			if (pobjI.Use_Direccion && !pobjI.IsNull_Direccion)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pDireccion", pobjI.Direccion, ParameterDirection.Input, pobjI.ComparisonType_Direccion);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pDireccion");
+			}
+
+
+			if (pobjI.Use_Telefono && !pobjI.IsNull_Telefono)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pTelefono", pobjI.Telefono, ParameterDirection.Input, pobjI.ComparisonType_Telefono);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pTelefono");
+			}
+
+
+			if (pobjI.Use_EsLaPrincipal && !pobjI.IsNull_EsLaPrincipal)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pEsLaPrincipal", pobjI.EsLaPrincipal, ParameterDirection.Input, pobjI.ComparisonType_EsLaPrincipal);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pEsLaPrincipal");
+			}
+
+
+			if (pobjI.Use_EstaHabilitado && !pobjI.IsNull_EstaHabilitado)
+			{
+				DbReader.AddParameter (ref dbcCommand, "pEstaHabilitado", pobjI.EstaHabilitado, ParameterDirection.Input, pobjI.ComparisonType_EstaHabilitado);
+			}
+			else
+			{
+				DbReader.AddNullParameter (ref dbcCommand, "pEstaHabilitado");
+			}
+
+
 			pobjPagInfo.TotalRowCount = DbReader.GetUInt32 ("SELTETEC.Object.Demos.DB.ConnectionString", dbcCommand, "Count of Ubicacion(s)", true);
 
 

@@ -93,6 +93,17 @@ namespace SELTETEC.Object.Demos.Seguridad.DataAccesses
 			///Get MaxRowCount for paggination info.
 			cmd= DbReader.CreateCommand(ConnectionString, CommandType.StoredProcedure);
 			cmd.CommandText= SP_COUNT;
+			if(pobjI.Use_Persona && pobjI.IsNull_Persona == false)
+				DbReader.AddParameter(ref cmd, "pPersona", pobjI.Persona.ID);
+			else
+				DbReader.AddNullParameter(ref cmd, "pPersona");
+
+
+			if(pobjI.Use_Contrasena && pobjI.IsNull_Contrasena == false)
+				DbReader.AddParameter(ref cmd, "pContrasena", pobjI.Contrasena, 
+					ParameterDirection.Input, pobjI.ComparisonType_Contrasena);
+			else
+				DbReader.AddNullParameter(ref cmd, "pContrasena");
 			pobjPagInfo.TotalRowCount= DbReader.GetUInt32(ConnectionString, cmd, 
 				"Count of Usuario(s)", true);
 

@@ -56,8 +56,6 @@ namespace Backend.Tests
         public void UbicacionSelectFiltersWithLikeAndGivesTheSecondPageAndTheTotalRowCount()
         {
             PaggingInfo page = new PaggingInfo { PageRowCount = 2 };
-            BaseCtrlUbicacion.Select(new Ubicacion(), ref page);
-            uint before = page.TotalRowCount.Value;
             foreach (string direccion in new[] { "Carrera 7 1", "Carrera 7 2", "Avenida 3", "Carrera 7 3" })
             {
                 Ubicacion ubicacion = new Ubicacion { Direccion = direccion, EsLaPrincipal = false, EstaHabilitado = true };
@@ -67,7 +65,7 @@ namespace Backend.Tests
             page.PageIndex = 1;
             List<Ubicacion> found = BaseCtrlUbicacion.Select(new Ubicacion { Direccion = "Carrera 7", ComparisonType_Direccion = ComparisonTypes.LikeRight }, ref page);
             Assert.Equal("Carrera 7 3", Assert.Single(found).Direccion);
-            Assert.Equal(before + 4, page.TotalRowCount);
+            Assert.Equal(3u, page.TotalRowCount);
         }
 
         [Fact]

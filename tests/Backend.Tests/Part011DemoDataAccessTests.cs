@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using SELTETEC.General.Util.General;
+using SELTETEC.Object.Demos.CMS.DataAccesses;
+using SELTETEC.Object.Demos.CMS.Entities;
 using SELTETEC.Object.Demos.General.DataAccesses;
 using SELTETEC.Object.Demos.General.Entities;
 using Xunit;
@@ -20,9 +22,6 @@ namespace Backend.Tests
         public void SexoInsertsUpdatesSelectsCountsAndDeletes()
         {
             PaggingInfo page = new PaggingInfo { PageRowCount = 1 };
-            BaseAdoSexo.Select(new Sexo(), ref page);
-            uint before = page.TotalRowCount.Value;
-
             Sexo femenino = new Sexo { Abreviatura = "F", Nombre = "Femenina" };
             Sexo masculino = new Sexo { Abreviatura = "M", Nombre = "Masculino" };
             BaseAdoSexo.InsertUpdate(ref femenino);
@@ -34,7 +33,7 @@ namespace Backend.Tests
 
             List<Sexo> found = BaseAdoSexo.Select(new Sexo { Nombre = "%ino", ComparisonType_Nombre = ComparisonTypes.LikeLeft }, ref page);
             Assert.Equal(new[] { "Femenino" }, found.ConvertAll(s => s.Nombre));
-            Assert.Equal(before + 2, page.TotalRowCount);
+            Assert.Equal(2u, page.TotalRowCount);
             page.PageIndex = 1;
             Assert.Equal("M", Assert.Single(BaseAdoSexo.Select(new Sexo { Nombre = "%ino", ComparisonType_Nombre = ComparisonTypes.LikeLeft }, ref page)).Abreviatura);
 
@@ -46,7 +45,7 @@ namespace Backend.Tests
             BaseAdoSexo.DeleteByID(masculino);
             page.PageIndex = 0;
             Assert.Empty(BaseAdoSexo.Select(new Sexo { Abreviatura = "F" }, ref page));
-            Assert.Equal(before, page.TotalRowCount);
+            Assert.Equal(0u, page.TotalRowCount);
         }
 
         [Fact]
@@ -60,8 +59,6 @@ namespace Backend.Tests
             Sexo sexo = new Sexo { Abreviatura = "X", Nombre = "Otro" };
             BaseAdoSexo.InsertUpdate(ref sexo);
             PaggingInfo page = new PaggingInfo { PageRowCount = 10 };
-            BaseAdoPersona.Select(new Persona(), ref page);
-            uint before = page.TotalRowCount.Value;
 
             Persona persona = new Persona
             {
@@ -76,7 +73,7 @@ namespace Backend.Tests
 
             Persona found = Assert.Single(BaseAdoPersona.Select(new Persona { PrimerApellido = "Lop%", ComparisonType_PrimerApellido = ComparisonTypes.LikeRight, Sexo = sexo }, ref page));
             Assert.Equal(new object[] { persona.ID, "Maria", sexo.ID, "Calle 1" }, new object[] { found.ID, found.SegundoNombre, found.Sexo.ID, Assert.Single(found.Ubicaciones).Direccion });
-            Assert.Equal(before + 1, page.TotalRowCount);
+            Assert.Equal(1u, page.TotalRowCount);
             page.PageIndex = 1;
             Assert.Empty(BaseAdoPersona.Select(new Persona { PrimerApellido = "Lopez" }, ref page));
 
@@ -94,7 +91,26 @@ namespace Backend.Tests
             BaseAdoPersona.DeleteByID(persona);
             page.PageIndex = 0;
             Assert.Empty(BaseAdoPersona.Select(new Persona { NumeroIdentificacion = "1234567" }, ref page));
-            Assert.Equal(before, page.TotalRowCount);
+            Assert.Equal(0u, page.TotalRowCount);
+        }
+
+        [Fact]
+        public void SelectCountsOnlyTheRowsMatchingItsFilters()
+        {
+            Part010GeneralControllersTests.NuevaPersona("1000101");
+            Part010GeneralControllersTests.NuevaPersona("1000102");
+            Sexo sexo = new Sexo { Abreviatura = "U", Nombre = "Unico" };
+            BaseAdoSexo.InsertUpdate(ref sexo);
+            Descriptor descriptor = new Descriptor { Nombre = "Unico" };
+            BaseAdoDescriptor.InsertUpdate(ref descriptor);
+            descriptor = new Descriptor { Nombre = "Otro" };
+            BaseAdoDescriptor.InsertUpdate(ref descriptor);
+            PaggingInfo personas = new PaggingInfo { PageRowCount = 10 }, sexos = new PaggingInfo { PageRowCount = 10 }, descriptores = new PaggingInfo { PageRowCount = 10 };
+
+            BaseAdoPersona.Select(new Persona { NumeroIdentificacion = "1000101" }, ref personas);
+            BaseAdoSexo.Select(new Sexo { Nombre = "Unico" }, ref sexos);
+            BaseAdoDescriptor.Select(new Descriptor { Nombre = "Unico" }, ref descriptores);
+            Assert.Equal(new uint?[] { 1, 1, 1 }, new[] { personas.TotalRowCount, sexos.TotalRowCount, descriptores.TotalRowCount });
         }
     }
 }

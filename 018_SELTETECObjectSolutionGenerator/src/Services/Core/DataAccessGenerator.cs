@@ -442,6 +442,15 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core {
 				)
 			);
 			
+			// The count takes the same filter parameters as the Select, so the total is that of
+			// the matching rows.
+			ptxtWriter.Write (
+				GenerateAddParameters (
+					pobjObject,
+					"pobjI"
+				)
+			);
+			
 			ptxtWriter.Write ("\n\t\t\t");
 			
 			ptxtWriter.WriteLine (
