@@ -5,6 +5,8 @@ using SELTETEC.Object.Demos.CMS.DataAccesses;
 using SELTETEC.Object.Demos.CMS.Entities;
 using SELTETEC.Object.Demos.General.DataAccesses;
 using SELTETEC.Object.Demos.General.Entities;
+using SELTETEC.Object.Demos.Seguridad.DataAccesses;
+using SELTETEC.Object.Demos.Seguridad.Entities;
 using Xunit;
 
 namespace Backend.Tests
@@ -111,6 +113,41 @@ namespace Backend.Tests
             BaseAdoSexo.Select(new Sexo { Nombre = "Unico" }, ref sexos);
             BaseAdoDescriptor.Select(new Descriptor { Nombre = "Unico" }, ref descriptores);
             Assert.Equal(new uint?[] { 1, 1, 1 }, new[] { personas.TotalRowCount, sexos.TotalRowCount, descriptores.TotalRowCount });
+        }
+
+        [Fact]
+        public void ReadsThatFindNoRowsCloseTheirConnections()
+        {
+            int before = DemoConnections();
+            PaggingInfo page = new PaggingInfo { PageRowCount = 10 };
+            Archivo archivo = new Archivo { ID = 999999 };
+            Descriptor descriptor = new Descriptor { ID = 999999 };
+            Persona persona = new Persona { ID = 999999 };
+            Sexo sexo = new Sexo { ID = 250 };
+            Usuario usuario = new Usuario { ID = 999999 };
+            BaseAdoArchivo.SelectRefArrayOf_Restrictores_By_Archivo(archivo);
+            BaseAdoArchivo.SelectSelfArrayOf_Archivo_By_Restrictores(new Restrictor { ID = 999999 });
+            BaseAdoArchivo.Select(new Archivo { Titulo = "Ninguno" }, ref page);
+            BaseAdoArchivo.SelectByID(ref archivo);
+            BaseAdoDescriptor.Select(new Descriptor { Nombre = "Ninguno" }, ref page);
+            BaseAdoDescriptor.SelectByID(ref descriptor);
+            BaseAdoPersona.SelectRefArrayOf_Ubicaciones_By_Persona(persona);
+            BaseAdoPersona.SelectSelfArrayOf_Persona_By_Ubicaciones(new Ubicacion { ID = 999999 });
+            BaseAdoPersona.Select(new Persona { NumeroIdentificacion = "Ninguno" }, ref page);
+            BaseAdoPersona.SelectByID(ref persona);
+            BaseAdoSexo.Select(new Sexo { Nombre = "Ninguno" }, ref page);
+            BaseAdoSexo.SelectByID(ref sexo);
+            BaseAdoUsuario.Select(new Usuario { Contrasena = "Ninguna" }, ref page);
+            BaseAdoUsuario.SelectByID(ref usuario);
+
+            Assert.InRange(DemoConnections(), 0, before + 1);
+        }
+
+        /// <summary>The server's connections to the demo database (a pooled one stays open once closed).</summary>
+        private static int DemoConnections()
+        {
+            string[] lines = MariaDbServer.RunScript("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE DB = 'seltetec';").Trim().Split('\n');
+            return int.Parse(lines[lines.Length - 1]);
         }
     }
 }
