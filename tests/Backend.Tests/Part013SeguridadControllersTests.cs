@@ -1,3 +1,4 @@
+using System.Xml;
 using SELTETEC.General.Util.General;
 using SELTETEC.Object.Demos.Seguridad.Controllers;
 using SELTETEC.Object.Demos.Seguridad.Entities;
@@ -40,6 +41,17 @@ namespace Backend.Tests
 
             BaseCtrlUsuario.Delete(usuario);
             Assert.Empty(BaseCtrlUsuario.Select(new Usuario { Persona = usuario.Persona }, ref page));
+        }
+
+        [Fact]
+        public void InstanciateReadsThePasswordOfTheUsuarioNode()
+        {
+            XmlNode xml = XmlExtractor.CreateXml("<Usuario Contrasena='clave123'><Persona NumeroIdentificacion='1234567' PrimerNombre='Ana' PrimerApellido='Lopez' " +
+                "CorreoElectronico='ana@example.com' EstaHabilitado='true'><TipoIdentificacion Abreviatura='CC' Nombre='Cedula'/><Sexo Abreviatura='F' Nombre='Femenino'/></Persona></Usuario>");
+
+            Usuario usuario = BaseCtrlUsuario.Instanciate(xml, "Demo");
+
+            Assert.Equal(new[] { "clave123", "Lopez" }, new[] { usuario.Contrasena, usuario.Persona.PrimerApellido });
         }
     }
 }
