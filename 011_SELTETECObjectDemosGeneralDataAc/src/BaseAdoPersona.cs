@@ -40,8 +40,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
             ls = new List<Ubicacion>();
             rd = DbReader.GetReader("SELTETEC.Object.Demos.DB.ConnectionString", cmd);
             
-            // The reader is only closed inside this branch. A result with no rows still returns
-            // the empty list created above.
+            // A result with no rows returns the empty list created above.
             if (rd.HasRows)
             {
                 // Loop for each row.
