@@ -535,14 +535,17 @@ namespace SELTETEC.General.Util.General
             // that object after the call.
             pobjProcInfo.WindowStyle = ProcessWindowStyle.Hidden;
             pobjProcInfo.ErrorDialog = true;
-            // Redirecting standard output and error requires UseShellExecute to be false.
+            // Redirecting standard output and error requires UseShellExecute to be false. Only a
+            // process that is waited for is read, so only its output is redirected.
             pobjProcInfo.UseShellExecute = false;
-            pobjProcInfo.RedirectStandardError = true;
-            pobjProcInfo.RedirectStandardOutput = true;
+            pobjProcInfo.RedirectStandardError = pblnWait;
+            pobjProcInfo.RedirectStandardOutput = pblnWait;
 
             try
             {
                 objProc = Process.Start(pobjProcInfo);
+                if (!pblnWait)
+                    return;
 
                 // Both streams are read before waiting (the error one asynchronously), so a process
                 // that writes more than the pipe holds does not block.
@@ -560,8 +563,8 @@ namespace SELTETEC.General.Util.General
             {
                 // A non-zero exit code becomes COMPILE_ERROR, with the output, the command line
                 // and the error text. If Process.Start threw, objProc is null, and only
-                // EXTERNALSERVICE_ERROR propagates.
-                if (objProc != null && objProc.ExitCode != 0)
+                // EXTERNALSERVICE_ERROR propagates. A process that is not waited for is not checked.
+                if (objProc != null && pblnWait && objProc.ExitCode != 0)
                 {
                     throw new GenericException("COMPILE_ERROR",
                         string.Format("La ejecución no fue exitosa [{0}]: {1}\n\nLlamado:\n\n{2} {3}\n\nErrores: {4}",

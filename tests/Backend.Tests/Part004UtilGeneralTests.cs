@@ -1,8 +1,10 @@
 using System;
 using System.Configuration;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Threading.Tasks;
 using System.Web;
 using System.Web.Hosting;
 using System.Web.Services.Protocols;
@@ -198,6 +200,20 @@ namespace Backend.Tests
             FileFolderManager.DeleteDirectory(strCarpeta);
             Assert.False(Directory.Exists(strCarpeta));
             Assert.Equal("FOLDER_ERROR", Assert.Throws<GenericException>(() => FileFolderManager.DeleteDirectory("/tmp")).Code);
+        }
+
+        [Fact]
+        public void CallProcessReadsLargeOutputAndWaitsOnlyWhenAsked()
+        {
+            // 200 KB of output, more than a pipe holds, then a failing exit code.
+            Task tskLlamado = Task.Run(() => Assert.Contains("[3]", Assert.Throws<GenericException>(() =>
+                Log.CallProcess(new ProcessStartInfo("sh", "-c \"head -c 200000 /dev/zero; exit 3\""), true)).Message));
+            Assert.True(tskLlamado.Wait(30000));
+            tskLlamado.Wait();
+
+            Stopwatch objReloj = Stopwatch.StartNew();
+            Log.CallProcesses(new System.Collections.Generic.List<ProcessStartInfo> { new ProcessStartInfo("sleep", "5") }, false);
+            Assert.True(objReloj.ElapsedMilliseconds < 3000);
         }
 
         [Fact]
