@@ -124,9 +124,8 @@ namespace SELTETEC.General.Util.General
                 {
                     // Generamos un nuevo archivo adicional hasta el número 999
                     string strNoRollerFileName = Path.Combine(Path.GetDirectoryName(pstrFileName), Path.GetFileNameWithoutExtension(pstrFileName));
-                    // The main file is never renamed. Writing moves to the first free
-                    // "<name>_<n><ext>", for example Log_App_0.txt, and later calls keep landing
-                    // there while the main file stays oversized.
+                    // The main file is renamed to the first free "<name>_<n><ext>", for example
+                    // Log_App_0.txt, and writing goes on in a new main file.
                     string strRollerFileName;
                     UInt16 shrIndex = 0;
                     // Indexes run from 0 to 998. When all of them exist, the main file is deleted
@@ -137,8 +136,9 @@ namespace SELTETEC.General.Util.General
 
                         if (!File.Exists(strRollerFileName))
                         {
-                            File.CreateText(strRollerFileName).Close();
-                            return File.AppendText(strRollerFileName);
+                            File.Move(pstrFileName, strRollerFileName);
+                            File.CreateText(pstrFileName).Close();
+                            return File.AppendText(pstrFileName);
                         }
                         shrIndex++;
                     }

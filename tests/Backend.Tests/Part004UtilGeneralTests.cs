@@ -193,9 +193,12 @@ namespace Backend.Tests
 
             string strArchivo = Path.Combine(strCarpeta, "Log.txt");
             File.WriteAllBytes(strArchivo, new byte[2 * 1024 * 1024]);
-            using (StreamWriter objWriter = FileFolderManager.GenerateTempRollerFile(strArchivo, 1))
-                objWriter.Write("nuevo");
-            Assert.Equal("nuevo", File.ReadAllText(Path.Combine(strCarpeta, "Log_0.txt")));
+            for (int intVez = 0; intVez < 2; intVez++)
+                using (StreamWriter objWriter = FileFolderManager.GenerateTempRollerFile(strArchivo, 1))
+                    objWriter.Write("nuevo");
+            Assert.Equal("nuevonuevo", File.ReadAllText(strArchivo));
+            Assert.Equal(2 * 1024 * 1024, new FileInfo(Path.Combine(strCarpeta, "Log_0.txt")).Length);
+            Assert.False(File.Exists(Path.Combine(strCarpeta, "Log_1.txt")));
 
             FileFolderManager.DeleteDirectory(strCarpeta);
             Assert.False(Directory.Exists(strCarpeta));
