@@ -245,9 +245,7 @@ namespace SELTETEC.General.Util.General
 
         public void FilledName(string pstrFieldName, string pstrValue, UInt16 pshrMinLength, UInt16 pshrMaxLength)
         {
-            // The pattern has no anchors, and "*" matches an empty run, so Regex.IsMatch succeeds
-            // on any text; only the length limits apply in practice.
-            Filled(pstrFieldName, pstrValue, pshrMinLength, pshrMaxLength, @"[A-Za-záéíóúñÁÉÍÓÚÑ&\s]*");
+            Filled(pstrFieldName, pstrValue, pshrMinLength, pshrMaxLength, @"^[A-Za-záéíóúñÁÉÍÓÚÑ&\s]*$");
         }
 
         public void Filled(string pstrFieldName, string pstrValue)

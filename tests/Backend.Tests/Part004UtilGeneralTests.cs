@@ -151,6 +151,15 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ValidateNameTakesOnlyLetters()
+        {
+            Validate objValidar = new Validate();
+            objValidar.FilledName("Nombre", "José Ñuñez & Hijos", 20);
+            Assert.Equal("INVALID_FORMAT", Assert.Throws<GenericException>(() => objValidar.FilledName("Nombre", "Ana2", 20)).Code);
+            Assert.Equal("INVALID_FORMAT", Assert.Throws<GenericException>(() => objValidar.VerifyName("Nombre", "Ana#", 20)).Code);
+        }
+
+        [Fact]
         public void XmlExtractorReadsTypedAttributes()
         {
             XmlExtractor objExtractor = new XmlExtractor { ObjectName = "Cuenta" };
