@@ -211,20 +211,24 @@ namespace SELTETEC.General.Util.General
         #region Funciones de Validación para Valores Obligatorios
 
         /// <summary>
-        /// This delegates to VerifyDate, which returns on empty input, so an empty date is not
-        /// reported as missing despite the method name.
+        /// An empty date throws NOT_FILLED; a filled one is checked by VerifyDate.
         /// </summary>
         public void FilledDate(string pstrEtiqueta, string pstrDate)
         {
+            if (IsEmpty(pstrDate))
+                throw new GenericException("NOT_FILLED", string.Format("{0}, {1}: esta vacio", ObjectFullName, pstrEtiqueta));
             VerifyDate(pstrEtiqueta, pstrDate);
         }
 
         /// <summary>
-        /// This delegates to VerifyDateRange, so both bounds may be empty and are then returned as
-        /// null.
+        /// An empty bound throws NOT_FILLED; filled ones are checked by VerifyDateRange.
         /// </summary>
         public void FilledDateRange(string strEtiquetaInicio, string strEtiquetaFin, string strInitialDate, string strFinalDate, out DateTime? pdtmInitialDate, out DateTime? pdtmFinalDate)
         {
+            if (IsEmpty(strInitialDate))
+                throw new GenericException("NOT_FILLED", string.Format("{0}, {1}: esta vacio", ObjectFullName, strEtiquetaInicio));
+            if (IsEmpty(strFinalDate))
+                throw new GenericException("NOT_FILLED", string.Format("{0}, {1}: esta vacio", ObjectFullName, strEtiquetaFin));
             VerifyDateRange(strEtiquetaInicio, strEtiquetaFin, strInitialDate, strFinalDate, out pdtmInitialDate, out pdtmFinalDate);
         }
 

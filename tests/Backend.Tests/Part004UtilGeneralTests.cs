@@ -160,6 +160,17 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ValidateFilledDatesRequireAValue()
+        {
+            Validate objValidar = new Validate { ObjectName = "Pedido" };
+            DateTime? dtmInicio, dtmFin;
+            Assert.Equal("Pedido, Fecha: esta vacio", Assert.Throws<GenericException>(() => objValidar.FilledDate("Fecha", " ")).Message);
+            Assert.Equal("NOT_FILLED", Assert.Throws<GenericException>(() => objValidar.FilledDateRange("Desde", "Hasta", "", "", out dtmInicio, out dtmFin)).Code);
+            objValidar.FilledDateRange("Desde", "Hasta", "2024-01-05", "2024-02-01", out dtmInicio, out dtmFin);
+            Assert.Equal(new DateTime(2024, 2, 1), dtmFin);
+        }
+
+        [Fact]
         public void XmlExtractorReadsTypedAttributes()
         {
             XmlExtractor objExtractor = new XmlExtractor { ObjectName = "Cuenta" };
