@@ -35,9 +35,9 @@ namespace SELTETEC.General.Util.WinForms
                 dstFuente.ReadXml(objLector);
             }
 
-            // Only the first table is bound. Its first column becomes the value and its second the
-            // text.
-            return Listado(pcmbLista, dstFuente.Tables[0]);
+            // Only the first table is bound, through a copy holding just the named value and text
+            // columns, in that order.
+            return Listado(pcmbLista, dstFuente.Tables[0].DefaultView.ToTable(false, pstrValorNombre, pstrTextoNombre));
         }
 
         public static bool Listado<T>

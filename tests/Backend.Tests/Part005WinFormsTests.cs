@@ -29,9 +29,11 @@ namespace Backend.Tests
                 ComboBox cmbLista = new ComboBox();
                 frmVentana.Controls.Add(cmbLista);
 
-                Assert.True(Cargar.ListadoXml(cmbLista, "<NewDataSet><Table><ID>7</ID><Nombre>Uno</Nombre></Table></NewDataSet>", "ID", "Nombre"));
+                Assert.True(Cargar.ListadoXml(cmbLista, "<NewDataSet><Table><Codigo>U</Codigo><ID>7</ID><Nombre>Uno</Nombre></Table></NewDataSet>", "ID", "Nombre"));
                 Assert.Equal(new[] { "- Seleccione uno-", "Uno" }, Textos(cmbLista));
                 Assert.True(cmbLista.Enabled);
+                cmbLista.SelectedIndex = 1;
+                Assert.Equal("7", cmbLista.SelectedValue);
 
                 DataTable dtbTabla = new DataTable();
                 dtbTabla.Columns.Add("ID", typeof(int));
