@@ -1,8 +1,10 @@
 using System;
 using System.Configuration;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Threading.Tasks;
 using System.Web;
 using System.Web.Hosting;
 using System.Web.Services.Protocols;
@@ -149,6 +151,26 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ValidateNameTakesOnlyLetters()
+        {
+            Validate objValidar = new Validate();
+            objValidar.FilledName("Nombre", "José Ñuñez & Hijos", 20);
+            Assert.Equal("INVALID_FORMAT", Assert.Throws<GenericException>(() => objValidar.FilledName("Nombre", "Ana2", 20)).Code);
+            Assert.Equal("INVALID_FORMAT", Assert.Throws<GenericException>(() => objValidar.VerifyName("Nombre", "Ana#", 20)).Code);
+        }
+
+        [Fact]
+        public void ValidateFilledDatesRequireAValue()
+        {
+            Validate objValidar = new Validate { ObjectName = "Pedido" };
+            DateTime? dtmInicio, dtmFin;
+            Assert.Equal("Pedido, Fecha: esta vacio", Assert.Throws<GenericException>(() => objValidar.FilledDate("Fecha", " ")).Message);
+            Assert.Equal("NOT_FILLED", Assert.Throws<GenericException>(() => objValidar.FilledDateRange("Desde", "Hasta", "", "", out dtmInicio, out dtmFin)).Code);
+            objValidar.FilledDateRange("Desde", "Hasta", "2024-01-05", "2024-02-01", out dtmInicio, out dtmFin);
+            Assert.Equal(new DateTime(2024, 2, 1), dtmFin);
+        }
+
+        [Fact]
         public void XmlExtractorReadsTypedAttributes()
         {
             XmlExtractor objExtractor = new XmlExtractor { ObjectName = "Cuenta" };
@@ -191,13 +213,30 @@ namespace Backend.Tests
 
             string strArchivo = Path.Combine(strCarpeta, "Log.txt");
             File.WriteAllBytes(strArchivo, new byte[2 * 1024 * 1024]);
-            using (StreamWriter objWriter = FileFolderManager.GenerateTempRollerFile(strArchivo, 1))
-                objWriter.Write("nuevo");
-            Assert.Equal("nuevo", File.ReadAllText(Path.Combine(strCarpeta, "Log_0.txt")));
+            for (int intVez = 0; intVez < 2; intVez++)
+                using (StreamWriter objWriter = FileFolderManager.GenerateTempRollerFile(strArchivo, 1))
+                    objWriter.Write("nuevo");
+            Assert.Equal("nuevonuevo", File.ReadAllText(strArchivo));
+            Assert.Equal(2 * 1024 * 1024, new FileInfo(Path.Combine(strCarpeta, "Log_0.txt")).Length);
+            Assert.False(File.Exists(Path.Combine(strCarpeta, "Log_1.txt")));
 
             FileFolderManager.DeleteDirectory(strCarpeta);
             Assert.False(Directory.Exists(strCarpeta));
             Assert.Equal("FOLDER_ERROR", Assert.Throws<GenericException>(() => FileFolderManager.DeleteDirectory("/tmp")).Code);
+        }
+
+        [Fact]
+        public void CallProcessReadsLargeOutputAndWaitsOnlyWhenAsked()
+        {
+            // 200 KB of output, more than a pipe holds, then a failing exit code.
+            Task tskLlamado = Task.Run(() => Assert.Contains("[3]", Assert.Throws<GenericException>(() =>
+                Log.CallProcess(new ProcessStartInfo("sh", "-c \"head -c 200000 /dev/zero; exit 3\""), true)).Message));
+            Assert.True(tskLlamado.Wait(30000));
+            tskLlamado.Wait();
+
+            Stopwatch objReloj = Stopwatch.StartNew();
+            Log.CallProcesses(new System.Collections.Generic.List<ProcessStartInfo> { new ProcessStartInfo("sleep", "5") }, false);
+            Assert.True(objReloj.ElapsedMilliseconds < 3000);
         }
 
         [Fact]
