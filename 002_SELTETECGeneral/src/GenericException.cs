@@ -268,6 +268,15 @@ namespace SELTETEC.General
         protected GenericException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            this.Code = info.GetString("Code");
+            this._Message = info.GetString("_Message");
+            this._DetailMessage = info.GetString("_DetailMessage");
+            this.LineNumber = (int?)info.GetValue("LineNumber", typeof(int?));
+            this.LinePosition = (int?)info.GetValue("LinePosition", typeof(int?));
+            this.RelatedFilename = info.GetString("RelatedFilename");
+            this.RelatedFieldname = info.GetString("RelatedFieldname");
+            this.RelatedValue = info.GetString("RelatedValue");
+            this.RelatedRegType = info.GetString("RelatedRegType");
         }
 
         protected GenericException()
@@ -331,6 +340,24 @@ namespace SELTETEC.General
         #endregion //Constructors
 
         #region Methods
+
+        /// <summary>
+        /// Saves the code, messages and related details that the serialization constructor reads back.
+        /// </summary>
+        [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("Code", this.Code);
+            info.AddValue("_Message", this._Message);
+            info.AddValue("_DetailMessage", this._DetailMessage);
+            info.AddValue("LineNumber", this.LineNumber);
+            info.AddValue("LinePosition", this.LinePosition);
+            info.AddValue("RelatedFilename", this.RelatedFilename);
+            info.AddValue("RelatedFieldname", this.RelatedFieldname);
+            info.AddValue("RelatedValue", this.RelatedValue);
+            info.AddValue("RelatedRegType", this.RelatedRegType);
+        }
 
         #region Static
 

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Threading;
 using Mono.Data.Sqlite;
@@ -116,6 +117,21 @@ namespace Backend.Tests
             Assert.Equal("disco lleno", critical.DetailMessage);
             Assert.Equal(GenericException.INFO_INVALID_REFERENCE, GenericException.GetExceptionCode(new KeyNotFoundException()));
             Assert.Equal("INFORMATIVE_NOT_FOUND", new GenericInfoException("NOT_FOUND", "x").Code);
+        }
+
+        [Fact]
+        public void GenericExceptionKeepsItsCodeMessagesAndDetailsThroughSerialization()
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            using (MemoryStream stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, new GenericValidationException("Tiene un formato invalido", "ABC.txt", 3, 2, "2", "Valor", "1x"));
+                stream.Position = 0;
+                GenericValidationException copy = (GenericValidationException)formatter.Deserialize(stream);
+                Assert.False(copy.IsCritical);
+                Assert.Equal(new object[] { GenericException.INFO_INVALID_FORMAT, "Tiene un formato invalido", "Tiene un formato invalido", "ABC.txt", 3, 2, "2", "Valor", "1x" },
+                    new object[] { copy.Code, copy.Message, copy.DetailMessage, copy.RelatedFilename, copy.LineNumber, copy.LinePosition, copy.RelatedRegType, copy.RelatedFieldname, copy.RelatedValue });
+            }
         }
 
         [Fact]
