@@ -13,6 +13,7 @@ using System.Net.Sockets;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Threading;
+using System.Web;
 using Mono.Data.Sqlite;
 using SELTETEC.General;
 using SELTETEC.General.Commands;
@@ -327,18 +328,26 @@ namespace Backend.Tests
                 server.Prefixes.Add("http://127.0.0.1:" + port + "/");
                 server.Start();
                 server.BeginGetContext(Echo, server);
-                NameValueCollection parameters = new NameValueCollection { { "name", "José" } };
+                NameValueCollection parameters = new NameValueCollection { { "name", "José" }, { "q", "a&b=c d" } };
                 long ms;
                 HttpStatusCode status;
                 string description;
 
                 WebRequest get = WebRequestHelper.CreateRequest("http://127.0.0.1:" + port + "/q", WebRequestHelper.RequestMethod.GET, parameters);
-                Assert.Equal("GET /q?name=José ", WebRequestHelper.GetResponse(get, null, out ms, out status, out description));
+                string[] answer = WebRequestHelper.GetResponse(get, null, out ms, out status, out description).Split(' ', '?');
+                Assert.Equal(new[] { "GET", "/q", "name=José", "q=a&b=c d" }, answer.Take(2).Concat(FormFields(answer[2])));
                 Assert.Equal(HttpStatusCode.OK, status);
 
                 WebRequest post = WebRequestHelper.CreateRequest("http://127.0.0.1:" + port + "/p", WebRequestHelper.RequestMethod.POST);
-                Assert.Equal("POST /p name=José", WebRequestHelper.GetResponse(post, parameters, out ms, out status, out description));
+                answer = WebRequestHelper.GetResponse(post, parameters, out ms, out status, out description).Split(' ');
+                Assert.Equal(new[] { "POST", "/p", "name=José", "q=a&b=c d" }, answer.Take(2).Concat(FormFields(answer[2])));
             }
+        }
+
+        private static IEnumerable<string> FormFields(string pForm)
+        {
+            NameValueCollection fields = HttpUtility.ParseQueryString(pForm);
+            return fields.AllKeys.Select(k => k + "=" + fields[k]);
         }
 
         [Fact]
@@ -372,7 +381,7 @@ namespace Backend.Tests
                 return;
             }
             string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-            byte[] answer = Encoding.UTF8.GetBytes(context.Request.HttpMethod + " " + Uri.UnescapeDataString(context.Request.RawUrl) + " " + body);
+            byte[] answer = Encoding.UTF8.GetBytes(context.Request.HttpMethod + " " + context.Request.RawUrl + " " + body);
             context.Response.ContentLength64 = answer.Length;
             context.Response.OutputStream.Write(answer, 0, answer.Length);
             context.Response.Close();

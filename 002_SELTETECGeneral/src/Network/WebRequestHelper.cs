@@ -4,6 +4,7 @@ using System.Net;
 using System.Collections.Specialized;
 using System.IO;
 using System.Diagnostics;
+using System.Web;
 
 namespace SELTETEC.General.Network
 {
@@ -50,12 +51,12 @@ namespace SELTETEC.General.Network
         public static WebRequest CreateRequest(string pURL, RequestMethod pMethod, NameValueCollection pParameters, Int32 pTimeoutMs)
         {
             // Parameters go into the query string only for GET; for POST they must be passed to
-            // GetResponse. Keys and values are not URL-encoded.
+            // GetResponse. Keys and values are URL-encoded.
             if (pParameters != null && pParameters.Count > 0 && pMethod == RequestMethod.GET)
             {
                 StringBuilder sb = new StringBuilder();
                 foreach (string key in pParameters.AllKeys)
-                    sb.AppendFormat("{0}={1}&", key, pParameters[key]);
+                    sb.AppendFormat("{0}={1}&", HttpUtility.UrlEncode(key), HttpUtility.UrlEncode(pParameters[key]));
                 // Drops the trailing '&'; for example, a=1&b=2& becomes a=1&b=2.
                 sb.Length -= 1;
 
@@ -88,7 +89,7 @@ namespace SELTETEC.General.Network
                 if (pParameters != null && pParameters.Count > 0)
                 {
                     foreach (string key in pParameters.AllKeys)
-                        sb.AppendFormat("{0}={1}&", key, pParameters[key]);
+                        sb.AppendFormat("{0}={1}&", HttpUtility.UrlEncode(key), HttpUtility.UrlEncode(pParameters[key]));
                     sb.Length -= 1;
                 }
                 // ContentLength counts the UTF-8 bytes that the StreamWriter writes.
