@@ -264,6 +264,7 @@ namespace Backend.Tests
         [InlineData("ABC.txt", "1,2,30\n2,1,1x\n2,2,20\n", true, "Tiene un formato invalido")]
         [InlineData("ABC.txt", "1,2,31\n2,1,10\n2,2,20\n", true, "La suma del registro de control")]
         [InlineData("ABC.txt", "1,3,30\n2,1,10\n2,2,20\n", true, "El conteo de registros calculado es 2")]
+        [InlineData("ABC.txt", "1,2,30\n2,1,10,9\n2,2,x\n", true, "Tiene un formato invalido")]
         public void FileDataValidatesNameExtensionControlRecordFieldsAndSums(string pName, string pContent, bool pValidateTextData, string pError)
         {
             string file = Path.Combine(NewFolder(), pName);

@@ -454,7 +454,7 @@ namespace SELTETEC.General.Text
                                 string.Format("El número de campos ({0}) especificados en el Anexo Técnico, no coincide con los campos reportados ({1})", fieldValidators.Count + 1, row.Length), this.FileInfo.FullName, nroRegs, 1, regType.ToString()));
 
                             if (fieldValidators.Count < row.Length - 1)
-                                break;
+                                continue;
                         }
 
                         // regIndex is the 1-based field number after the type column, and it
