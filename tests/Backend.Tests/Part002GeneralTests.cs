@@ -243,14 +243,14 @@ namespace Backend.Tests
             return new FileRegisterValidatorSet
             {
                 Name = "Prueba", Separator = ',', CodePage = 65001, FileMaxLengthBytes = 1000, ValidateTextData = pValidateTextData,
-                FileNameRegularExpression = "[A-Z]{3}", AcceptedExtensions = new[] { ".txt" },
+                FileNameRegularExpression = "[A-Z]{3}|[A-Z]{3}[0-9]{8}", AcceptedExtensions = new[] { ".txt" },
                 OnlyNameAllowedValues = new List<KeyValuePair<int, string[]>> { new KeyValuePair<int, string[]>(3, new[] { "ABC" }) },
                 Validators = new List<FileRegisterValidator>
                 {
                     new FileRegisterValidator { RegisterType = 1, Position = 1, Name = "Conteo", RegularExpression = @"\d+", IsRegisterCount = true },
                     new FileRegisterValidator { RegisterType = 1, Position = 2, Name = "Total", RegularExpression = @"\d+", SumRegisterType = 2, SumRegisterIndex = 2 },
                     new FileRegisterValidator { RegisterType = 2, Position = 1, Name = "Secuencia", RegularExpression = @"\d+", IsSequence = true },
-                    new FileRegisterValidator { RegisterType = 2, Position = 2, Name = "Valor", RegularExpression = @"\d+", IsRequired = true },
+                    new FileRegisterValidator { RegisterType = 2, Position = 2, Name = "Valor", RegularExpression = @"\d+|N/A", IsRequired = true },
                 }
             };
         }
@@ -259,6 +259,7 @@ namespace Backend.Tests
         [InlineData("ABC.txt", "1,2,30\n2,1,10\n2,2,20\n", true, null)]
         [InlineData("ABD.txt", "1,2,30\n2,1,10\n2,2,20\n", true, "no corresponde a uno de estos: ABC")]
         [InlineData("ABD.txt", "1,2,30\n", false, "no corresponde a uno de estos: ABC")]
+        [InlineData("ABCD.txt", "1,2,30\n2,1,10\n2,2,20\n", true, "tiene partes que lo hacen inválido")]
         [InlineData("ABC.csv", "1,2,30\n2,1,10\n2,2,20\n", true, "La extensión del archivo")]
         [InlineData("ABC.txt", "2,1,10\n1,1,10\n", true, "Registro de Control")]
         [InlineData("ABC.txt", "1,2,30\n2,1,1x\n2,2,20\n", true, "Tiene un formato invalido")]

@@ -315,8 +315,9 @@ namespace SELTETEC.General.Text
                 }
             }
 
-            // The expression is anchored here, so it must match the whole name without extension.
-            if (!Regex.IsMatch(this.OnlyName, "^" + this.ValidatorSet.FileNameRegularExpression + "$"))
+            // The expression is grouped and anchored here, so it must match the whole name without
+            // extension.
+            if (!Regex.IsMatch(this.OnlyName, "^(?:" + this.ValidatorSet.FileNameRegularExpression + ")$"))
             {
                 this.Errors.Add(new GenericValidationException(
                     string.Format("Para un archivo \"{0}\" su nombre \"{1}\" tiene partes que lo hacen inválido revise las condiciones del nombre en su Anexo Técnico", this.ValidatorSet.Name, this.OnlyName),

@@ -58,10 +58,10 @@ namespace SELTETEC.General.Text
                 return;
             }
 
-            // The pattern is wrapped in ^ and $ so the whole value must match, not just a
-            // substring; a null RegularExpression becomes "^$", which only an empty value would
-            // match.
-            if (!Regex.IsMatch(pValue, "^" + RegularExpression + "$"))
+            // The pattern is grouped and wrapped in ^ and $ so the whole value must match one of
+            // its alternatives, not just a substring; a null RegularExpression becomes "^(?:)$",
+            // which only an empty value would match.
+            if (!Regex.IsMatch(pValue, "^(?:" + RegularExpression + ")$"))
                 throw new GenericValidationException("Tiene un formato invalido", pFileName, pLineNumber, pPosition + 1, pRegType.ToString(), Name, pValue);
 
             // An empty or null AllowedValues list means any value passes this check; the
