@@ -714,7 +714,7 @@ namespace SELTETEC.General
                             baseName,
                             i,
                             Path.GetExtension(strFileName));
-                        if (!File.Exists(nextName))
+                        if (!File.Exists(nextName) || new FileInfo(nextName).Length / 1024D / 1024D <= pbytMaxSizeMegas)
                         {
                             strFileName = nextName;
                             break;

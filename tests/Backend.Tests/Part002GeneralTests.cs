@@ -66,6 +66,10 @@ namespace Backend.Tests
             Assert.Equal(2, files.Length);
             Assert.EndsWith("_0.txt", files[1]);
             Assert.Equal("second", File.ReadAllText(files[1]));
+            File.WriteAllText(files[0], new string('x', 1100000));
+            using (TextWriter writer = Log.GetLogWriter("Cat", string.Empty, folder, 1)) writer.Write("third");
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(folder, "Cat"), "*.txt", SearchOption.AllDirectories).Length);
+            Assert.Equal("secondthird", File.ReadAllText(files[1]));
         }
 
         [Fact]
