@@ -559,12 +559,13 @@ namespace SELTETEC.General
                 }
                 #endregion
 
-                if (pThrowIfIsCritical) throw pEx;
+                if (pThrowIfIsCritical && GenericException.IsCriticalCode(code)) throw pEx;
 
                 return new GenericException(pEx);
             }
             catch (Exception ex)
             {
+                if (ex == pEx) throw;
                 Console.Error.WriteLine("Is not possible register the Exception in a file:");
                 Console.Error.WriteLine(ex.Message);
                 throw new Exception("Is not possible register the Exception: " + ex.Message +

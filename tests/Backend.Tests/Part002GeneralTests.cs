@@ -88,6 +88,14 @@ namespace Backend.Tests
             }
         }
 
+        [Fact]
+        public void ErrorThrowsOnlyACriticalExceptionWhenAskedTo()
+        {
+            string mark = Guid.NewGuid().ToString();
+            Assert.Equal(GenericException.INFO_GENERAL, Log.Error(new GenericException(GenericException.INFO_GENERAL, "informative " + mark), true).Code);
+            Assert.Equal("critical " + mark, Assert.Throws<InvalidOperationException>(() => Log.Error(new InvalidOperationException("critical " + mark), true)).Message);
+        }
+
         // ---- ReadConfig
 
         [Fact]
