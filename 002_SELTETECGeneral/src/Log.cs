@@ -497,7 +497,7 @@ namespace SELTETEC.General
                         var machineAddresses = new StringBuilder();
                         foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
                         {
-                            if (nic.OperationalStatus == OperationalStatus.Up)
+                            if (nic.OperationalStatus == OperationalStatus.Up && nic.GetIPProperties().UnicastAddresses.Count > 0)
                             {
                                 machineAddresses.AppendFormat("{0} - {1}, ", nic.Name, nic.GetIPProperties().UnicastAddresses[0].Address.ToString());
                             }
