@@ -300,6 +300,7 @@ namespace Backend.Tests
             Assert.Equal(9, args.GetArgInt32(false, "missing", 9));
             Assert.Null(args.GetArg(false, "missing"));
             Assert.Equal(GenericException.INFO_NOT_FILLED, Assert.Throws<GenericException>(() => args.GetArg(true, "name")).Code);
+            Assert.Equal(GenericException.INFO_NOT_FILLED, Assert.Throws<GenericException>(() => args.GetArgInt32(true, "missing")).Code);
             Assert.Equal(GenericException.INFO_INVALID_FORMAT, Assert.Throws<GenericException>(() => args.GetArgInt32(true, "size")).Code);
             Assert.True(args.ContainsAllKeys("count", "name"));
         }

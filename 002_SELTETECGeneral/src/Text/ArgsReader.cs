@@ -42,8 +42,8 @@ namespace SELTETEC.General.Text
 
         public bool? GetArgBool(bool pRequired, string pKey, bool pDefaultValue)
         {
-            // A missing key falls back to the default's text, such as "False" or "0", which is
-            // then parsed like a supplied value.
+            // A missing key that is not required falls back to the default's text, such as "False"
+            // or "0", which is then parsed like a supplied value; a required one throws.
             return Validate.FilledBool(pRequired, pKey, GetArg(pRequired, pKey, pDefaultValue.ToString()));
         }
 
@@ -65,8 +65,8 @@ namespace SELTETEC.General.Text
         public string GetArg(bool pRequired, string pKey, string pDefaultValue)
         {
             string vReturns;
-            if (_Args.ContainsKey(pKey))
-                vReturns = Validate.Filled(pRequired, pKey, _Args[pKey]);
+            if (_Args.TryGetValue(pKey, out vReturns) || pRequired)
+                vReturns = Validate.Filled(pRequired, pKey, vReturns);
             else
                 vReturns = pDefaultValue;
             // Every lookup echoes the key and its value to the console, including defaults.
