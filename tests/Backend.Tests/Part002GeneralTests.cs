@@ -493,6 +493,9 @@ namespace Backend.Tests
             root.Children[0].Add("a2");
             Assert.Equal(4, root.AllChildrenCount);
             Assert.Equal(new[] { "a1", "a2", "a", "b" }, root.GetAllChildren());
+            StringBuilder shown = new StringBuilder();
+            root.Display(0, ref shown);
+            Assert.Equal(" root\n-- a\n---- a1\n---- a2\n-- b\n", shown.ToString());
             root.Remove("a");
             Assert.Equal(new[] { "b" }, root.GetAllChildren());
         }

@@ -97,8 +97,11 @@ namespace SELTETEC.General.Entity
         {
             if (object.ReferenceEquals(this.Content, null))
                 return;
-            // Writes only this node, not its children, with pintLevel dashes as indentation.
+            // Writes this node with pintLevel dashes as indentation, then its children two dashes
+            // deeper.
             pstbResult.AppendFormat("{0} {1}\n", new string('-', pintLevel), this.Content);
+            foreach (LeafTreeItem<O> item in this.Children)
+                item.Display(pintLevel + 2, ref pstbResult);
         }
 
         /// <summary>
