@@ -513,6 +513,8 @@ namespace Backend.Tests
             BasicReference b = new BasicReference { ID = pIdB, Code = pCodeB, Name = pNameB };
             Assert.Equal(pEqual, a.Equals(b));
             Assert.Equal(pEqual, a.Equals((object)b));
+            if (pEqual)
+                Assert.Equal(a.GetHashCode(), b.GetHashCode());
         }
     }
 }

@@ -83,16 +83,12 @@ namespace SELTETEC.General.Entity
 		#region Metodos
 
 		/// <summary>
-		/// Hashes by ID, else Code, else 0. Two entries equal by Name alone both hash to 0, and an
-		/// entry equal to another by Code but holding an ID hashes differently.
+		/// Every entry hashes to 0: Equals takes whichever key both sides have, so an entry with an
+		/// ID can equal one without it by Code or Name, and no hash of the keys would agree with it.
 		/// </summary>
 		public override int GetHashCode( )
 		{
-			if( ID != null )
-				return ID.GetHashCode();
-			else if( Code != null )
-				return Code.GetHashCode();
-			else return 0;
+			return 0;
 		}
 
 		public bool Equals(BasicReference pOther)
