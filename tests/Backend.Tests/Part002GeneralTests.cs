@@ -516,5 +516,18 @@ namespace Backend.Tests
             if (pEqual)
                 Assert.Equal(a.GetHashCode(), b.GetHashCode());
         }
+
+        [Theory]
+        [InlineData(1, "X", 1, "Y", true)]
+        [InlineData(1, "X", null, "X", false)]
+        [InlineData(null, "X", null, "X", true)]
+        public void UserMenuItemsMatchByIDOrElseByCodeBothWays(int? pIdA, string pCodeA, int? pIdB, string pCodeB, bool pEqual)
+        {
+            UserMenuItem a = new UserMenuItem { ID = pIdA, Code = pCodeA };
+            UserMenuItem b = new UserMenuItem { ID = pIdB, Code = pCodeB };
+            Assert.Equal(new[] { pEqual, pEqual }, new[] { a.Equals((object)b), b.Equals((object)a) });
+            if (pEqual)
+                Assert.Equal(a.GetHashCode(), b.GetHashCode());
+        }
     }
 }

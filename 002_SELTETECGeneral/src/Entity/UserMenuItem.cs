@@ -86,16 +86,16 @@ namespace SELTETEC.General.Entity
             {
                 return false;
             }
-            // Once this entry has an ID, only IDs decide, so entries sharing a Code but holding
-            // different IDs are unequal.
-            if (this.ID.HasValue)
+            // Once either entry has an ID, only IDs decide, so entries sharing a Code but holding
+            // different IDs, or an ID on one side only, are unequal.
+            if (this.ID.HasValue || pOther.ID.HasValue)
             {
                 return pOther.ID == this.ID;
             }
             else
             {
-                // With no ID set, entries match by Code only; an entry whose Code is also null
-                // equals no entry, not even itself.
+                // With no ID on either side, entries match by Code only; an entry whose Code is
+                // also null equals no entry, not even itself.
                 return this.Code != null && pOther.Code == this.Code;
             }
         }
