@@ -497,7 +497,7 @@ namespace SELTETEC.General
                         var machineAddresses = new StringBuilder();
                         foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
                         {
-                            if (nic.OperationalStatus == OperationalStatus.Up)
+                            if (nic.OperationalStatus == OperationalStatus.Up && nic.GetIPProperties().UnicastAddresses.Count > 0)
                             {
                                 machineAddresses.AppendFormat("{0} - {1}, ", nic.Name, nic.GetIPProperties().UnicastAddresses[0].Address.ToString());
                             }
@@ -559,12 +559,13 @@ namespace SELTETEC.General
                 }
                 #endregion
 
-                if (pThrowIfIsCritical) throw pEx;
+                if (pThrowIfIsCritical && GenericException.IsCriticalCode(code)) throw pEx;
 
                 return new GenericException(pEx);
             }
             catch (Exception ex)
             {
+                if (ex == pEx) throw;
                 Console.Error.WriteLine("Is not possible register the Exception in a file:");
                 Console.Error.WriteLine(ex.Message);
                 throw new Exception("Is not possible register the Exception: " + ex.Message +
@@ -714,7 +715,7 @@ namespace SELTETEC.General
                             baseName,
                             i,
                             Path.GetExtension(strFileName));
-                        if (!File.Exists(nextName))
+                        if (!File.Exists(nextName) || new FileInfo(nextName).Length / 1024D / 1024D <= pbytMaxSizeMegas)
                         {
                             strFileName = nextName;
                             break;

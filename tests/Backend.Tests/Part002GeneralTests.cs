@@ -10,8 +10,10 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Threading;
+using System.Web;
 using Mono.Data.Sqlite;
 using SELTETEC.General;
 using SELTETEC.General.Commands;
@@ -64,6 +66,10 @@ namespace Backend.Tests
             Assert.Equal(2, files.Length);
             Assert.EndsWith("_0.txt", files[1]);
             Assert.Equal("second", File.ReadAllText(files[1]));
+            File.WriteAllText(files[0], new string('x', 1100000));
+            using (TextWriter writer = Log.GetLogWriter("Cat", string.Empty, folder, 1)) writer.Write("third");
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(folder, "Cat"), "*.txt", SearchOption.AllDirectories).Length);
+            Assert.Equal("secondthird", File.ReadAllText(files[1]));
         }
 
         [Fact]
@@ -80,6 +86,14 @@ namespace Backend.Tests
                 Assert.Equal("System.InvalidOperationException", report["ExceptionType"]);
                 Assert.Null(service.WaitForReport(r => r["Message"].Contains("informative " + mark), TimeSpan.FromSeconds(1)));
             }
+        }
+
+        [Fact]
+        public void ErrorThrowsOnlyACriticalExceptionWhenAskedTo()
+        {
+            string mark = Guid.NewGuid().ToString();
+            Assert.Equal(GenericException.INFO_GENERAL, Log.Error(new GenericException(GenericException.INFO_GENERAL, "informative " + mark), true).Code);
+            Assert.Equal("critical " + mark, Assert.Throws<InvalidOperationException>(() => Log.Error(new InvalidOperationException("critical " + mark), true)).Message);
         }
 
         // ---- ReadConfig
@@ -116,6 +130,21 @@ namespace Backend.Tests
             Assert.Equal("disco lleno", critical.DetailMessage);
             Assert.Equal(GenericException.INFO_INVALID_REFERENCE, GenericException.GetExceptionCode(new KeyNotFoundException()));
             Assert.Equal("INFORMATIVE_NOT_FOUND", new GenericInfoException("NOT_FOUND", "x").Code);
+        }
+
+        [Fact]
+        public void GenericExceptionKeepsItsCodeMessagesAndDetailsThroughSerialization()
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            using (MemoryStream stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, new GenericValidationException("Tiene un formato invalido", "ABC.txt", 3, 2, "2", "Valor", "1x"));
+                stream.Position = 0;
+                GenericValidationException copy = (GenericValidationException)formatter.Deserialize(stream);
+                Assert.False(copy.IsCritical);
+                Assert.Equal(new object[] { GenericException.INFO_INVALID_FORMAT, "Tiene un formato invalido", "Tiene un formato invalido", "ABC.txt", 3, 2, "2", "Valor", "1x" },
+                    new object[] { copy.Code, copy.Message, copy.DetailMessage, copy.RelatedFilename, copy.LineNumber, copy.LinePosition, copy.RelatedRegType, copy.RelatedFieldname, copy.RelatedValue });
+            }
         }
 
         [Fact]
@@ -226,14 +255,14 @@ namespace Backend.Tests
             return new FileRegisterValidatorSet
             {
                 Name = "Prueba", Separator = ',', CodePage = 65001, FileMaxLengthBytes = 1000, ValidateTextData = pValidateTextData,
-                FileNameRegularExpression = "[A-Z]{3}", AcceptedExtensions = new[] { ".txt" },
+                FileNameRegularExpression = "[A-Z]{3}|[A-Z]{3}[0-9]{8}", AcceptedExtensions = new[] { ".txt" },
                 OnlyNameAllowedValues = new List<KeyValuePair<int, string[]>> { new KeyValuePair<int, string[]>(3, new[] { "ABC" }) },
                 Validators = new List<FileRegisterValidator>
                 {
                     new FileRegisterValidator { RegisterType = 1, Position = 1, Name = "Conteo", RegularExpression = @"\d+", IsRegisterCount = true },
                     new FileRegisterValidator { RegisterType = 1, Position = 2, Name = "Total", RegularExpression = @"\d+", SumRegisterType = 2, SumRegisterIndex = 2 },
                     new FileRegisterValidator { RegisterType = 2, Position = 1, Name = "Secuencia", RegularExpression = @"\d+", IsSequence = true },
-                    new FileRegisterValidator { RegisterType = 2, Position = 2, Name = "Valor", RegularExpression = @"\d+", IsRequired = true },
+                    new FileRegisterValidator { RegisterType = 2, Position = 2, Name = "Valor", RegularExpression = @"\d+|N/A", IsRequired = true },
                 }
             };
         }
@@ -242,11 +271,13 @@ namespace Backend.Tests
         [InlineData("ABC.txt", "1,2,30\n2,1,10\n2,2,20\n", true, null)]
         [InlineData("ABD.txt", "1,2,30\n2,1,10\n2,2,20\n", true, "no corresponde a uno de estos: ABC")]
         [InlineData("ABD.txt", "1,2,30\n", false, "no corresponde a uno de estos: ABC")]
+        [InlineData("ABCD.txt", "1,2,30\n2,1,10\n2,2,20\n", true, "tiene partes que lo hacen inválido")]
         [InlineData("ABC.csv", "1,2,30\n2,1,10\n2,2,20\n", true, "La extensión del archivo")]
         [InlineData("ABC.txt", "2,1,10\n1,1,10\n", true, "Registro de Control")]
         [InlineData("ABC.txt", "1,2,30\n2,1,1x\n2,2,20\n", true, "Tiene un formato invalido")]
         [InlineData("ABC.txt", "1,2,31\n2,1,10\n2,2,20\n", true, "La suma del registro de control")]
         [InlineData("ABC.txt", "1,3,30\n2,1,10\n2,2,20\n", true, "El conteo de registros calculado es 2")]
+        [InlineData("ABC.txt", "1,2,30\n2,1,10,9\n2,2,x\n", true, "Tiene un formato invalido")]
         public void FileDataValidatesNameExtensionControlRecordFieldsAndSums(string pName, string pContent, bool pValidateTextData, string pError)
         {
             string file = Path.Combine(NewFolder(), pName);
@@ -269,6 +300,7 @@ namespace Backend.Tests
             Assert.Equal(9, args.GetArgInt32(false, "missing", 9));
             Assert.Null(args.GetArg(false, "missing"));
             Assert.Equal(GenericException.INFO_NOT_FILLED, Assert.Throws<GenericException>(() => args.GetArg(true, "name")).Code);
+            Assert.Equal(GenericException.INFO_NOT_FILLED, Assert.Throws<GenericException>(() => args.GetArgInt32(true, "missing")).Code);
             Assert.Equal(GenericException.INFO_INVALID_FORMAT, Assert.Throws<GenericException>(() => args.GetArgInt32(true, "size")).Code);
             Assert.True(args.ContainsAllKeys("count", "name"));
         }
@@ -311,18 +343,26 @@ namespace Backend.Tests
                 server.Prefixes.Add("http://127.0.0.1:" + port + "/");
                 server.Start();
                 server.BeginGetContext(Echo, server);
-                NameValueCollection parameters = new NameValueCollection { { "name", "José" } };
+                NameValueCollection parameters = new NameValueCollection { { "name", "José" }, { "q", "a&b=c d" } };
                 long ms;
                 HttpStatusCode status;
                 string description;
 
                 WebRequest get = WebRequestHelper.CreateRequest("http://127.0.0.1:" + port + "/q", WebRequestHelper.RequestMethod.GET, parameters);
-                Assert.Equal("GET /q?name=José ", WebRequestHelper.GetResponse(get, null, out ms, out status, out description));
+                string[] answer = WebRequestHelper.GetResponse(get, null, out ms, out status, out description).Split(' ', '?');
+                Assert.Equal(new[] { "GET", "/q", "name=José", "q=a&b=c d" }, answer.Take(2).Concat(FormFields(answer[2])));
                 Assert.Equal(HttpStatusCode.OK, status);
 
                 WebRequest post = WebRequestHelper.CreateRequest("http://127.0.0.1:" + port + "/p", WebRequestHelper.RequestMethod.POST);
-                Assert.Equal("POST /p name=José", WebRequestHelper.GetResponse(post, parameters, out ms, out status, out description));
+                answer = WebRequestHelper.GetResponse(post, parameters, out ms, out status, out description).Split(' ');
+                Assert.Equal(new[] { "POST", "/p", "name=José", "q=a&b=c d" }, answer.Take(2).Concat(FormFields(answer[2])));
             }
+        }
+
+        private static IEnumerable<string> FormFields(string pForm)
+        {
+            NameValueCollection fields = HttpUtility.ParseQueryString(pForm);
+            return fields.AllKeys.Select(k => k + "=" + fields[k]);
         }
 
         [Fact]
@@ -356,7 +396,7 @@ namespace Backend.Tests
                 return;
             }
             string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-            byte[] answer = Encoding.UTF8.GetBytes(context.Request.HttpMethod + " " + Uri.UnescapeDataString(context.Request.RawUrl) + " " + body);
+            byte[] answer = Encoding.UTF8.GetBytes(context.Request.HttpMethod + " " + context.Request.RawUrl + " " + body);
             context.Response.ContentLength64 = answer.Length;
             context.Response.OutputStream.Write(answer, 0, answer.Length);
             context.Response.Close();
@@ -453,6 +493,9 @@ namespace Backend.Tests
             root.Children[0].Add("a2");
             Assert.Equal(4, root.AllChildrenCount);
             Assert.Equal(new[] { "a1", "a2", "a", "b" }, root.GetAllChildren());
+            StringBuilder shown = new StringBuilder();
+            root.Display(0, ref shown);
+            Assert.Equal(" root\n-- a\n---- a1\n---- a2\n-- b\n", shown.ToString());
             root.Remove("a");
             Assert.Equal(new[] { "b" }, root.GetAllChildren());
         }
@@ -470,6 +513,21 @@ namespace Backend.Tests
             BasicReference b = new BasicReference { ID = pIdB, Code = pCodeB, Name = pNameB };
             Assert.Equal(pEqual, a.Equals(b));
             Assert.Equal(pEqual, a.Equals((object)b));
+            if (pEqual)
+                Assert.Equal(a.GetHashCode(), b.GetHashCode());
+        }
+
+        [Theory]
+        [InlineData(1, "X", 1, "Y", true)]
+        [InlineData(1, "X", null, "X", false)]
+        [InlineData(null, "X", null, "X", true)]
+        public void UserMenuItemsMatchByIDOrElseByCodeBothWays(int? pIdA, string pCodeA, int? pIdB, string pCodeB, bool pEqual)
+        {
+            UserMenuItem a = new UserMenuItem { ID = pIdA, Code = pCodeA };
+            UserMenuItem b = new UserMenuItem { ID = pIdB, Code = pCodeB };
+            Assert.Equal(new[] { pEqual, pEqual }, new[] { a.Equals((object)b), b.Equals((object)a) });
+            if (pEqual)
+                Assert.Equal(a.GetHashCode(), b.GetHashCode());
         }
     }
 }

@@ -315,8 +315,9 @@ namespace SELTETEC.General.Text
                 }
             }
 
-            // The expression is anchored here, so it must match the whole name without extension.
-            if (!Regex.IsMatch(this.OnlyName, "^" + this.ValidatorSet.FileNameRegularExpression + "$"))
+            // The expression is grouped and anchored here, so it must match the whole name without
+            // extension.
+            if (!Regex.IsMatch(this.OnlyName, "^(?:" + this.ValidatorSet.FileNameRegularExpression + ")$"))
             {
                 this.Errors.Add(new GenericValidationException(
                     string.Format("Para un archivo \"{0}\" su nombre \"{1}\" tiene partes que lo hacen inválido revise las condiciones del nombre en su Anexo Técnico", this.ValidatorSet.Name, this.OnlyName),
@@ -454,7 +455,7 @@ namespace SELTETEC.General.Text
                                 string.Format("El número de campos ({0}) especificados en el Anexo Técnico, no coincide con los campos reportados ({1})", fieldValidators.Count + 1, row.Length), this.FileInfo.FullName, nroRegs, 1, regType.ToString()));
 
                             if (fieldValidators.Count < row.Length - 1)
-                                break;
+                                continue;
                         }
 
                         // regIndex is the 1-based field number after the type column, and it
