@@ -1,5 +1,6 @@
 namespace SELTETEC.Data {
 	using System;
+	using System.Collections.Concurrent;
 	using System.Collections.Generic;
 	using System.Configuration;
 	using System.Data;
@@ -15,12 +16,13 @@ namespace SELTETEC.Data {
 	public sealed class ContextSingleTransactionScope : IDisposable {
 		/// <summary>
 		/// All four maps are keyed by connection name plus managed thread id, so each thread gets
-		/// its own shared connection per name.
+		/// its own shared connection per name. The maps are concurrent, since scopes of several threads
+		/// add and remove their keys at the same time.
 		/// </summary>
-		private static Dictionary<string, List<string>> _Callers = new Dictionary<string, List<string>>();
-		private static Dictionary<string, DbProviderFactory> _DbFactories = new Dictionary<string, DbProviderFactory>();
-		private static Dictionary<string, IDbConnection> _Connections = new Dictionary<string, IDbConnection>();
-		private static Dictionary<string, IDbTransaction> _Transactions = new Dictionary<string, IDbTransaction>();
+		private static ConcurrentDictionary<string, List<string>> _Callers = new ConcurrentDictionary<string, List<string>>();
+		private static ConcurrentDictionary<string, DbProviderFactory> _DbFactories = new ConcurrentDictionary<string, DbProviderFactory>();
+		private static ConcurrentDictionary<string, IDbConnection> _Connections = new ConcurrentDictionary<string, IDbConnection>();
+		private static ConcurrentDictionary<string, IDbTransaction> _Transactions = new ConcurrentDictionary<string, IDbTransaction>();
 		private string _CallerID;
 		private string _ConnectionName;
 		private Stopwatch _Stopwatch;
@@ -58,7 +60,7 @@ namespace SELTETEC.Data {
 
 			if (!_DbFactories.ContainsKey(specificKey)) {
 				dbFactory = DbProviderFactories.GetFactory(cnn.ProviderName);
-				_DbFactories.Add(specificKey, dbFactory);
+				_DbFactories.TryAdd(specificKey, dbFactory);
 			}
 			else {
 				dbFactory = _DbFactories[specificKey];
@@ -81,12 +83,12 @@ namespace SELTETEC.Data {
 					DbCommon.Stop(pConnectionName, dbTransaction, dbCnn, null);
 					throw;
 				}
-				_Connections.Add(specificKey, dbCnn);
-				_Transactions.Add(specificKey, dbTransaction);
+				_Connections.TryAdd(specificKey, dbCnn);
+				_Transactions.TryAdd(specificKey, dbTransaction);
 			}
 
 			if (!_Callers.ContainsKey(specificKey)) {
-				_Callers.Add(specificKey, new List<string>());
+				_Callers.TryAdd(specificKey, new List<string>());
 			}
 			// The first caller in the list is the outermost scope. Later scopes append after it
 			// and never own the transaction.
@@ -141,10 +143,10 @@ namespace SELTETEC.Data {
 
 				// Clearing every map after commit lets the outer Dispose skip its rollback,
 				// because the key is gone.
-				_DbFactories.Remove(specificKey);
-				_Callers.Remove(specificKey);
-				_Transactions.Remove(specificKey);
-				_Connections.Remove(specificKey);
+				_DbFactories.TryRemove(specificKey, out _);
+				_Callers.TryRemove(specificKey, out _);
+				_Transactions.TryRemove(specificKey, out _);
+				_Connections.TryRemove(specificKey, out _);
 			}
 		}
 		
@@ -168,10 +170,10 @@ namespace SELTETEC.Data {
 					_Transactions[specificKey],
 					_Connections[specificKey], null);
 
-				_DbFactories.Remove(specificKey);
-				_Callers.Remove(specificKey);
-				_Transactions.Remove(specificKey);
-				_Connections.Remove(specificKey);
+				_DbFactories.TryRemove(specificKey, out _);
+				_Callers.TryRemove(specificKey, out _);
+				_Transactions.TryRemove(specificKey, out _);
+				_Connections.TryRemove(specificKey, out _);
 			}
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Threading;
 using MySqlConnector;
 using SELTETEC.Data;
 using Xunit;
@@ -74,6 +75,31 @@ DELIMITER ;");
                     objScope.Complete();
             }
             Assert.Equal(plngEsperado, Count(strNombre));
+        }
+
+        [Fact]
+        public void ScopesOnSeveralThreadsAtOnceKeepTheirOwnTransaction()
+        {
+            Exception excError = null;
+            Thread[] objHilos = new Thread[16];
+            for (int intHilo = 0; intHilo < objHilos.Length; intHilo++)
+            {
+                objHilos[intHilo] = new Thread(() =>
+                {
+                    try
+                    {
+                        for (int intVez = 0; intVez < 100; intVez++)
+                            using (ContextSingleTransactionScope objScope = Writer().CreateContextSingleTransactionScope())
+                            using (ContextSingleTransactionScope objInterno = Writer().CreateContextSingleTransactionScope())
+                                objScope.Complete();
+                    }
+                    catch (Exception excHilo) { excError = excHilo; }
+                });
+                objHilos[intHilo].Start();
+            }
+            foreach (Thread objHilo in objHilos)
+                Assert.True(objHilo.Join(60000));
+            Assert.Null(excError);
         }
 
         [Theory]
