@@ -46,10 +46,9 @@ namespace SELTETEC.Data {
 			IDbTransaction dbTransaction = null;
 			DbProviderFactory dbFactory;
 			ConnectionStringSettings cnn;
-			// Plain concatenation with no separator, so "A1" on thread 2 and "A" on thread 12 give
-			// the same key "A12".
+			// The "|" keeps "A1" on thread 2 and "A" on thread 12 apart ("A1|2" and "A|12").
 			string specificKey =
-			   pConnectionName + Thread.CurrentThread.ManagedThreadId;
+			   pConnectionName + "|" + Thread.CurrentThread.ManagedThreadId;
 
 			_ConnectionParams = pParams;
 			cnn = ReadConfig.GetConnectionSetting(pConnectionName);
@@ -104,7 +103,7 @@ namespace SELTETEC.Data {
 		/// <param name="pParams">The params.</param>
 		public static bool GetCurrentTransaction(String pConnectionName, out IDbTransaction pTransaction, out IDbConnection pConnection, params string[] pParams) {
 			string specificKey =
-			   pConnectionName + Thread.CurrentThread.ManagedThreadId;
+			   pConnectionName + "|" + Thread.CurrentThread.ManagedThreadId;
 
 
 			if (_Connections.ContainsKey(specificKey)) {
@@ -130,7 +129,7 @@ namespace SELTETEC.Data {
 		/// </summary>
 		public void Complete() {
 			string specificKey =
-				_ConnectionName + Thread.CurrentThread.ManagedThreadId;
+				_ConnectionName + "|" + Thread.CurrentThread.ManagedThreadId;
 			// Only the outermost scope commits. Inner Complete calls do nothing, so the work stays
 			// pending until the outer scope completes.
 			bool isLastCaller = _Callers[specificKey].First() == _CallerID;
@@ -156,7 +155,7 @@ namespace SELTETEC.Data {
 		/// </summary>
 		public void Dispose() {
 			string specificKey =
-				_ConnectionName + Thread.CurrentThread.ManagedThreadId;
+				_ConnectionName + "|" + Thread.CurrentThread.ManagedThreadId;
 
 			// The ContainsKey check makes Dispose a no-op after the outer Complete has already
 			// committed and cleaned up.
