@@ -132,6 +132,17 @@ DELIMITER ;");
         }
 
         [Fact]
+        public void AllowEmptyStringsKeepsNullParametersNull()
+        {
+            DbWriter objWriter = Writer();
+            objWriter.AllowEmptyStrings = true;
+            IDbCommand objCommand = objWriter.CreateCommand("SELECT CONCAT_WS('|', IFNULL(@id, 'NULL'), IFNULL(@Vacio, 'NULL'), IFNULL(@falta, 'NULL'))");
+            objWriter.AddIDParameter(objCommand, "id", 0);
+            objWriter.AddParameter(objCommand, "Vacio", " ");
+            Assert.Equal("NULL||NULL", objWriter.ExecuteScalar<string>(objCommand));
+        }
+
+        [Fact]
         public void QuestionMarkProvidersGetOneParameterPerPlaceholder()
         {
             DbWriter objWriter = Writer();
