@@ -806,10 +806,10 @@ namespace SELTETEC.Data
                   lstbList.AppendFormat("%{0}%", item);
                   break;
                 case SELTETEC.General.Text.ComparisonTypes.StartsWith:
-                  lstbList.AppendFormat("%{0}", item);
+                  lstbList.AppendFormat("{0}%", item);
                   break;
                 case SELTETEC.General.Text.ComparisonTypes.EndsWith:
-                  lstbList.AppendFormat("{0}%", item);
+                  lstbList.AppendFormat("%{0}", item);
                   break;
               }
               lstbList.Append(pSeparator);
@@ -908,10 +908,10 @@ namespace SELTETEC.Data
               strValorParametro = "%" + strValorParametro + "%";
               break;
             case SELTETEC.General.Text.ComparisonTypes.StartsWith:
-              strValorParametro = "%" + strValorParametro;
+              strValorParametro = strValorParametro + "%";
               break;
             case SELTETEC.General.Text.ComparisonTypes.EndsWith:
-              strValorParametro = strValorParametro + "%";
+              strValorParametro = "%" + strValorParametro;
               break;
           }
 

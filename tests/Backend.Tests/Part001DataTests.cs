@@ -103,16 +103,20 @@ DELIMITER ;");
         }
 
         [Theory]
-        [InlineData(Comparison.Equal, "ana", 1L)]
-        [InlineData(Comparison.Contains, "n", 2L)]
-        [InlineData(Comparison.StartsWith, "na", 2L)]
-        [InlineData(Comparison.EndsWith, "na", 0L)]
-        public void TextParametersTakeTheWildcardsOfTheirComparison(Comparison penuComparison, string pstrNombre, long plngEsperado)
+        [InlineData(Comparison.Equal, "ana", 1L, "a,b")]
+        [InlineData(Comparison.Contains, "n", 2L, "%a%,%b%")]
+        [InlineData(Comparison.StartsWith, "Ju", 1L, "a%,b%")]
+        [InlineData(Comparison.EndsWith, "na", 2L, "%a,%b")]
+        public void TextParametersTakeTheWildcardsOfTheirComparison(Comparison penuComparison, string pstrNombre, long plngEsperado, string pstrLista)
         {
             DbWriter objWriter = Writer();
             IDbCommand objCommand = objWriter.CreateCommand("SELECT COUNT(*) FROM cliente WHERE id < 10 AND nombre LIKE @nombre");
             objWriter.AddParameter(objCommand, "nombre", pstrNombre, penuComparison);
             Assert.Equal(plngEsperado, objWriter.ExecuteScalar<long>(objCommand));
+
+            objCommand = objWriter.CreateCommand("SELECT @lista");
+            objWriter.AddListParameter(objCommand, "lista", new[] { "a", "b" }, penuComparison);
+            Assert.Equal(pstrLista, objWriter.ExecuteScalar<string>(objCommand));
         }
 
         [Fact]
@@ -170,7 +174,7 @@ DELIMITER ;");
         {
             DbWriter objWriter = Writer();
             IDbCommand objCommand = objWriter.CreateSPCommand("cliente_contar");
-            objWriter.AddParameter(objCommand, "pNombre", "na", Comparison.StartsWith);
+            objWriter.AddParameter(objCommand, "pNombre", "na", Comparison.EndsWith);
             objWriter.AddOutParameter(objCommand, "pTotal", DbType.Int32);
             string strScript = objWriter.ToString(objCommand);
             Assert.Contains("SET @pNombre = '%na';" + Environment.NewLine + "SET @pTotal = NULL;", strScript);
