@@ -81,8 +81,8 @@ namespace SELTETEC.Data
                     cmdExecute.Connection = dbCon;
                     cmdExecute.Transaction = dbTransaction;
                     // The result is the sum of rows affected over all commands, all run in the
-                    // same transaction.
-                    intResult += cmdExecute.ExecuteNonQuery();
+                    // same transaction. A command that reports no row count (-1) adds nothing.
+                    intResult += Math.Max(cmdExecute.ExecuteNonQuery(), 0);
                 }
 
                 // A transaction shared by the context is left open here; its scope decides whether

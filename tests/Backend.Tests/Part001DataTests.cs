@@ -52,7 +52,8 @@ DELIMITER ;");
         public void ExecuteInsertsAndExecuteScalarReadsBack()
         {
             DbWriter objWriter = Writer();
-            Assert.Equal(1, objWriter.Execute(Insert(objWriter, 10, " Pedro ")));
+            // The SELECT reports no row count and adds nothing to the one inserted row.
+            Assert.Equal(1, objWriter.Execute(Insert(objWriter, 10, " Pedro "), objWriter.CreateCommand("SELECT nombre FROM cliente")));
 
             IDbCommand objSelect = objWriter.CreateCommand("SELECT nombre FROM cliente WHERE id = @id");
             objWriter.AddIDParameter(objSelect, "id", 10);

@@ -61,6 +61,12 @@ DELIMITER ;");
             Assert.Equal("3", DbReader.GetString(DB, Command("SELECT SUM(valor) FROM movimiento"), "Movimiento", true));
         }
 
+        [Fact]
+        public void ExecuteCountsNothingForACommandWithoutRowCount()
+        {
+            Assert.Equal(0ul, DbWriter.Execute(DB, Command("SELECT nombre FROM persona")));
+        }
+
         [Theory]
         [InlineData(ComparisonTypes.Equals, "Ana", "Ana")]
         [InlineData(ComparisonTypes.LikeFull, "an", "Ana,Juana")]

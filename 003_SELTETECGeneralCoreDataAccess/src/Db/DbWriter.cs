@@ -85,8 +85,9 @@ namespace SELTETEC.General.Core.DataAccess.Db
                     _dbcCurrentCommand.Transaction = _dbtTransaction;
                     DbReader.AddNotDefinedParameters(pstrConnectionName, ref _dbcCurrentCommand);
                     // The result is the total rows affected across all commands, unless it is
-                    // replaced by an identity below.
-                    _intRetorno += _dbcCurrentCommand.ExecuteNonQuery();
+                    // replaced by an identity below. A command that reports no row count (-1)
+                    // adds nothing.
+                    _intRetorno += Math.Max(_dbcCurrentCommand.ExecuteNonQuery(), 0);
                 }
 
                 // Identity lookup only happens for the SqlClient provider; with any other provider
