@@ -97,6 +97,11 @@ DELIMITER ;");
             Assert.Equal("UNDEFINED", excError.Code);
             Assert.Contains("nombre (String): Nadie", excError.Message);
 
+            // Pedro's edad is NULL.
+            objCommand.Parameters["nombre"].Value = "Pedro";
+            Assert.Null(DbReader.GetUInt32(DB, objCommand, "Persona", true));
+            Assert.Null(DbReader.GetString(DB, objCommand, "Persona", true));
+
             using (DbDataReader objReader = DbReader.GetReader(DB, Command("SELECT nombre FROM persona ORDER BY id")))
             {
                 Assert.True(objReader.Read());

@@ -592,7 +592,8 @@ namespace SELTETEC.General.Core.DataAccess.Db
         {
             object objResult = GetObject(pstrConnectionName, pdbcCommand, pstrEvaluatedObjectName, pblnRequired);
 
-            if (objResult == null)
+            // A NULL cell comes back as DBNull and reads as null too.
+            if (objResult == null || objResult == DBNull.Value)
                 return null;
             else
                 return Convert.ToUInt32(objResult);
@@ -610,7 +611,8 @@ namespace SELTETEC.General.Core.DataAccess.Db
         {
             object objResult = GetObject(pstrConnectionName, pdbcCommand, pstrEvaluatedObjectName, pblnRequired);
 
-            if (objResult == null)
+            // A NULL cell comes back as DBNull and reads as null too.
+            if (objResult == null || objResult == DBNull.Value)
                 return null;
             else
                 return Convert.ToString(objResult);
