@@ -941,8 +941,10 @@ namespace SELTETEC.Data
       
       if (pCommand.CommandType != CommandType.Text) { return; }
 
-      // The separator is escaped before it goes into the regular expression. An empty separator
-      // leaves only the word pattern.
+      // Without a separator no word of the text can be told from a parameter, so none is added.
+      if (string.IsNullOrEmpty(this._ParameterSeparator)) { return; }
+
+      // The separator is escaped before it goes into the regular expression.
       if (this._ParameterSeparator == "@") 
       { pattExpression = @"\" + this._ParameterSeparator;}
       else

@@ -147,6 +147,21 @@ DELIMITER ;");
             Assert.Equal("NULL||NULL", objWriter.ExecuteScalar<string>(objCommand));
         }
 
+        // A provider without the @ separator (as every provider outside DbCommon's list).
+        private class WriterSinSeparador : DbWriter
+        {
+            public WriterSinSeparador() : base(DB, "part001") { _ParameterSeparator = string.Empty; }
+        }
+
+        [Fact]
+        public void ProvidersWithoutSeparatorTakeNoWordAsMissingParameter()
+        {
+            DbWriter objWriter = new WriterSinSeparador();
+            IDbCommand objCommand = objWriter.CreateCommand("SELECT nombre FROM cliente WHERE id = 1");
+            objWriter.AddNotDefinedParametersAsNull(objCommand);
+            Assert.Equal(0, objCommand.Parameters.Count);
+        }
+
         [Fact]
         public void QuestionMarkProvidersGetOneParameterPerPlaceholder()
         {
