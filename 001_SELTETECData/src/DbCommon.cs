@@ -494,11 +494,11 @@ namespace SELTETEC.Data
 
     public void AddINParameter(System.Data.IDbCommand pCmd, string pName, bool pAddINText, System.Collections.Generic.List<string> pValues)
     {
-      if (!SELTETEC.General.DataHelper.IsEmpty(pValues)) { this.AddINParameter(pCmd, pName, false, pValues.ToArray()); }
+      if (!SELTETEC.General.DataHelper.IsEmpty(pValues)) { this.AddINParameter(pCmd, pName, pAddINText, pValues.ToArray()); }
     }
     public void AddINParameter(System.Data.IDbCommand pCmd, string pName, bool pAddINText, System.Collections.Generic.List<int> pValues)
     {
-      if (!SELTETEC.General.DataHelper.IsEmpty(pValues)) { this.AddINParameter(pCmd, pName, false, pValues.ToArray()); }
+      if (!SELTETEC.General.DataHelper.IsEmpty(pValues)) { this.AddINParameter(pCmd, pName, pAddINText, pValues.ToArray()); }
     }
 
     //Este Metodo agrega el parámetro con valores IN ('2','3')

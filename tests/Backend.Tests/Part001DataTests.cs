@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 using MySqlConnector;
@@ -134,6 +135,17 @@ DELIMITER ;");
             objWriter.AddPublicPropertyAsStringParams(objCommand, new { Nombre = "Rosa", Vacio = " " });
             // @falta is not given: ExecuteScalar adds it as NULL.
             Assert.Equal("NULL|IN (2,3)|2011-11-18 00:00:00|2011-11-18 23:59:59|Rosa|NULL|NULL", objWriter.ExecuteScalar<string>(objCommand));
+        }
+
+        [Fact]
+        public void InListsTakeTheirFlags()
+        {
+            DbWriter objWriter = Writer();
+            IDbCommand objCommand = objWriter.CreateCommand("SELECT CONCAT_WS('|', @ids, @codigos, @sinComillas)");
+            objWriter.AddINParameter(objCommand, "ids", true, new List<int> { 2, 3 });
+            objWriter.AddINParameter(objCommand, "codigos", true, new List<string> { "a", "b" });
+            objWriter.AddINParameter(objCommand, "sinComillas", false, true, "a", "b");
+            Assert.Equal("IN (2,3)|IN ('a','b')|IN (a,b)", objWriter.ExecuteScalar<string>(objCommand));
         }
 
         [Fact]
