@@ -110,6 +110,16 @@ DELIMITER ;");
         }
 
         [Fact]
+        public void GetTableOnAnUnreachableDatabaseGivesTheDatabaseError()
+        {
+            DbCommand objCommand = Command("SELECT 1");
+            objCommand.Connection.ConnectionString = objCommand.Connection.ConnectionString.Replace("part003", "part003_falta");
+            DbGenericException excError = Assert.Throws<DbGenericException>(() => DbReader.GetTable(DB, objCommand));
+            Assert.Equal(DbGenericException.DB_SYSTEM_DB_ERROR, excError.Code);
+            Assert.Contains("part003_falta", excError.ToString());
+        }
+
+        [Fact]
         public void GetPagedTableCallsTheProcedureWithPagingParameters()
         {
             DbCommand objCommand = DbReader.CreateCommand(DB, CommandType.StoredProcedure);
