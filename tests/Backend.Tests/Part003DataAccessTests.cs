@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Data.Common;
 using System.IO;
@@ -65,6 +66,25 @@ DELIMITER ;");
         public void ExecuteCountsNothingForACommandWithoutRowCount()
         {
             Assert.Equal(0ul, DbWriter.Execute(DB, Command("SELECT nombre FROM persona")));
+        }
+
+        [Fact]
+        public void SqlServerBatchesKeepTheirOwnVariablesOutOfTheMissingParameters()
+        {
+            DbCommand objCommand = Command("DECLARE @total INT, @otro INT; SET @total = @dato; SELECT @total");
+            // Only SqlClient connections get the missing parameters; SetPort left the setting writable.
+            ConnectionStringSettings objSettings = ConfigurationManager.ConnectionStrings[DB];
+            objSettings.ProviderName = "System.Data.SqlClient";
+            try
+            {
+                DbReader.AddNotDefinedParameters(DB, ref objCommand);
+            }
+            finally
+            {
+                objSettings.ProviderName = "MySqlConnector";
+            }
+            Assert.Equal(1, objCommand.Parameters.Count);
+            Assert.Equal("@dato", objCommand.Parameters[0].ParameterName);
         }
 
         [Theory]

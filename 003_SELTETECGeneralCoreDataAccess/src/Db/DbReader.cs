@@ -441,11 +441,13 @@ namespace SELTETEC.General.Core.DataAccess.Db
             }
 
             // Every @word token in the text becomes a candidate, including ones inside string
-            // literals or comments, and each is bound to DBNull unless already present. A repeated
-            // token is added once, because Contains sees the first one.
+            // literals or comments, and each is bound to DBNull unless already present or declared
+            // by the batch itself (DECLARE @a INT, @b INT). A repeated token is added once, because
+            // Contains sees the first one.
             foreach (Match objMatch in Regex.Matches(pdbcCommand.CommandText, chrNameIdentifier + @"\w+"))
             {
-                if (pdbcCommand.Parameters.Contains(objMatch.Value) == false)
+                if (pdbcCommand.Parameters.Contains(objMatch.Value) == false
+                    && Regex.IsMatch(pdbcCommand.CommandText, @"\bDECLARE\s+(@\w+[^@;\r\n]*,\s*)*" + objMatch.Value + @"\b", RegexOptions.IgnoreCase) == false)
                     DbReader.AddParameter(ref pdbcCommand, objMatch.Value, (Type)null);
             }
         }
