@@ -954,8 +954,10 @@ namespace SELTETEC.Data
       {
 
         // item.Value already carries the separator, so AddNullParameter does not prefix it again.
-        // Placeholders the caller already filled are left alone.
-        if (!pCommand.Parameters.Contains(item.Value))
+        // Placeholders the caller already filled, and variables the batch declares itself
+        // (DECLARE @a INT, @b INT), are left alone.
+        if (!pCommand.Parameters.Contains(item.Value) &&
+          !System.Text.RegularExpressions.Regex.IsMatch(pCommand.CommandText, @"\bDECLARE\s+(" + pattExpression + @"\w+[^@;\r\n]*,\s*)*" + item.Value + @"\b", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
         {
           this.AddNullParameter(pCommand, item.Value);
         }

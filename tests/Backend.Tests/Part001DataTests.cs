@@ -175,6 +175,16 @@ DELIMITER ;");
         }
 
         [Fact]
+        public void BatchesKeepTheirOwnVariablesOutOfTheMissingParameters()
+        {
+            DbWriter objWriter = Writer();
+            IDbCommand objCommand = objWriter.CreateCommand("DECLARE @total INT, @otro INT; SET @total = @dato; SELECT @total");
+            objWriter.AddNotDefinedParametersAsNull(objCommand);
+            Assert.Equal(1, objCommand.Parameters.Count);
+            Assert.Equal("@dato", ((IDataParameter)objCommand.Parameters[0]).ParameterName);
+        }
+
+        [Fact]
         public void QuestionMarkProvidersGetOneParameterPerPlaceholder()
         {
             DbWriter objWriter = Writer();
