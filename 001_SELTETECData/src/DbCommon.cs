@@ -888,12 +888,12 @@ namespace SELTETEC.Data
       else if (ldbPrmType == DbType.String) 
       {
         // String values are trimmed before the empty test. "  " therefore counts as empty and
-        // becomes DBNull unless AllowEmptyStrings is set. A null value always becomes DBNull.
+        // becomes DBNull unless AllowEmptyStrings is set. null and DBNull always become DBNull.
         strValorParametro = Convert.ToString(pobjValue).Trim();
 
         if (SELTETEC.General.TextHelper.IsEmpty(strValorParametro)) 
         { 
-          if (this.AllowEmptyStrings && pobjValue != null) 
+          if (this.AllowEmptyStrings && pobjValue is string) 
           { pobjValue = strValorParametro; }
           else
           { pobjValue = DBNull.Value; } 

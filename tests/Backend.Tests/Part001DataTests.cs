@@ -153,10 +153,11 @@ DELIMITER ;");
         {
             DbWriter objWriter = Writer();
             objWriter.AllowEmptyStrings = true;
-            IDbCommand objCommand = objWriter.CreateCommand("SELECT CONCAT_WS('|', IFNULL(@id, 'NULL'), IFNULL(@Vacio, 'NULL'), IFNULL(@falta, 'NULL'))");
+            IDbCommand objCommand = objWriter.CreateCommand("SELECT CONCAT_WS('|', IFNULL(@id, 'NULL'), IFNULL(@Vacio, 'NULL'), IFNULL(@nulo, 'NULL'), IFNULL(@falta, 'NULL'))");
             objWriter.AddIDParameter(objCommand, "id", 0);
             objWriter.AddParameter(objCommand, "Vacio", " ");
-            Assert.Equal("NULL||NULL", objWriter.ExecuteScalar<string>(objCommand));
+            objWriter.AddParameter(objCommand, "nulo", DBNull.Value);
+            Assert.Equal("NULL||NULL|NULL", objWriter.ExecuteScalar<string>(objCommand));
         }
 
         // A provider without the @ separator (as every provider outside DbCommon's list).
