@@ -494,11 +494,11 @@ namespace SELTETEC.Data
 
     public void AddINParameter(System.Data.IDbCommand pCmd, string pName, bool pAddINText, System.Collections.Generic.List<string> pValues)
     {
-      if (!SELTETEC.General.DataHelper.IsEmpty(pValues)) { this.AddINParameter(pCmd, pName, false, pValues.ToArray()); }
+      if (!SELTETEC.General.DataHelper.IsEmpty(pValues)) { this.AddINParameter(pCmd, pName, pAddINText, pValues.ToArray()); }
     }
     public void AddINParameter(System.Data.IDbCommand pCmd, string pName, bool pAddINText, System.Collections.Generic.List<int> pValues)
     {
-      if (!SELTETEC.General.DataHelper.IsEmpty(pValues)) { this.AddINParameter(pCmd, pName, false, pValues.ToArray()); }
+      if (!SELTETEC.General.DataHelper.IsEmpty(pValues)) { this.AddINParameter(pCmd, pName, pAddINText, pValues.ToArray()); }
     }
 
     //Este Metodo agrega el parámetro con valores IN ('2','3')
@@ -806,10 +806,10 @@ namespace SELTETEC.Data
                   lstbList.AppendFormat("%{0}%", item);
                   break;
                 case SELTETEC.General.Text.ComparisonTypes.StartsWith:
-                  lstbList.AppendFormat("%{0}", item);
+                  lstbList.AppendFormat("{0}%", item);
                   break;
                 case SELTETEC.General.Text.ComparisonTypes.EndsWith:
-                  lstbList.AppendFormat("{0}%", item);
+                  lstbList.AppendFormat("%{0}", item);
                   break;
               }
               lstbList.Append(pSeparator);
@@ -888,12 +888,12 @@ namespace SELTETEC.Data
       else if (ldbPrmType == DbType.String) 
       {
         // String values are trimmed before the empty test. "  " therefore counts as empty and
-        // becomes DBNull unless AllowEmptyStrings is set.
+        // becomes DBNull unless AllowEmptyStrings is set. null and DBNull always become DBNull.
         strValorParametro = Convert.ToString(pobjValue).Trim();
 
         if (SELTETEC.General.TextHelper.IsEmpty(strValorParametro)) 
         { 
-          if (this.AllowEmptyStrings) 
+          if (this.AllowEmptyStrings && pobjValue is string) 
           { pobjValue = strValorParametro; }
           else
           { pobjValue = DBNull.Value; } 
@@ -908,10 +908,10 @@ namespace SELTETEC.Data
               strValorParametro = "%" + strValorParametro + "%";
               break;
             case SELTETEC.General.Text.ComparisonTypes.StartsWith:
-              strValorParametro = "%" + strValorParametro;
+              strValorParametro = strValorParametro + "%";
               break;
             case SELTETEC.General.Text.ComparisonTypes.EndsWith:
-              strValorParametro = strValorParametro + "%";
+              strValorParametro = "%" + strValorParametro;
               break;
           }
 
@@ -941,8 +941,10 @@ namespace SELTETEC.Data
       
       if (pCommand.CommandType != CommandType.Text) { return; }
 
-      // The separator is escaped before it goes into the regular expression. An empty separator
-      // leaves only the word pattern.
+      // Without a separator no word of the text can be told from a parameter, so none is added.
+      if (string.IsNullOrEmpty(this._ParameterSeparator)) { return; }
+
+      // The separator is escaped before it goes into the regular expression.
       if (this._ParameterSeparator == "@") 
       { pattExpression = @"\" + this._ParameterSeparator;}
       else
@@ -952,8 +954,10 @@ namespace SELTETEC.Data
       {
 
         // item.Value already carries the separator, so AddNullParameter does not prefix it again.
-        // Placeholders the caller already filled are left alone.
-        if (!pCommand.Parameters.Contains(item.Value))
+        // Placeholders the caller already filled, and variables the batch declares itself
+        // (DECLARE @a INT, @b INT), are left alone.
+        if (!pCommand.Parameters.Contains(item.Value) &&
+          !System.Text.RegularExpressions.Regex.IsMatch(pCommand.CommandText, @"\bDECLARE\s+(" + pattExpression + @"\w+[^@;\r\n]*,\s*)*" + item.Value + @"\b", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
         {
           this.AddNullParameter(pCommand, item.Value);
         }

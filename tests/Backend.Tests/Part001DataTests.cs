@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Threading;
 using MySqlConnector;
 using SELTETEC.Data;
 using Xunit;
@@ -51,7 +53,8 @@ DELIMITER ;");
         public void ExecuteInsertsAndExecuteScalarReadsBack()
         {
             DbWriter objWriter = Writer();
-            Assert.Equal(1, objWriter.Execute(Insert(objWriter, 10, " Pedro ")));
+            // The SELECT reports no row count and adds nothing to the one inserted row.
+            Assert.Equal(1, objWriter.Execute(Insert(objWriter, 10, " Pedro "), objWriter.CreateCommand("SELECT nombre FROM cliente")));
 
             IDbCommand objSelect = objWriter.CreateCommand("SELECT nombre FROM cliente WHERE id = @id");
             objWriter.AddIDParameter(objSelect, "id", 10);
@@ -76,17 +79,46 @@ DELIMITER ;");
             Assert.Equal(plngEsperado, Count(strNombre));
         }
 
+        [Fact]
+        public void ScopesOnSeveralThreadsAtOnceKeepTheirOwnTransaction()
+        {
+            Exception excError = null;
+            Thread[] objHilos = new Thread[16];
+            for (int intHilo = 0; intHilo < objHilos.Length; intHilo++)
+            {
+                objHilos[intHilo] = new Thread(() =>
+                {
+                    try
+                    {
+                        for (int intVez = 0; intVez < 100; intVez++)
+                            using (ContextSingleTransactionScope objScope = Writer().CreateContextSingleTransactionScope())
+                            using (ContextSingleTransactionScope objInterno = Writer().CreateContextSingleTransactionScope())
+                                objScope.Complete();
+                    }
+                    catch (Exception excHilo) { excError = excHilo; }
+                });
+                objHilos[intHilo].Start();
+            }
+            foreach (Thread objHilo in objHilos)
+                Assert.True(objHilo.Join(60000));
+            Assert.Null(excError);
+        }
+
         [Theory]
-        [InlineData(Comparison.Equal, "ana", 1L)]
-        [InlineData(Comparison.Contains, "n", 2L)]
-        [InlineData(Comparison.StartsWith, "na", 2L)]
-        [InlineData(Comparison.EndsWith, "na", 0L)]
-        public void TextParametersTakeTheWildcardsOfTheirComparison(Comparison penuComparison, string pstrNombre, long plngEsperado)
+        [InlineData(Comparison.Equal, "ana", 1L, "a,b")]
+        [InlineData(Comparison.Contains, "n", 2L, "%a%,%b%")]
+        [InlineData(Comparison.StartsWith, "Ju", 1L, "a%,b%")]
+        [InlineData(Comparison.EndsWith, "na", 2L, "%a,%b")]
+        public void TextParametersTakeTheWildcardsOfTheirComparison(Comparison penuComparison, string pstrNombre, long plngEsperado, string pstrLista)
         {
             DbWriter objWriter = Writer();
             IDbCommand objCommand = objWriter.CreateCommand("SELECT COUNT(*) FROM cliente WHERE id < 10 AND nombre LIKE @nombre");
             objWriter.AddParameter(objCommand, "nombre", pstrNombre, penuComparison);
             Assert.Equal(plngEsperado, objWriter.ExecuteScalar<long>(objCommand));
+
+            objCommand = objWriter.CreateCommand("SELECT @lista");
+            objWriter.AddListParameter(objCommand, "lista", new[] { "a", "b" }, penuComparison);
+            Assert.Equal(pstrLista, objWriter.ExecuteScalar<string>(objCommand));
         }
 
         [Fact]
@@ -103,6 +135,54 @@ DELIMITER ;");
             objWriter.AddPublicPropertyAsStringParams(objCommand, new { Nombre = "Rosa", Vacio = " " });
             // @falta is not given: ExecuteScalar adds it as NULL.
             Assert.Equal("NULL|IN (2,3)|2011-11-18 00:00:00|2011-11-18 23:59:59|Rosa|NULL|NULL", objWriter.ExecuteScalar<string>(objCommand));
+        }
+
+        [Fact]
+        public void InListsTakeTheirFlags()
+        {
+            DbWriter objWriter = Writer();
+            IDbCommand objCommand = objWriter.CreateCommand("SELECT CONCAT_WS('|', @ids, @codigos, @sinComillas)");
+            objWriter.AddINParameter(objCommand, "ids", true, new List<int> { 2, 3 });
+            objWriter.AddINParameter(objCommand, "codigos", true, new List<string> { "a", "b" });
+            objWriter.AddINParameter(objCommand, "sinComillas", false, true, "a", "b");
+            Assert.Equal("IN (2,3)|IN ('a','b')|IN (a,b)", objWriter.ExecuteScalar<string>(objCommand));
+        }
+
+        [Fact]
+        public void AllowEmptyStringsKeepsNullParametersNull()
+        {
+            DbWriter objWriter = Writer();
+            objWriter.AllowEmptyStrings = true;
+            IDbCommand objCommand = objWriter.CreateCommand("SELECT CONCAT_WS('|', IFNULL(@id, 'NULL'), IFNULL(@Vacio, 'NULL'), IFNULL(@nulo, 'NULL'), IFNULL(@falta, 'NULL'))");
+            objWriter.AddIDParameter(objCommand, "id", 0);
+            objWriter.AddParameter(objCommand, "Vacio", " ");
+            objWriter.AddParameter(objCommand, "nulo", DBNull.Value);
+            Assert.Equal("NULL||NULL|NULL", objWriter.ExecuteScalar<string>(objCommand));
+        }
+
+        // A provider without the @ separator (as every provider outside DbCommon's list).
+        private class WriterSinSeparador : DbWriter
+        {
+            public WriterSinSeparador() : base(DB, "part001") { _ParameterSeparator = string.Empty; }
+        }
+
+        [Fact]
+        public void ProvidersWithoutSeparatorTakeNoWordAsMissingParameter()
+        {
+            DbWriter objWriter = new WriterSinSeparador();
+            IDbCommand objCommand = objWriter.CreateCommand("SELECT nombre FROM cliente WHERE id = 1");
+            objWriter.AddNotDefinedParametersAsNull(objCommand);
+            Assert.Equal(0, objCommand.Parameters.Count);
+        }
+
+        [Fact]
+        public void BatchesKeepTheirOwnVariablesOutOfTheMissingParameters()
+        {
+            DbWriter objWriter = Writer();
+            IDbCommand objCommand = objWriter.CreateCommand("DECLARE @total INT, @otro INT; SET @total = @dato; SELECT @total");
+            objWriter.AddNotDefinedParametersAsNull(objCommand);
+            Assert.Equal(1, objCommand.Parameters.Count);
+            Assert.Equal("@dato", ((IDataParameter)objCommand.Parameters[0]).ParameterName);
         }
 
         [Fact]
@@ -133,7 +213,7 @@ DELIMITER ;");
         {
             DbWriter objWriter = Writer();
             IDbCommand objCommand = objWriter.CreateSPCommand("cliente_contar");
-            objWriter.AddParameter(objCommand, "pNombre", "na", Comparison.StartsWith);
+            objWriter.AddParameter(objCommand, "pNombre", "na", Comparison.EndsWith);
             objWriter.AddOutParameter(objCommand, "pTotal", DbType.Int32);
             string strScript = objWriter.ToString(objCommand);
             Assert.Contains("SET @pNombre = '%na';" + Environment.NewLine + "SET @pTotal = NULL;", strScript);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Data.Common;
 using System.IO;
@@ -61,6 +62,31 @@ DELIMITER ;");
             Assert.Equal("3", DbReader.GetString(DB, Command("SELECT SUM(valor) FROM movimiento"), "Movimiento", true));
         }
 
+        [Fact]
+        public void ExecuteCountsNothingForACommandWithoutRowCount()
+        {
+            Assert.Equal(0ul, DbWriter.Execute(DB, Command("SELECT nombre FROM persona")));
+        }
+
+        [Fact]
+        public void SqlServerBatchesKeepTheirOwnVariablesOutOfTheMissingParameters()
+        {
+            DbCommand objCommand = Command("DECLARE @total INT, @otro INT; SET @total = @dato; SELECT @total");
+            // Only SqlClient connections get the missing parameters; SetPort left the setting writable.
+            ConnectionStringSettings objSettings = ConfigurationManager.ConnectionStrings[DB];
+            objSettings.ProviderName = "System.Data.SqlClient";
+            try
+            {
+                DbReader.AddNotDefinedParameters(DB, ref objCommand);
+            }
+            finally
+            {
+                objSettings.ProviderName = "MySqlConnector";
+            }
+            Assert.Equal(1, objCommand.Parameters.Count);
+            Assert.Equal("@dato", objCommand.Parameters[0].ParameterName);
+        }
+
         [Theory]
         [InlineData(ComparisonTypes.Equals, "Ana", "Ana")]
         [InlineData(ComparisonTypes.LikeFull, "an", "Ana,Juana")]
@@ -91,11 +117,26 @@ DELIMITER ;");
             Assert.Equal("UNDEFINED", excError.Code);
             Assert.Contains("nombre (String): Nadie", excError.Message);
 
+            // Pedro's edad is NULL.
+            objCommand.Parameters["nombre"].Value = "Pedro";
+            Assert.Null(DbReader.GetUInt32(DB, objCommand, "Persona", true));
+            Assert.Null(DbReader.GetString(DB, objCommand, "Persona", true));
+
             using (DbDataReader objReader = DbReader.GetReader(DB, Command("SELECT nombre FROM persona ORDER BY id")))
             {
                 Assert.True(objReader.Read());
                 Assert.Equal("Ana", objReader.GetString(0));
             }
+        }
+
+        [Fact]
+        public void GetTableOnAnUnreachableDatabaseGivesTheDatabaseError()
+        {
+            DbCommand objCommand = Command("SELECT 1");
+            objCommand.Connection.ConnectionString = objCommand.Connection.ConnectionString.Replace("part003", "part003_falta");
+            DbGenericException excError = Assert.Throws<DbGenericException>(() => DbReader.GetTable(DB, objCommand));
+            Assert.Equal(DbGenericException.DB_SYSTEM_DB_ERROR, excError.Code);
+            Assert.Contains("part003_falta", excError.ToString());
         }
 
         [Fact]
