@@ -11,11 +11,11 @@ namespace SELTETEC.General.Text {
         LikeLeft,
         LikeRight,
         /// <summary>
-        /// Los nombres de SELTETEC.Data para los mismos valores: StartsWith da "%x" y EndsWith "x%".
+        /// Los nombres de SELTETEC.Data para los mismos valores: StartsWith da "x%" (LikeRight) y EndsWith "%x" (LikeLeft).
         /// </summary>
         Equal = Equals,
         Contains = LikeFull,
-        StartsWith = LikeLeft,
-        EndsWith = LikeRight
+        StartsWith = LikeRight,
+        EndsWith = LikeLeft
     }
 }
