@@ -178,6 +178,8 @@ DELIMITER ;");
             DbExport.ToXSV(DB, Command(SQL), ';', out strXsv, out lngConteo);
             Assert.Equal(3ul, lngConteo);
             Assert.Equal(string.Join(Environment.NewLine, "Nombre;Siguiente;", "Ana;31;", "Juana;26;", "Pedro;;", ""), strXsv);
+            DbExport.ToXSV(DB, Command("SELECT 'Ana; Juana' AS Nombres"), ';', out strXsv, out lngConteo);
+            Assert.Equal(string.Join(Environment.NewLine, "Nombres;", "\"Ana; Juana\";", ""), strXsv);
 
             string strArchivo = Path.Combine(Path.GetTempPath(), "part003-" + Guid.NewGuid().ToString("N") + ".xml");
             DbExport.ToXml(DB, Command(SQL), "Personas", "Persona", strArchivo, 1, out lngConteo);

@@ -300,7 +300,8 @@ namespace SELTETEC.General.Core.DataAccess.Db
       // every field value is followed by the separator, so each line ends with one. A NULL field
       // writes nothing but still writes its separator, which keeps the columns aligned. For
       // example, columns A and B with separator ';' and a row (1, NULL) produce "A;B;" and then
-      // "1;;". Values are written through Convert.ToString without any quoting. When the query
+      // "1;;". Values are written through Convert.ToString; one holding the separator, a quote or a
+      // line break is quoted, its quotes doubled. When the query
       // returns no rows, neither the header nor any line is written. The file overload deletes an
       // existing file before creating a new one, and deletes the partial file again if any
       // exception escapes from here.
@@ -351,8 +352,13 @@ namespace SELTETEC.General.Core.DataAccess.Db
             {
               //Validar que el campo no sea NULL
               if (!prvdbrReader.IsDBNull(intCamposIndice))
+              {
                 //Incluir el valor del campo
-                pobjTextWriter.Write(Convert.ToString(prvdbrReader[intCamposIndice]));
+                string strValor = Convert.ToString(prvdbrReader[intCamposIndice]);
+                if (strValor.IndexOfAny(new char[] { pchrSeparador, '"', '\r', '\n' }) >= 0)
+                  strValor = "\"" + strValor.Replace("\"", "\"\"") + "\"";
+                pobjTextWriter.Write(strValor);
+              }
 
               //Incluir el caracter separador
               pobjTextWriter.Write(pchrSeparador);
