@@ -864,9 +864,9 @@ namespace SELTETEC.Object.DataBaseGenerator
 			// Link table scripts waiting to be written, keyed by the array object they belong to;
 			// each entry is removed once written.
 			Dictionary<XmlObject, StringBuilder> stbTables = new Dictionary<XmlObject, StringBuilder>();
-			// Holds an array object that was reached before any owner built its link table, so
-			// that table can be written right after the owner that builds it.
-			XmlObject objArray = null;
+			// Holds the array objects already reached, so a link table built by a later owner
+			// can be written right after that owner.
+			List<XmlObject> lstArrays = new List<XmlObject>();
 
 			StringBuilder stbSql = new StringBuilder();
 			// Constraints that must go inside the owner's own table, collected while its array
@@ -885,10 +885,8 @@ namespace SELTETEC.Object.DataBaseGenerator
 						stbSql.Append(stbTables[objObject].ToString());
 						stbTables.Remove(objObject);
 					}
-					else
-					{
-						objArray = objObject;
-					}
+
+					lstArrays.Add(objObject);
 
 				}
 				else
@@ -943,8 +941,15 @@ namespace SELTETEC.Object.DataBaseGenerator
 							stbArrayConstraints.AppendLine();
 
 							// A copy is stored because the shared buffer is cleared for the next
-							// array member.
-							stbTables.Add(objRefObject, new StringBuilder(stbArrayConstraints.ToString()));
+							// array member; another member of the same array adds its table to it.
+							if (stbTables.ContainsKey(objRefObject))
+							{
+								stbTables[objRefObject].Append(stbArrayConstraints.ToString());
+							}
+							else
+							{
+								stbTables.Add(objRefObject, new StringBuilder(stbArrayConstraints.ToString()));
+							}
 						}
 					}
 
@@ -1006,15 +1011,14 @@ namespace SELTETEC.Object.DataBaseGenerator
 						});
 				}
 
-				// If an array object was reached before its owner, its link table is written now,
-				// right after the table of the owner that built it.
-				if (objArray != null)
+				// If array objects were reached before their owner, their link tables are written
+				// now, right after the table of the owner that built them.
+				foreach (XmlObject objArray in lstArrays)
 				{
 					if (stbTables.ContainsKey(objArray))
 					{
 						stbSql.Append(stbTables[objArray].ToString());
 						stbTables.Remove(objArray);
-						objArray = null;
 					}
 				}
 

@@ -32,5 +32,27 @@ namespace Backend.Tests
             string procedures = MariaDbServer.RunScript("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = 'seltetec';");
             Assert.Contains("\n61\n", procedures);
         }
+
+        private static string TablesScript(string database, string body)
+        {
+            XmlObjectSetManager manager = new XmlObjectSetManager();
+            manager.Add(Part019XmlRepresenterTests.WriteSet("Caja", body));
+            manager.Close();
+            return new MySqlDbGenerator(database, DemoDatabase.ConnectionStringName, manager).GenerateDbScripts(true, true, false, DbGenerator.GeneratorTypes.DeleteAllCreateAll);
+        }
+
+        [Fact]
+        public void EveryArrayMemberGetsItsLinkTableAndATableWithoutIDLoads()
+        {
+            string sql = TablesScript("Enlaces", "<Item alias=\"IT\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item>" +
+                "<Items alias=\"ITS\" isArray=\"true\" type=\"Item\"/><Otros alias=\"OTS\" isArray=\"true\" type=\"Item\"/><Nota alias=\"NOTA\"><Texto type=\"String\" alias=\"TXT\" maxLength=\"20\"/></Nota>" +
+                "<Caja alias=\"CAJ\" IDType=\"UInt\"><Items type=\"Items\" alias=\"ITS\"/><Otros type=\"Otros\" alias=\"OTS\"/></Caja>" +
+                "<Bolsa alias=\"BOL\" IDType=\"UInt\"><Items type=\"Items\" alias=\"BITS\"/></Bolsa>");
+            MariaDbServer.RunScript(sql);
+
+            string tables = MariaDbServer.RunScript("SELECT table_name FROM information_schema.tables WHERE table_schema = 'enlaces';");
+            foreach (string table in new[] { "Caja_CAJ_ITS_Caja_ITS", "Caja_BOL_BITS_Caja_ITS", "Caja_CAJ_OTS_Caja_OTS", "Caja_Nota" })
+                Assert.Contains("\n" + table + "\n", tables);
+        }
     }
 }
