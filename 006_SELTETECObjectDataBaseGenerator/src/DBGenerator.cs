@@ -911,6 +911,8 @@ namespace SELTETEC.Object.DataBaseGenerator
 							if (objRefObject.IDType.HasValue)
 							{
 								AddPrimaryKeyColumn(ref stbArrayConstraints, objRefObject.IDType.Value, objRefObject.IDLength);
+								stbConstraints.Append(",");
+								stbConstraints.Append("\n\t");
 								AddForeignConstraint(ref stbConstraints, objObject, objMember, objExtRefObject);
 								stbArrayConstraints.Append(",");
 								stbArrayConstraints.Append("\n\t");

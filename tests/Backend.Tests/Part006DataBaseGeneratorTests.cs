@@ -54,5 +54,13 @@ namespace Backend.Tests
             foreach (string table in new[] { "Caja_CAJ_ITS_Caja_ITS", "Caja_BOL_BITS_Caja_ITS", "Caja_CAJ_OTS_Caja_OTS", "Caja_Nota" })
                 Assert.Contains("\n" + table + "\n", tables);
         }
+
+        [Fact]
+        public void AnArrayWithIDTypeAddsItsConstraintAfterAComma()
+        {
+            string sql = TablesScript("Enlaces", "<Item alias=\"IT\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item>" +
+                "<Items alias=\"ITS\" isArray=\"true\" type=\"Item\" IDType=\"UInt\"/><Caja alias=\"CAJ\" IDType=\"UInt\"><Items type=\"Items\" alias=\"ITS\"/></Caja>");
+            Assert.Contains("PRIMARY KEY (`ID`),\n\tCONSTRAINT `FK_CAJ_IT_ITS`", sql);
+        }
     }
 }
