@@ -73,6 +73,29 @@ namespace Backend.Tests
             Assert.Equal("OBJECTSET_EXTERNALMEMBER_SET_ERROR", ex.Code);
         }
 
+        private static string TablesScript(string database, params string[] sets)
+        {
+            XmlObjectSetManager manager = new XmlObjectSetManager(database, SELTETEC.Object.XmlRepresenter.Db.DbGenerator.DbProvider.MySql);
+            for (int i = 0; i < sets.Length; i += 2)
+                manager.Add(WriteSet(sets[i], sets[i + 1]));
+            return manager.GenerateDbScripts(true, true, false, SELTETEC.Object.XmlRepresenter.Db.DbGenerator.GeneratorTypes.DeleteAllCreateAll);
+        }
+
+        [Fact]
+        public void EveryCollectionGetsItsLinkTableAndTheScriptLoadsAgain()
+        {
+            string sql = TablesScript("Bodega", "Base", "<Item alias=\"IT\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item>" +
+                "<Cosa alias=\"COS\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Cosa><Items alias=\"ITS\" isArray=\"true\" type=\"Item\"/><Cosas alias=\"COSS\" isArray=\"true\" type=\"Cosa\"/>",
+                "Uso", "<Caja alias=\"CAJ\" IDType=\"UInt\"><Items type=\"Items\" alias=\"ITS\" fromSet=\"Base\"/><Cosas type=\"Cosas\" alias=\"COSS\" fromSet=\"Base\"/></Caja>" +
+                "<Bolsa alias=\"BOL\" IDType=\"UInt\"><Items type=\"Items\" alias=\"BITS\" fromSet=\"Base\"/></Bolsa>");
+            MariaDbServer.RunScript(sql);
+            MariaDbServer.RunScript(sql);
+
+            string tables = MariaDbServer.RunScript("SELECT table_name FROM information_schema.tables WHERE table_schema = 'Bodega';");
+            foreach (string table in new[] { "Uso.CAJ.ITS_Base.ITS", "Uso.CAJ.COSS_Base.COSS", "Uso.BOL.BITS_Base.ITS" })
+                Assert.Contains("\n" + table + "\n", tables);
+        }
+
         [Fact]
         public void SortedObjectsPutEachObjectAfterTheObjectsItReferences()
         {

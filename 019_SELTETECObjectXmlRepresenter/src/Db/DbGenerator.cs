@@ -224,7 +224,7 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 						// The link table name is built from member and set aliases in the same
 						// pattern used at creation, e.g. "Order.Lines_Sales.Line". Keep the two in
 						// step, or the drop script will name tables that were never created.
-						this.AddDeleteTable(ref stbSql, pobjObject.SetName, string.Format("{0}.{1}_{2}.{3}", pobjMember.ObjectAlias, pobjMember.Alias, objHelper.SetName, objHelper.Alias));
+						this.AddDeleteTable(ref stbSql, pobjMembers.SetName, string.Format("{0}.{1}_{2}.{3}", pobjMember.ObjectAlias, pobjMember.Alias, objHelper.SetName, objHelper.Alias));
 						stbSql.AppendLine();
 					}
 			stbSql.AppendLine();
@@ -280,13 +280,11 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 		private void AppendCreateTables()
 		{
 			Dictionary<XmlObject, StringBuilder> dicExtraFKTables = new Dictionary<XmlObject, StringBuilder>();
-			XmlObject objArrayNotUsed = null;
+			List<XmlObject> lstArraysNotUsed = new List<XmlObject>();
 
 			// Tables go out in list order, but a collection's link table is built only while its
-			// owner is processed. A collection that comes before its owner is parked in
-			// objArrayNotUsed, and its link table is written right after the next object whose
-			// pass produced it. Only one collection can be parked at a time, so an earlier parked
-			// one is replaced.
+			// owner is processed. Every collection reached is kept in lstArraysNotUsed, and a link
+			// table built by a later owner is written right after that owner.
 			this._Objects.ForEach(pobjObject =>
 				{
 					StringBuilder stbSql = new StringBuilder();
@@ -301,8 +299,7 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 							stbSql.Append(dicExtraFKTables[pobjObject].ToString());
 							dicExtraFKTables.Remove(pobjObject);
 						}
-						else
-							objArrayNotUsed = pobjObject;
+						lstArraysNotUsed.Add(pobjObject);
 					}
 					else
 					{
@@ -368,10 +365,12 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 
 									this.AddEndTable(ref stbExtraCollectionTable);
 
-									// Add throws if the same collection is referenced by a second
-									// custom member before its table is written, because each
-									// collection has one key in the dictionary.
-									dicExtraFKTables.Add(objRefA, stbExtraCollectionTable);
+									// A second member of the same collection adds its table to the
+									// one waiting under that collection.
+									if (dicExtraFKTables.ContainsKey(objRefA))
+										dicExtraFKTables[objRefA].Append(stbExtraCollectionTable.ToString());
+									else
+										dicExtraFKTables.Add(objRefA, stbExtraCollectionTable);
 								}
 							});
 
@@ -419,12 +418,11 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 						this.AddEndTable(ref stbSql);
 					}
 					
-					/// Si hay un objeto pendiente, se agrega junto al actual
-					if (objArrayNotUsed != null && dicExtraFKTables.ContainsKey(objArrayNotUsed))
+					/// Si hay objetos pendientes, se agregan junto al actual
+					foreach (XmlObject objArrayNotUsed in lstArraysNotUsed.FindAll(o => dicExtraFKTables.ContainsKey(o)))
 					{
 						stbSql.Append(dicExtraFKTables[objArrayNotUsed].ToString());
 						dicExtraFKTables.Remove(objArrayNotUsed);
-						objArrayNotUsed = null;
 					}
 
 					this._Writer.Write(stbSql);
