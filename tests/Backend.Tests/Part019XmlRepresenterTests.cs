@@ -97,6 +97,14 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ACollectionWithIDTypeAddsItsConstraintAfterAComma()
+        {
+            string sql = TablesScript("Bodega", "Base", "<Item alias=\"IT\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item>" +
+                "<Items alias=\"ITS\" isArray=\"true\" type=\"Item\" IDType=\"UInt\"/><Caja alias=\"CAJ\" IDType=\"UInt\"><Items type=\"Items\" alias=\"ITS\"/></Caja>");
+            Assert.Contains("PRIMARY KEY (`ID`),\n\tCONSTRAINT", sql);
+        }
+
+        [Fact]
         public void SortedObjectsPutEachObjectAfterTheObjectsItReferences()
         {
             XmlObjectSetManager manager = new XmlObjectSetManager();

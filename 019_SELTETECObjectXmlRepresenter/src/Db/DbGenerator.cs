@@ -331,6 +331,7 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 										this.AddPrimaryKeyColumn(ref stbExtraCollectionTable, objRefA.IDType.Value, objRefA.IDLength);
 
 										/// Constraint de Relación con Objeto Anterior
+										stbExtraFKs.Append(",\n\t");
 										this.AddForeignConstraint(ref stbExtraFKs, pobjObject, pobjMember, objRefA);
 										stbExtraCollectionTable.Append(",\n\t");
 									}
