@@ -254,10 +254,6 @@ namespace SELTETEC.Object.DataBaseGenerator
 				// Every step of generation flushes _Writer as it goes, so the file holds whatever
 				// was written before any failure.
 				this.CallGenerateDbScripts(pblnIncludeDB, pblnIncludeTables, pblnIncludeSPs, pobjGeneratorType);
-
-				// The writer is closed here, on the success path only, after the whole script has
-				// been written.
-				_Writer.Close();
 			}
 			catch (Exception err)
 			{
@@ -265,6 +261,15 @@ namespace SELTETEC.Object.DataBaseGenerator
 				// with the code FILE_ERROR, the target path in the message and the original
 				// exception as the inner one.
 				throw new GenericException("FILE_ERROR", string.Format("No pudo generarse el archivo en {0}", pstrFilePath), err);
+			}
+			finally
+			{
+				// The writer is closed after the whole script has been written, or after a
+				// failure.
+				if (_Writer != null)
+				{
+					_Writer.Close();
+				}
 			}
 		}
 

@@ -1,3 +1,5 @@
+using System.IO;
+using SELTETEC.General.Util.General;
 using SELTETEC.Object.DataBaseGenerator;
 using SELTETEC.Object.XmlRepresenter;
 using Xunit;
@@ -31,6 +33,20 @@ namespace Backend.Tests
             Assert.NotEmpty(DemoDatabase.Script);
             string procedures = MariaDbServer.RunScript("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = 'seltetec';");
             Assert.Contains("\n61\n", procedures);
+        }
+
+        [Fact]
+        public void AFailedScriptFileIsClosed()
+        {
+            XmlObjectSetManager manager = new XmlObjectSetManager();
+            manager.Add(Part015ManagerServiceTests.Definition("General"));
+            manager.Close();
+            MySqlDbGenerator generator = new MySqlDbGenerator("SELTETEC", DemoDatabase.ConnectionStringName, manager);
+            generator.ClearSetNamesObjects();
+            string file = Path.Combine(Path.GetDirectoryName(Part019XmlRepresenterTests.WriteSet("Vacio", "")), "Vacio.sql");
+
+            Assert.Equal("FILE_ERROR", Assert.Throws<GenericException>(() => generator.GenerateDbScripts(file, true, true, true, DbGenerator.GeneratorTypes.CreateAll)).Code);
+            new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         }
 
         private static string TablesScript(string database, string body)

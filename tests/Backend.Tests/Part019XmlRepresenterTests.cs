@@ -105,6 +105,19 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void AFailedScriptFileIsClosed()
+        {
+            string set = WriteSet("Base", "<Item alias=\"IT\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item><Items alias=\"ITS\" isArray=\"true\" type=\"Item\"/>" +
+                "<Caja alias=\"CAJ\" IDType=\"UInt\"><Items type=\"Items\" alias=\"ITS\"/></Caja>");
+            XmlObjectSetManager manager = new XmlObjectSetManager("Bodega", SELTETEC.Object.XmlRepresenter.Db.DbGenerator.DbProvider.MySql);
+            manager.Add(set);
+            string file = Path.ChangeExtension(set, ".sql");
+
+            Assert.Equal("FILE_ERROR", Assert.Throws<SELTETEC.General.Util.General.GenericException>(() => manager.GenerateDbScripts(file, true, true, false, SELTETEC.Object.XmlRepresenter.Db.DbGenerator.GeneratorTypes.CreateAll)).Code);
+            new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+        }
+
+        [Fact]
         public void SortedObjectsPutEachObjectAfterTheObjectsItReferences()
         {
             XmlObjectSetManager manager = new XmlObjectSetManager();

@@ -93,15 +93,19 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 		{
 			try
 			{
-				// When generation fails, the catch wraps the error, but the file writer is never
-				// closed on that path.
+				// When generation fails, the catch wraps the error, and the file writer is closed
+				// on both paths.
 				this._Writer = File.CreateText(pstrFilePath);
 				this.CallGenerateDbScripts(pblnIncludeDB, pblnIncludeTables, pblnIncludeSPs, pobjGeneratorType);
-				this._Writer.Close();
 			}
 			catch (Exception ex)
 			{
 				throw new SELTETEC.General.Util.General.GenericException("FILE_ERROR", string.Format("No pudo generarse el archivo en {0}", pstrFilePath), ex);
+			}
+			finally
+			{
+				if (this._Writer != null)
+					this._Writer.Close();
 			}
 		}
 		private void CallGenerateDbScripts(bool pblnIncludeDB, bool pblnIncludeTables, bool pblnIncludeSPs, GeneratorTypes pobjGeneratorType)
