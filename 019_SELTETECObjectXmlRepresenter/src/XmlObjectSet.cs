@@ -428,11 +428,14 @@ namespace SELTETEC.Object.XmlRepresenter
             XslCompiledTransform xslTransform = new XslCompiledTransform();
             try
             {
-                // The stylesheet is also read without a resolver. Load failures are wrapped
-                // separately from transformation failures so callers can tell them apart.
-                XmlTextReader xsltReader = new XmlTextReader(pstrXsltFileName);
-                xsltReader.XmlResolver = null;
-                xslTransform.Load(xsltReader);
+                // The stylesheet is also read without a resolver, and its file is closed once
+                // loaded. Load failures are wrapped separately from transformation failures so
+                // callers can tell them apart.
+                using (XmlTextReader xsltReader = new XmlTextReader(pstrXsltFileName))
+                {
+                    xsltReader.XmlResolver = null;
+                    xslTransform.Load(xsltReader);
+                }
             }
             catch (Exception ex)
             {

@@ -118,6 +118,19 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void TransformClosesTheStylesheet()
+        {
+            string set = WriteSet("Ventas", "<Cliente alias=\"CLI\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"60\"/></Cliente>");
+            string xslt = Path.ChangeExtension(set, ".xslt"), output = Path.ChangeExtension(set, ".txt");
+            File.WriteAllText(xslt, "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:output method=\"text\"/>" +
+                "<xsl:template match=\"/\"><xsl:value-of select=\"//Cliente/@alias\"/></xsl:template></xsl:stylesheet>");
+
+            new XmlObjectSet(set).Transform(xslt, output);
+            new FileStream(xslt, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+            Assert.Equal("CLI", File.ReadAllText(output));
+        }
+
+        [Fact]
         public void SortedObjectsPutEachObjectAfterTheObjectsItReferences()
         {
             XmlObjectSetManager manager = new XmlObjectSetManager();
