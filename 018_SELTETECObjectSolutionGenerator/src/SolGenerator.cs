@@ -13,8 +13,8 @@ namespace SELTETEC.Object.SolutionGenerator
         #region Constants
 
         /// <summary>
-        /// Compared against Environment.Version.Major, an integer, so a version of 2.x passes and
-        /// 1.x fails.
+        /// Its integer part is compared against Environment.Version.Major, so with 2.4 a version
+        /// of 2.x passes and 1.x fails.
         /// </summary>
         private static double MONO_MIN_VERSION = 2.4;
         private const byte MSDOTNET_MIN_VERSION = 2;
@@ -209,7 +209,7 @@ namespace SELTETEC.Object.SolutionGenerator
                         throw new GenericException("UNSUPPORTED_ENVIRONMENT", string.Format("La plataforma {0} no esta identificada como una definida para compilar con Microsoft .NET", System.Environment.OSVersion));
                     break;
                 default:
-                    if (System.Environment.Version.Major < MONO_MIN_VERSION)
+                    if (System.Environment.Version.Major < (int)MONO_MIN_VERSION)
                         throw new GenericException("UNSUPPORTED_ENVIRONMENT", string.Format("Se requiere como mínimo Mono {0} pero se tiene versión {1}", MONO_MIN_VERSION, System.Environment.Version));
                 
                     // Under Mono both folders are MonoBinPath, which its setter always ends with a

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using SELTETEC.Object.SolutionGenerator;
 using SELTETEC.Object.XmlRepresenter;
 using Xunit;
@@ -17,6 +19,23 @@ namespace Backend.Tests
             List<string> order = SolGenerator.SortObjectSetsByDependencies(sets).ConvertAll(s => s.Name);
 
             Assert.Equal(new[] { "General", "Seguridad", "CMS" }, order);
+        }
+
+        [Fact]
+        public void MonoOfTheMinimumMajorVersionIsSupported()
+        {
+            double minimum = SolGenerator.MonoVersion;
+            SolGenerator.MonoVersion = Environment.Version.Major + 0.4;
+            try
+            {
+                object[] folders = new object[2];
+                typeof(SolGenerator).GetMethod("GetRuntimeToolsFolders", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, folders);
+                Assert.Equal(SolGenerator.MonoBinPath, folders[1]);
+            }
+            finally
+            {
+                SolGenerator.MonoVersion = minimum;
+            }
         }
     }
 }
