@@ -72,6 +72,13 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void IntegerColumnsHoldThirtyTwoBitValues()
+        {
+            MariaDbServer.RunScript(TablesScript("Enteros", "<Cuenta alias=\"CTA\" IDType=\"UInt\"><Saldo type=\"Int\" alias=\"SAL\"/><Puntos type=\"UInt\" alias=\"PTS\"/></Cuenta>"));
+            MariaDbServer.RunScript("INSERT INTO enteros.Caja_Cuenta (ID, Saldo, Puntos) VALUES (4000000000, -2000000000, 4000000000);");
+        }
+
+        [Fact]
         public void AnArrayWithIDTypeAddsItsConstraintAfterAComma()
         {
             string sql = TablesScript("Enlaces", "<Item alias=\"IT\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item>" +

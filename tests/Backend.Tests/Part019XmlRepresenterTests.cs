@@ -82,18 +82,26 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void EveryCollectionGetsItsLinkTableAndTheScriptLoadsAgain()
+        public void EveryCollectionGetsItsLinkTableATableWithoutIDLoadsAndTheScriptLoadsAgain()
         {
             string sql = TablesScript("Bodega", "Base", "<Item alias=\"IT\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item>" +
-                "<Cosa alias=\"COS\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Cosa><Items alias=\"ITS\" isArray=\"true\" type=\"Item\"/><Cosas alias=\"COSS\" isArray=\"true\" type=\"Cosa\"/>",
+                "<Cosa alias=\"COS\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Cosa><Items alias=\"ITS\" isArray=\"true\" type=\"Item\"/><Cosas alias=\"COSS\" isArray=\"true\" type=\"Cosa\"/>" +
+                "<Nota alias=\"NOTA\"><Texto type=\"String\" alias=\"TXT\" maxLength=\"20\"/></Nota>",
                 "Uso", "<Caja alias=\"CAJ\" IDType=\"UInt\"><Items type=\"Items\" alias=\"ITS\" fromSet=\"Base\"/><Cosas type=\"Cosas\" alias=\"COSS\" fromSet=\"Base\"/></Caja>" +
                 "<Bolsa alias=\"BOL\" IDType=\"UInt\"><Items type=\"Items\" alias=\"BITS\" fromSet=\"Base\"/></Bolsa>");
             MariaDbServer.RunScript(sql);
             MariaDbServer.RunScript(sql);
 
             string tables = MariaDbServer.RunScript("SELECT table_name FROM information_schema.tables WHERE table_schema = 'Bodega';");
-            foreach (string table in new[] { "Uso.CAJ.ITS_Base.ITS", "Uso.CAJ.COSS_Base.COSS", "Uso.BOL.BITS_Base.ITS" })
+            foreach (string table in new[] { "Uso.CAJ.ITS_Base.ITS", "Uso.CAJ.COSS_Base.COSS", "Uso.BOL.BITS_Base.ITS", "Base.Nota" })
                 Assert.Contains("\n" + table + "\n", tables);
+        }
+
+        [Fact]
+        public void IntegerColumnsHoldThirtyTwoBitValues()
+        {
+            MariaDbServer.RunScript(TablesScript("Enteros19", "Base", "<Cuenta alias=\"CTA\" IDType=\"UInt\"><Saldo type=\"Int\" alias=\"SAL\"/><Puntos type=\"UInt\" alias=\"PTS\"/></Cuenta>"));
+            MariaDbServer.RunScript("INSERT INTO Enteros19.`Base.Cuenta` (ID, Saldo, Puntos) VALUES (4000000000, -2000000000, 4000000000);");
         }
 
         [Fact]
