@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using SELTETEC.General.Util.General;
 using Xunit;
@@ -33,7 +34,7 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void GeneratedDataAccessKeepsDecimalScaleAnEmptyOptionalReferenceAndTwoMembersOfOneType()
+        public void GeneratedDataAccessKeepsDecimalScaleAnEmptyOptionalReferenceAndTwoMembersOfOneTypeSelectsCustomFieldsAndClosesItsReaders()
         {
             string sets = Path.GetDirectoryName(Part019XmlRepresenterTests.WriteSet("Tienda",
                 "<Categoria alias=\"CAT\" IDType=\"UShort\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\" required=\"true\"/></Categoria>" +
@@ -52,6 +53,12 @@ namespace Backend.Tests
                 object[] read = { Entity("Producto", "ID", Field(producto, "ID")) };
                 Call("Producto", "SelectByID", read);
                 Assert.Equal(new object[] { Field(uno, "ID"), Field(dos, "ID"), "12.50", null }, new[] { Field(Field(read[0], "Categoria"), "ID"), Field(Field(read[0], "Origen"), "ID"), Field(read[0], "Precio").ToString(), Field(read[0], "Alterna") });
+
+                // Custom fields are sent joined; each SelectByID closes its reader, so more calls than the pool's connections go through.
+                object[] select = { Entity("Categoria"), new PaggingInfo { PageRowCount = 10 }, new[] { "`CAT`.ID AS CAT_ID", "`CAT`.Nombre AS CAT_Nombre" } };
+                Assert.Equal(new object[] { "Uno", "Dos" }, ((IList)Call("Categoria", "Select", select)).Cast<object>().Select(c => Field(c, "Nombre")));
+                for (int i = 0; i < 101; i++)
+                    Call("Categoria", "SelectByID", new[] { Entity("Categoria", "ID", Field(uno, "ID")) });
             });
         }
 
