@@ -1,3 +1,5 @@
+using System.IO;
+using SELTETEC.General.Util.General;
 using SELTETEC.Object.DataBaseGenerator;
 using SELTETEC.Object.XmlRepresenter;
 using Xunit;
@@ -31,6 +33,57 @@ namespace Backend.Tests
             Assert.NotEmpty(DemoDatabase.Script);
             string procedures = MariaDbServer.RunScript("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = 'seltetec';");
             Assert.Contains("\n61\n", procedures);
+        }
+
+        [Fact]
+        public void AFailedScriptFileIsClosed()
+        {
+            XmlObjectSetManager manager = new XmlObjectSetManager();
+            manager.Add(Part015ManagerServiceTests.Definition("General"));
+            manager.Close();
+            MySqlDbGenerator generator = new MySqlDbGenerator("SELTETEC", DemoDatabase.ConnectionStringName, manager);
+            generator.ClearSetNamesObjects();
+            string file = Path.Combine(Path.GetDirectoryName(Part019XmlRepresenterTests.WriteSet("Vacio", "")), "Vacio.sql");
+
+            Assert.Equal("FILE_ERROR", Assert.Throws<GenericException>(() => generator.GenerateDbScripts(file, true, true, true, DbGenerator.GeneratorTypes.CreateAll)).Code);
+            new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+        }
+
+        private static string TablesScript(string database, string body)
+        {
+            XmlObjectSetManager manager = new XmlObjectSetManager();
+            manager.Add(Part019XmlRepresenterTests.WriteSet("Caja", body));
+            manager.Close();
+            return new MySqlDbGenerator(database, DemoDatabase.ConnectionStringName, manager).GenerateDbScripts(true, true, false, DbGenerator.GeneratorTypes.DeleteAllCreateAll);
+        }
+
+        [Fact]
+        public void EveryArrayMemberGetsItsLinkTableAndATableWithoutIDLoads()
+        {
+            string sql = TablesScript("Enlaces", "<Item alias=\"IT\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item>" +
+                "<Items alias=\"ITS\" isArray=\"true\" type=\"Item\"/><Otros alias=\"OTS\" isArray=\"true\" type=\"Item\"/><Nota alias=\"NOTA\"><Texto type=\"String\" alias=\"TXT\" maxLength=\"20\"/></Nota>" +
+                "<Caja alias=\"CAJ\" IDType=\"UInt\"><Items type=\"Items\" alias=\"ITS\"/><Otros type=\"Otros\" alias=\"OTS\"/></Caja>" +
+                "<Bolsa alias=\"BOL\" IDType=\"UInt\"><Items type=\"Items\" alias=\"BITS\"/></Bolsa>");
+            MariaDbServer.RunScript(sql);
+
+            string tables = MariaDbServer.RunScript("SELECT table_name FROM information_schema.tables WHERE table_schema = 'enlaces';");
+            foreach (string table in new[] { "Caja_CAJ_ITS_Caja_ITS", "Caja_BOL_BITS_Caja_ITS", "Caja_CAJ_OTS_Caja_OTS", "Caja_Nota" })
+                Assert.Contains("\n" + table + "\n", tables);
+        }
+
+        [Fact]
+        public void IntegerColumnsHoldThirtyTwoBitValues()
+        {
+            MariaDbServer.RunScript(TablesScript("Enteros", "<Cuenta alias=\"CTA\" IDType=\"UInt\"><Saldo type=\"Int\" alias=\"SAL\"/><Puntos type=\"UInt\" alias=\"PTS\"/></Cuenta>"));
+            MariaDbServer.RunScript("INSERT INTO enteros.Caja_Cuenta (ID, Saldo, Puntos) VALUES (4000000000, -2000000000, 4000000000);");
+        }
+
+        [Fact]
+        public void AnArrayWithIDTypeAddsItsConstraintAfterAComma()
+        {
+            string sql = TablesScript("Enlaces", "<Item alias=\"IT\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item>" +
+                "<Items alias=\"ITS\" isArray=\"true\" type=\"Item\" IDType=\"UInt\"/><Caja alias=\"CAJ\" IDType=\"UInt\"><Items type=\"Items\" alias=\"ITS\"/></Caja>");
+            Assert.Contains("PRIMARY KEY (`ID`),\n\tCONSTRAINT `FK_CAJ_IT_ITS`", sql);
         }
     }
 }

@@ -73,6 +73,71 @@ namespace Backend.Tests
             Assert.Equal("OBJECTSET_EXTERNALMEMBER_SET_ERROR", ex.Code);
         }
 
+        private static string TablesScript(string database, params string[] sets)
+        {
+            XmlObjectSetManager manager = new XmlObjectSetManager(database, SELTETEC.Object.XmlRepresenter.Db.DbGenerator.DbProvider.MySql);
+            for (int i = 0; i < sets.Length; i += 2)
+                manager.Add(WriteSet(sets[i], sets[i + 1]));
+            return manager.GenerateDbScripts(true, true, false, SELTETEC.Object.XmlRepresenter.Db.DbGenerator.GeneratorTypes.DeleteAllCreateAll);
+        }
+
+        [Fact]
+        public void EveryCollectionGetsItsLinkTableATableWithoutIDLoadsAndTheScriptLoadsAgain()
+        {
+            string sql = TablesScript("Bodega", "Base", "<Item alias=\"IT\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item>" +
+                "<Cosa alias=\"COS\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Cosa><Items alias=\"ITS\" isArray=\"true\" type=\"Item\"/><Cosas alias=\"COSS\" isArray=\"true\" type=\"Cosa\"/>" +
+                "<Nota alias=\"NOTA\"><Texto type=\"String\" alias=\"TXT\" maxLength=\"20\"/></Nota>",
+                "Uso", "<Caja alias=\"CAJ\" IDType=\"UInt\"><Items type=\"Items\" alias=\"ITS\" fromSet=\"Base\"/><Cosas type=\"Cosas\" alias=\"COSS\" fromSet=\"Base\"/></Caja>" +
+                "<Bolsa alias=\"BOL\" IDType=\"UInt\"><Items type=\"Items\" alias=\"BITS\" fromSet=\"Base\"/></Bolsa>");
+            MariaDbServer.RunScript(sql);
+            MariaDbServer.RunScript(sql);
+
+            string tables = MariaDbServer.RunScript("SELECT table_name FROM information_schema.tables WHERE table_schema = 'Bodega';");
+            foreach (string table in new[] { "Uso.CAJ.ITS_Base.ITS", "Uso.CAJ.COSS_Base.COSS", "Uso.BOL.BITS_Base.ITS", "Base.Nota" })
+                Assert.Contains("\n" + table + "\n", tables);
+        }
+
+        [Fact]
+        public void IntegerColumnsHoldThirtyTwoBitValues()
+        {
+            MariaDbServer.RunScript(TablesScript("Enteros19", "Base", "<Cuenta alias=\"CTA\" IDType=\"UInt\"><Saldo type=\"Int\" alias=\"SAL\"/><Puntos type=\"UInt\" alias=\"PTS\"/></Cuenta>"));
+            MariaDbServer.RunScript("INSERT INTO Enteros19.`Base.Cuenta` (ID, Saldo, Puntos) VALUES (4000000000, -2000000000, 4000000000);");
+        }
+
+        [Fact]
+        public void ACollectionWithIDTypeAddsItsConstraintAfterAComma()
+        {
+            string sql = TablesScript("Bodega", "Base", "<Item alias=\"IT\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item>" +
+                "<Items alias=\"ITS\" isArray=\"true\" type=\"Item\" IDType=\"UInt\"/><Caja alias=\"CAJ\" IDType=\"UInt\"><Items type=\"Items\" alias=\"ITS\"/></Caja>");
+            Assert.Contains("PRIMARY KEY (`ID`),\n\tCONSTRAINT", sql);
+        }
+
+        [Fact]
+        public void AFailedScriptFileIsClosed()
+        {
+            string set = WriteSet("Base", "<Item alias=\"IT\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"20\"/></Item><Items alias=\"ITS\" isArray=\"true\" type=\"Item\"/>" +
+                "<Caja alias=\"CAJ\" IDType=\"UInt\"><Items type=\"Items\" alias=\"ITS\"/></Caja>");
+            XmlObjectSetManager manager = new XmlObjectSetManager("Bodega", SELTETEC.Object.XmlRepresenter.Db.DbGenerator.DbProvider.MySql);
+            manager.Add(set);
+            string file = Path.ChangeExtension(set, ".sql");
+
+            Assert.Equal("FILE_ERROR", Assert.Throws<SELTETEC.General.Util.General.GenericException>(() => manager.GenerateDbScripts(file, true, true, false, SELTETEC.Object.XmlRepresenter.Db.DbGenerator.GeneratorTypes.CreateAll)).Code);
+            new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+        }
+
+        [Fact]
+        public void TransformClosesTheStylesheet()
+        {
+            string set = WriteSet("Ventas", "<Cliente alias=\"CLI\" IDType=\"UInt\"><Nombre type=\"String\" alias=\"NOM\" maxLength=\"60\"/></Cliente>");
+            string xslt = Path.ChangeExtension(set, ".xslt"), output = Path.ChangeExtension(set, ".txt");
+            File.WriteAllText(xslt, "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:output method=\"text\"/>" +
+                "<xsl:template match=\"/\"><xsl:value-of select=\"//Cliente/@alias\"/></xsl:template></xsl:stylesheet>");
+
+            new XmlObjectSet(set).Transform(xslt, output);
+            new FileStream(xslt, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+            Assert.Equal("CLI", File.ReadAllText(output));
+        }
+
         [Fact]
         public void SortedObjectsPutEachObjectAfterTheObjectsItReferences()
         {
