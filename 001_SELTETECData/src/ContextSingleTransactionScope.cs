@@ -132,9 +132,9 @@ namespace SELTETEC.Data {
 				_ConnectionName + "|" + Thread.CurrentThread.ManagedThreadId;
 			// Only the outermost scope commits. Inner Complete calls do nothing, so the work stays
 			// pending until the outer scope completes.
-			bool isLastCaller = _Callers[specificKey].First() == _CallerID;
+			bool isFirstCaller = _Callers[specificKey].First() == _CallerID;
 
-			if (isLastCaller) {
+			if (isFirstCaller) {
 				DbCommon.Confirm(
 					_ConnectionName,
 					_Transactions[specificKey],

@@ -1260,7 +1260,7 @@ namespace SELTETEC.Data
     {
       uint llintIndiceInicial;
       uint llintIndiceFinal;
-      System.Data.DataTable ldtbTablaRetorno, ldtbFilas;
+      System.Data.DataTable ldtbTablaRetorno;
 
       // Both totals stay 0 when the table is empty.
       pintTotalPaginas = 0; pintTotalRegistros = 0;

@@ -115,13 +115,13 @@ namespace SELTETEC.Data
         public bool InvolucratedConstraintAndCode(string pstrCode, params string[] pstrConstraintParts)
         {
             // With no parts given, only the code is compared.
-            bool flag = true;
+            bool blnAllPartsFound = true;
             foreach (var part in pstrConstraintParts)
             {
-                flag &= ConstraintExists(part);
+                blnAllPartsFound &= ConstraintExists(part);
             }
 
-            return flag && Code == pstrCode;
+            return blnAllPartsFound && Code == pstrCode;
         }
 
         //Códigos para mensajes al Cliente
