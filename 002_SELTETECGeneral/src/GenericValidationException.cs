@@ -43,7 +43,7 @@ namespace SELTETEC.General
         /// type, field and value may each be null when unknown.
         /// </summary>
         public GenericValidationException(String pMessage, String pRelatedFileName, int? pLineNumber, int? pLinePosition, String pRelatedRegType, String pRelatedFieldName, String pRelatedValue)
-            : base("INFORMATIVE_INVALID_FORMAT", pMessage)
+            : base(INFO_INVALID_FORMAT, pMessage)
         {
             this.RelatedFilename = pRelatedFileName;
             this.RelatedFieldname = pRelatedFieldName;

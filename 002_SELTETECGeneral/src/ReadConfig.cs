@@ -184,7 +184,7 @@ namespace SELTETEC.General
             }
             catch (Exception ex)
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es una URL válida: {1}", pstrKey, value), ex);
             }
             return uri;
@@ -202,7 +202,7 @@ namespace SELTETEC.General
             IPAddress ip;
             if (!IPAddress.TryParse(value, out ip))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es una IP válida: {1}", pstrKey, value));
             }
             return ip;
@@ -220,7 +220,7 @@ namespace SELTETEC.General
             // come from configuration or from pDefaultValue.
             if (port <= 0 || port > 65536)
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("Los puertos deben estar entre 0 y 65536 el dado esta fuera del rango: {0}", port));
             }
             return port;
@@ -239,7 +239,7 @@ namespace SELTETEC.General
             byte retVal;
             if (!byte.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo byte: {1}", pstrKey, value));
             }
             return retVal;
@@ -255,7 +255,7 @@ namespace SELTETEC.General
             byte retVal;
             if (!byte.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo byte: {1}", pstrKey, value));
             }
             return retVal;
@@ -274,7 +274,7 @@ namespace SELTETEC.General
             bool retVal;
             if (!bool.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo bool: {1}", pstrKey, value));
             }
             return retVal;
@@ -290,7 +290,7 @@ namespace SELTETEC.General
             bool retVal;
             if (!bool.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo bool: {1}", pstrKey, value));
             }
             return retVal;
@@ -306,7 +306,7 @@ namespace SELTETEC.General
             ushort retVal;
             if (!ushort.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo short: {1}", pstrKey, value));
             }
             return retVal;
@@ -325,7 +325,7 @@ namespace SELTETEC.General
             ushort retVal;
             if (!ushort.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo short: {1}", pstrKey, value));
             }
             return retVal;
@@ -341,7 +341,7 @@ namespace SELTETEC.General
             uint retVal;
             if (!uint.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo uint: {1}", pstrKey, value));
             }
             return retVal;
@@ -359,7 +359,7 @@ namespace SELTETEC.General
             uint retVal;
             if (!uint.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo uint: {1}", pstrKey, value));
             }
             return retVal;
@@ -375,7 +375,7 @@ namespace SELTETEC.General
             ulong retVal;
             if (!ulong.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo ulong: {1}", pstrKey, value));
             }
             return retVal;
@@ -393,7 +393,7 @@ namespace SELTETEC.General
             ulong retVal;
             if (!ulong.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo ulong: {1}", pstrKey, value));
             }
             return retVal;
@@ -409,7 +409,7 @@ namespace SELTETEC.General
             short retVal;
             if (!short.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo short: {1}", pstrKey, value));
             }
             return retVal;
@@ -430,7 +430,7 @@ namespace SELTETEC.General
             short retVal;
             if (!short.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo short: {1}", pstrKey, value));
             }
             return retVal;
@@ -446,7 +446,7 @@ namespace SELTETEC.General
             int retVal;
             if (!int.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo Int: {1}", pstrKey, value));
             }
             return retVal;
@@ -464,7 +464,7 @@ namespace SELTETEC.General
             int retVal;
             if (!int.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo Int: {1}", pstrKey, value));
             }
             return retVal;
@@ -480,7 +480,7 @@ namespace SELTETEC.General
             long retVal;
             if (!long.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo ulong: {1}", pstrKey, value));
             }
             return retVal;
@@ -500,7 +500,7 @@ namespace SELTETEC.General
             long retVal;
             if (!long.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo long: {1}", pstrKey, value));
             }
             return retVal;
@@ -518,7 +518,7 @@ namespace SELTETEC.General
             // rejected, on machines with different regional settings.
             if (!double.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo double: {1}", pstrKey, value));
             }
             return retVal;
@@ -538,7 +538,7 @@ namespace SELTETEC.General
             double retVal;
             if (!double.TryParse(value, out retVal))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor de {0} no es del tipo double: {1}", pstrKey, value));
             }
             return retVal;
@@ -600,7 +600,7 @@ namespace SELTETEC.General
             }
             else if (!TextHelper.IsIn(value, pstrValidValues))
             {
-                throw new GenericException("CRITICAL_APPSETTING_KEY_INVALIDVALUE",
+                throw new GenericException(GenericException.CRI_APPSETTING_KEY_INVALIDVALUE,
                     string.Format("El valor {0} no es valido, debe ser alguno de los siguientes: {1}", value,
                         TextHelper.Concatenate(",", pstrValidValues)));
             }
@@ -668,7 +668,7 @@ namespace SELTETEC.General
             ConnectionStringSettings retVal = ConfigurationManager.ConnectionStrings[pstrConnectionName];
             if (retVal == null)
             {
-                throw new GenericException("CRITICAL_CONNSETTING_KEY_NOT_FOUND",
+                throw new GenericException(GenericException.CRI_CONNSETTING_KEY_NOT_FOUND,
                     string.Format("No esta definido el origen de datos denominado: {0}", pstrConnectionName));
             }
             return retVal;

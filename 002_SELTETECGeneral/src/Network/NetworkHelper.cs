@@ -26,7 +26,7 @@ namespace SELTETEC.General.Network
             else
             {
                 pSocket.Close();
-                throw new SocketException(10060); // SocketError.TimedOut
+                throw new SocketException((int)SocketError.TimedOut);
             }
         }
 

@@ -23,8 +23,7 @@ namespace SELTETEC.General.Text
         public const int MAX_ERROR_COUNT = 20;
         /// <summary>
         /// Register type of the control record, which must be the first line and appear only once.
-        /// The validators for sums and counts are picked below with the literal 1, so that filter
-        /// must change along with this value.
+        /// The validators for sums and counts are picked below by this value.
         /// </summary>
         public const int CTRL_REG_TYPE = 1;
 
@@ -284,7 +283,7 @@ namespace SELTETEC.General.Text
             if (this.FileInfo.Length > this.ValidatorSet.FileMaxLengthBytes)
             {
                 this.Errors.Add(new GenericValidationException(
-                    string.Format("El tamaño del archivo {0} es superior al permitido para publicar {1}", TextHelper.ToStringBytes(this.FileInfo.Length), TextHelper.ToStringBytes((long)this.ValidatorSet.FileMaxLengthBytes)),
+                    string.Format("El tamaño del archivo {0} es superior al permitido para publicar {1}", TextHelper.ToStringBytes(this.FileInfo.Length), TextHelper.ToStringBytes(this.ValidatorSet.FileMaxLengthBytes)),
                     this.FileInfo.FullName));
             }
 
@@ -375,7 +374,7 @@ namespace SELTETEC.General.Text
             // These are the control-record validators that hold totals and record counts. They are
             // sorted by position so the error order is stable.
             sumValidators = (from fv in this.ValidatorSet.Validators
-                             where fv.RegisterType == 1
+                             where fv.RegisterType == CTRL_REG_TYPE
                              orderby fv.Position
                              select fv).ToList();
             // The totals live on the validator objects and carry over from earlier runs, so they
