@@ -477,12 +477,12 @@ namespace SELTETEC.General
 
                 var code = GenericException.GetExceptionCode(pEx);
 
-                var s = Environment.NewLine + new string('*', 70) + Environment.NewLine +
+                var framedMessages = Environment.NewLine + new string('*', 70) + Environment.NewLine +
                     GenericException.GetAllMessages(pEx) +
                     Environment.NewLine + new string('*', 70);
 
-                Console.Error.WriteLine(s);
-                Trace.WriteLine(s);
+                Console.Error.WriteLine(framedMessages);
+                Trace.WriteLine(framedMessages);
 
                 if (!string.IsNullOrEmpty(pCustomUserName))
                 {
@@ -504,23 +504,22 @@ namespace SELTETEC.General
                         }
                         if (machineAddresses.Length > 0) { machineAddresses.Length -= 2; }
 
-                        Action actionSend = null;
-                        actionSend = delegate()
+                        Action actionSend = delegate()
                         {
                             ErrorLogger errorLoggerProxy = null;
-                            string tempProxy = string.Empty;
-                            Uri tempUri;
+                            string proxyAddress = string.Empty;
+                            Uri proxyUri;
                             try
                             {
                                 errorLoggerProxy = new ErrorLogger();//Proxy WS
                                 errorLoggerProxy.Timeout = 5000;
                                 errorLoggerProxy.Proxy = WebRequest.DefaultWebProxy;                                 
-                                tempProxy = string.Empty;  
-                                tempUri = WebRequest.DefaultWebProxy.GetProxy(new Uri(errorLoggerProxy.Url));  
-                                if (tempUri != null)  
+                                proxyAddress = string.Empty;  
+                                proxyUri = WebRequest.DefaultWebProxy.GetProxy(new Uri(errorLoggerProxy.Url));  
+                                if (proxyUri != null)  
                                 { 
-                                  tempProxy = tempUri.ToString();
-                                    tempProxy +=  ", ByPassed: "+ errorLoggerProxy.Proxy.IsBypassed(new Uri(errorLoggerProxy.Url)) ; 
+                                  proxyAddress = proxyUri.ToString();
+                                    proxyAddress +=  ", ByPassed: "+ errorLoggerProxy.Proxy.IsBypassed(new Uri(errorLoggerProxy.Url)) ; 
                                 }
                                 errorLoggerProxy.LogError(new ErrorReport
                                 {
@@ -541,7 +540,7 @@ namespace SELTETEC.General
                                     ProductVersion = ReadConfig.ExecutingVersion,
                                     StackTrace = GenericException.GetAllStackTraces(pEx),
 
-                                    WebProxyAddressPort = tempProxy
+                                    WebProxyAddressPort = proxyAddress
                                     #endregion
                                 });
                             }

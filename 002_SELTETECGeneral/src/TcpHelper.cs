@@ -62,7 +62,7 @@ namespace SELTETEC.General
         public static int FindNextAvailablePort(int pStartPort, bool pAllowSearchPort)
         {
             int port = pStartPort;
-            bool result = true;
+            bool isPortFree = true;
 
             IPGlobalProperties prop;
             IPEndPoint[] list;
@@ -82,26 +82,26 @@ namespace SELTETEC.General
                 // stops at 65535.
                 do
                 {
-                    if (!result)
+                    if (!isPortFree)
                     {
                         port++;
-                        result = true;
+                        isPortFree = true;
                     }
 
                     foreach (IPEndPoint ep in list)
                     {
                         if (ep.Port == port)
                         {
-                            result = false;
+                            isPortFree = false;
                             break;
                         }
                     }
 
-                } while (pAllowSearchPort && !result && (port < 65535));
+                } while (pAllowSearchPort && !isPortFree && (port < 65535));
 
                 // The method throws when the start port is busy and searching is off, or when no
                 // port up to 65535 is free.
-                if (!result)
+                if (!isPortFree)
                 {
                     throw new GenericException("CRITICAL_NOAVAILABLEPORTS", string.Format("No fueron encontrados puertos libres a partir del {0}", pStartPort));
                 }

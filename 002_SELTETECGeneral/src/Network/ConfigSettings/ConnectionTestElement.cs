@@ -144,14 +144,14 @@ namespace SELTETEC.General.Network.ConfigSettings
                 try
                 {
                     pOriginalDestination = this.DNSAddress;
-                    System.Net.IPHostEntry h = System.Net.Dns.GetHostEntry(this.DNSAddress);
+                    System.Net.IPHostEntry hostEntry = System.Net.Dns.GetHostEntry(this.DNSAddress);
                     // Only the first resolved address is used, so the choice between IPv4 and IPv6
                     // follows the resolver's order.
-                    if (h.AddressList.Count() == 0)
+                    if (hostEntry.AddressList.Count() == 0)
                     {
                         throw new Exception(string.Format("La dirección por DNS {0} no fue encontrada", this.DNSAddress));
                     }
-                    return new System.Net.IPEndPoint(h.AddressList[0], port.Value);
+                    return new System.Net.IPEndPoint(hostEntry.AddressList[0], port.Value);
                 }
                 catch (Exception ex)
                 {
