@@ -93,19 +93,19 @@ namespace SELTETEC.General.Entity
 
 		public bool Equals(BasicReference pOther)
 		{
-			return Equals( (IBasicReference)this, (IBasicReference)pOther);
+			return Equals(this, pOther);
 		}
 
 		public override bool Equals(object pOther)
 		{
 			// Objects that do not implement IBasicReference become null here and so compare
 			// unequal.
-			return Equals((IBasicReference)this, pOther as IBasicReference );
+			return Equals(this, pOther as IBasicReference );
 		}
 
 		public bool Equals(IBasicReference pOther)
 		{
-			return Equals( (IBasicReference)this, pOther);
+			return Equals(this, pOther);
 		}
 
 		/// <summary>

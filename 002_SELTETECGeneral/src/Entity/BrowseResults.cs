@@ -63,13 +63,11 @@ namespace SELTETEC.General.Entity
             // PageIndex is zero-based. With PageSize 10 and PageIndex 2, the query skips 20 rows
             // and takes rows 21 to 30. A page past the end gives an empty list. ToList runs the
             // query before the method returns.
-            BrowseResults<E> brRes = new BrowseResults<E>()
+            return new BrowseResults<E>()
             {
                 Results = pTable.Where(pWhere).OrderBy(pOrderBy).Skip(pPagInfo.PageSize * pPagInfo.PageIndex).Take(pPagInfo.PageSize).ToList(),
                 PaggingInfo = pPagInfo
             };
-
-            return brRes;
         }
         /// <summary>
         /// Factory method to create a new <c>BrowseResults</c> from a <c>Table</c>,
@@ -88,13 +86,11 @@ namespace SELTETEC.General.Entity
             // written into the caller's PaggingInfo.
             pPagInfo.RowCount = pTable.Where(pWhere).Count();
 
-            BrowseResults<E> brRes = new BrowseResults<E>()
+            return new BrowseResults<E>()
             {
                 Results = pTable.Where(pWhere).OrderByDescending(pOrderBy).Skip(pPagInfo.PageSize * pPagInfo.PageIndex).Take(pPagInfo.PageSize).ToList(),
                 PaggingInfo = pPagInfo
             };
-
-            return brRes;
         }
 
 
@@ -114,13 +110,11 @@ namespace SELTETEC.General.Entity
             pPagInfo.RowCount = pTable.Where(pWhere).Count();
 
             // PageSize times PageIndex rows are skipped, so PageIndex is zero-based here as well.
-            BrowseResults<E> brRes = new BrowseResults<E>()
+            return new BrowseResults<E>()
             { 
                 Results = pTable.Where(pWhere).Skip(pPagInfo.PageSize * pPagInfo.PageIndex).Take(pPagInfo.PageSize).ToList(),
                 PaggingInfo = pPagInfo
             };
-
-            return brRes;
         }
 
         

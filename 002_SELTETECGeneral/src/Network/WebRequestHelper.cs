@@ -80,7 +80,6 @@ namespace SELTETEC.General.Network
             Stopwatch sw = new Stopwatch();
             StringBuilder sb = new StringBuilder();
 
-            sw = new Stopwatch();
             sw.Start();
             // The body is written before timing ends, so the elapsed time includes upload and
             // response.

@@ -20,9 +20,7 @@ namespace SELTETEC.General.Network.ConfigSettings
             // ConnectionTests element with add, clear and remove entries.
             get
             {
-                ConnectionTestCollection connectionTestCollection =
-                    (ConnectionTestCollection)base["ConnectionTests"];
-                return connectionTestCollection;
+                return (ConnectionTestCollection)base["ConnectionTests"];
             }
         }
     }
