@@ -554,7 +554,7 @@ namespace SELTETEC.General.Core.DataAccess.Db
                     // Ceiling division done in integers: 25 rows at 10 per page gives quotient 2
                     // and remainder 5, so 2 + 1 = 3 pages. A PageRowCount of zero makes DivRem
                     // throw, and the exception is wrapped below.
-                    inpInfoPaginacion.TotalPageCount = (uint)Math.DivRem((long)inpInfoPaginacion.TotalRowCount.Value, (long)inpInfoPaginacion.PageRowCount, out intResiduoTotal) + (uint)(intResiduoTotal > 0 ? 1 : 0);
+                    inpInfoPaginacion.TotalPageCount = (uint)Math.DivRem(inpInfoPaginacion.TotalRowCount.Value, inpInfoPaginacion.PageRowCount, out intResiduoTotal) + (uint)(intResiduoTotal > 0 ? 1 : 0);
                     // Pages are counted from 1 here, so page 1 is the only page without a previous
                     // one. An index of 0 would also report a previous page.
                     inpInfoPaginacion.IsTherePrevious = inpInfoPaginacion.PageIndex != 1;
