@@ -167,7 +167,7 @@ namespace SELTETEC.General.Util.General
 
         public void VerifyNumber(string pstrFieldName, Int32 pintValor, Int32 pintValorMaximo)
         {
-            VerifyNumber(pstrFieldName, (long)pintValor, 0, (long)pintValorMaximo);
+            VerifyNumber(pstrFieldName, pintValor, 0, pintValorMaximo);
         }
 
         public void VerifyNumber(string pstrFieldName, UInt32 pintValor, UInt32 pintValorMinimo, UInt32 pintValorMaximo)

@@ -170,27 +170,27 @@ namespace SELTETEC.General.Util.General {
         }
 
         public ulong? GetAttributeValueUInt64(bool pblnRequired, string pstrAttributeName, string pstrFieldName) {
-            ulong lsng;
+            ulong llng;
             string valor = GetAttributeValue(pblnRequired, pstrAttributeName, pstrFieldName);
             if (Validate.IsEmpty(valor)) {
                 return null;
             }
-            if (!(ulong.TryParse(valor, out lsng))) {
+            if (!(ulong.TryParse(valor, out llng))) {
                 throw new GenericException("INVALID_FORMAT", string.Format(BASE_INVALIDVALUE_ULONG, this.ObjectFullName, pstrFieldName, pstrAttributeName, valor));
             }
-            return lsng;
+            return llng;
         }
 
         public uint? GetAttributeValueUInt32(bool pblnRequired, string pstrAttributeName, string pstrFieldName) {
-            uint lsng;
+            uint lint;
             string valor = GetAttributeValue(pblnRequired, pstrAttributeName, pstrFieldName);
             if (Validate.IsEmpty(valor)) {
                 return null;
             }
-            if (!(uint.TryParse(valor, out lsng))) {
+            if (!(uint.TryParse(valor, out lint))) {
                 throw new GenericException("INVALID_FORMAT", string.Format(BASE_INVALIDVALUE_UINT, this.ObjectFullName, pstrFieldName, pstrAttributeName, valor));
             }
-            return lsng;
+            return lint;
         }
 
         public short? GetAttributeValueInt16(bool pblnRequired, string pstrAttributeName, string pstrFieldName) {
