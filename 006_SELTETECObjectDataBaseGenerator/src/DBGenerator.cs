@@ -422,8 +422,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 
 			for (int i = 0; i < ancComments.Length; i++)
 			{
-				string strComment = ancComments[i];
-				pstbSql.AppendFormat("{0}{0} {1}\n", _CommentsSeparator, strComment);
+				pstbSql.AppendFormat("{0}{0} {1}\n", _CommentsSeparator, ancComments[i]);
 			}
 
 			pstbSql.AppendLine(new string(_CommentsSeparator, 2));
@@ -439,7 +438,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 		protected string GenerateListColumns(XmlObject pobjObject)
 		{
 			// The ID goes first, so every member column is written after a comma.
-			bool blnFound = true;
+			bool blnNeedsComma = true;
 			StringBuilder stbEntitiesColumns = new StringBuilder();
 
 			stbEntitiesColumns.Append("\n\t\t").Append(NamesSeparator).Append(pobjObject.Alias).Append(NamesSeparator);
@@ -459,7 +458,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 						// only once a column has been written, so the list never starts with a
 						// comma however many members are skipped.
 						stbEntitiesColumns.Append("\n\t\t");
-						if (blnFound)
+						if (blnNeedsComma)
 						{
 							stbEntitiesColumns.Append(",");
 						}
@@ -468,14 +467,14 @@ namespace SELTETEC.Object.DataBaseGenerator
 						stbEntitiesColumns.Append(" AS ").Append(pobjObject.Alias).Append("_ID");
 						stbEntitiesColumns.Append(objMember.Name);
 
-						blnFound = true;
+						blnNeedsComma = true;
 					}
 				}
 				else
 				{
 					stbEntitiesColumns.Append("\n\t\t");
 
-					if (blnFound)
+					if (blnNeedsComma)
 					{
 						stbEntitiesColumns.Append(",");
 					}
@@ -484,7 +483,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 					stbEntitiesColumns.Append(" AS ").Append(pobjObject.Alias).Append("_");
 					stbEntitiesColumns.Append(objMember.Name);
 
-					blnFound = true;
+					blnNeedsComma = true;
 				}
 			}
 

@@ -521,7 +521,7 @@ namespace SELTETEC.Object.DataBaseGenerator
 
         protected override void AddCreateSPInsertUpdate(XmlObject pobjObject)
         {
-            bool blnFlag;
+            bool blnNeedsComma;
             string strMember;
 
             AddStartSP(pobjObject, "InsertUpdate");
@@ -545,14 +545,14 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write("\n\t\t");
             _Writer.Write("UPDATE {0} SET", GenerateTableName(pobjObject));
 
-            blnFlag = false;
+            blnNeedsComma = false;
             foreach (XmlMember objMember in pobjObject.Members)
             {
                 strMember = GenerateColumnName(objMember, true);
                 if (!string.IsNullOrEmpty(strMember))
                 {
                     _Writer.Write("\n\t\t\t");
-                    if (blnFlag)
+                    if (blnNeedsComma)
                     {
                         _Writer.Write(",");
                     }
@@ -560,7 +560,7 @@ namespace SELTETEC.Object.DataBaseGenerator
                     _Writer.Write(strMember);
                     _Writer.Write(this.GenerateSPParameterName(objMember));
 
-                    blnFlag = true;
+                    blnNeedsComma = true;
                 }
             }
 
@@ -573,19 +573,19 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write("INSERT INTO {0}", GenerateTableName(pobjObject));
             _Writer.Write("\n\t\t(");
 
-            blnFlag = false;
+            blnNeedsComma = false;
             foreach (XmlMember objMember in pobjObject.Members)
             {
                 strMember = GenerateColumnName(objMember, false);
                 if (!string.IsNullOrEmpty(strMember))
                 {
                     _Writer.Write("\n\t\t\t");
-                    if (blnFlag)
+                    if (blnNeedsComma)
                     {
                         _Writer.Write(",");
                     }
                     _Writer.Write(strMember);
-                    blnFlag = true;
+                    blnNeedsComma = true;
                 }
             }
 
@@ -593,19 +593,19 @@ namespace SELTETEC.Object.DataBaseGenerator
             _Writer.Write("\n\t\t");
             _Writer.Write("VALUES");
             _Writer.Write("\n\t\t(");
-            blnFlag = false;
+            blnNeedsComma = false;
             foreach (XmlMember objMember in pobjObject.Members)
             {
                 strMember = GenerateSPParameterName(objMember);
                 if (!string.IsNullOrEmpty(strMember))
                 {
                     _Writer.Write("\n\t\t\t");
-                    if (blnFlag)
+                    if (blnNeedsComma)
                     {
                         _Writer.Write(",");
                     }
                     _Writer.Write(strMember);
-                    blnFlag = true;
+                    blnNeedsComma = true;
                 }
             }
             _Writer.Write("\n\t\t)");
@@ -762,9 +762,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             {
                 return string.Empty;
             }
-            strSql = String.Format("{0} {1}", strSql, this.GenerateTraslateDbType(pobjValueType, pshrMaxLength, null, null));
-
-            return strSql;
+            return String.Format("{0} {1}", strSql, this.GenerateTraslateDbType(pobjValueType, pshrMaxLength, null, null));
         }
 
         protected override string GenerateSPParameter(XmlMember pobjMember)
@@ -777,7 +775,6 @@ namespace SELTETEC.Object.DataBaseGenerator
         }
         protected override string GenerateSPParameter(XmlMember pobjMember, ParameterDirection penuParameterDirection, string pstrDefaultValue)
         {
-            string strSql;
             string strName = this.GenerateSPParameterName(pobjMember, false);
 
             // un miembro arreglo no tiene parametro (ni tipo que traducir)
@@ -787,9 +784,7 @@ namespace SELTETEC.Object.DataBaseGenerator
             }
 
             // el tipo es el de la columna del miembro, con su precision y escala
-            strSql = String.Format("{0} {1}", this.GenerateStartSPParameter(strName, penuParameterDirection), this.GenerateTraslateDbType(pobjMember));
-
-            return strSql;
+            return String.Format("{0} {1}", this.GenerateStartSPParameter(strName, penuParameterDirection), this.GenerateTraslateDbType(pobjMember));
         }
 
         protected override string GenerateStartSPParameter(string pstrBasicParameterName, ParameterDirection penuParameterDirection)
