@@ -75,7 +75,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Archivo es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Archivo es invalido");
             }
 
             return BaseAdoArchivo.SelectRefArrayOf_Restrictores_By_Archivo(pobjI);
@@ -87,7 +87,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjRI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Restrictor es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Restrictor es invalido");
             }
 
             return BaseAdoArchivo.SelectSelfArrayOf_Archivo_By_Restrictores(pobjRI);
@@ -107,7 +107,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Archivo es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Archivo es invalido");
             }
 
             // Selecting Instance
@@ -120,7 +120,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Restrictor es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Restrictor es invalido");
             }
 
             BaseAdoArchivo.Delete_ArrayOfRestrictoresByRestrictor(pobjI);
@@ -132,7 +132,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Archivo es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Archivo es invalido");
             }
 
             BaseAdoArchivo.Delete_ArrayOfRestrictoresByArchivo(pobjI);
@@ -144,12 +144,12 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjA.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Archivo es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Archivo es invalido");
             }
             // Validates ID
             if (pobjB.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Restrictor es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Restrictor es invalido");
             }
 
             BaseAdoArchivo.Insert_ArrayOfRestrictores(pobjA, pobjB);
@@ -161,7 +161,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Archivo es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Archivo es invalido");
             }
 
             BaseAdoArchivo.DeleteByID(pobjI);

@@ -64,7 +64,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Descriptor es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Descriptor es invalido");
             }
 
             // Selecting Instance
@@ -77,7 +77,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Descriptor es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Descriptor es invalido");
             }
 
             BaseAdoDescriptor.DeleteByID(pobjI);

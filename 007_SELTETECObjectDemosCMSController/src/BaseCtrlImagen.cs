@@ -71,7 +71,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Imagen es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Imagen es invalido");
             }
 
             // Selecting Instance
@@ -84,7 +84,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Imagen es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Imagen es invalido");
             }
 
             BaseAdoImagen.DeleteByID(pobjI);

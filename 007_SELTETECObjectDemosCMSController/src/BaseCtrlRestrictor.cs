@@ -66,7 +66,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Restrictor es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Restrictor es invalido");
             }
 
             // Selecting Instance
@@ -79,7 +79,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Restrictor es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Restrictor es invalido");
             }
 
             BaseAdoRestrictor.DeleteByID(pobjI);

@@ -64,7 +64,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Tema es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Tema es invalido");
             }
 
             // Selecting Instance
@@ -77,7 +77,7 @@ namespace SELTETEC.Object.Demos.CMS.Controllers
             // Validates ID
             if (pobjI.ID == 0)
             {
-                throw new SELTETEC.General.Util.General.GenericException("INVALID_ID", $"El Identificador de Tema es invalido");
+                throw new GenericException(GenericException.INVALID_ID, "El Identificador de Tema es invalido");
             }
 
             BaseAdoTema.DeleteByID(pobjI);
