@@ -101,7 +101,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
                     objI.UbicacionArchivo = objReader.GetString(intOrdinal);
 
                     intOrdinal = objReader.GetOrdinal("ARCH_TamanoKiloBytes");
-                    objI.TamanoKiloBytes = (double)objReader.GetDouble(intOrdinal);
+                    objI.TamanoKiloBytes = objReader.GetDouble(intOrdinal);
 
                     intOrdinal = objReader.GetOrdinal("ARCH_Titulo");
                     objI.Titulo = objReader.GetString(intOrdinal);
@@ -111,7 +111,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
                     // whatever the new instance defaults to rather than being set.
                     if (!objReader.IsDBNull(intOrdinal))
                     {
-                        objI.Descripcion = (string)objReader.GetString(intOrdinal);
+                        objI.Descripcion = objReader.GetString(intOrdinal);
                     }
 
                     // The nested query runs before this row's remaining columns are read. Moving
@@ -123,7 +123,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
                     intOrdinal = objReader.GetOrdinal("ARCH_EstaHabilitado");
                     if (!objReader.IsDBNull(intOrdinal))
                     {
-                        objI.EstaHabilitado = (bool)objReader.GetBoolean(intOrdinal);
+                        objI.EstaHabilitado = objReader.GetBoolean(intOrdinal);
                     }
 
                     intOrdinal = objReader.GetOrdinal("ARCH_IDUsuario");
@@ -275,7 +275,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
                     objInstance.UbicacionArchivo = objReader.GetString(intOrdinal);
 
                     intOrdinal = objReader.GetOrdinal("ARCH_TamanoKiloBytes");
-                    objInstance.TamanoKiloBytes = (double)objReader.GetDouble(intOrdinal);
+                    objInstance.TamanoKiloBytes = objReader.GetDouble(intOrdinal);
 
                     intOrdinal = objReader.GetOrdinal("ARCH_Titulo");
                     objInstance.Titulo = objReader.GetString(intOrdinal);
@@ -283,7 +283,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
                     intOrdinal = objReader.GetOrdinal("ARCH_Descripcion");
                     if (!objReader.IsDBNull(intOrdinal))
                     {
-                        objInstance.Descripcion = (string)objReader.GetString(intOrdinal);
+                        objInstance.Descripcion = objReader.GetString(intOrdinal);
                     }
 
                     // As in the other loaders, each row triggers its own restrictor query while
@@ -293,7 +293,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
                     intOrdinal = objReader.GetOrdinal("ARCH_EstaHabilitado");
                     if (!objReader.IsDBNull(intOrdinal))
                     {
-                        objInstance.EstaHabilitado = (bool)objReader.GetBoolean(intOrdinal);
+                        objInstance.EstaHabilitado = objReader.GetBoolean(intOrdinal);
                     }
 
                     intOrdinal = objReader.GetOrdinal("ARCH_IDUsuario");
@@ -416,7 +416,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
                     pobjI.UbicacionArchivo = objReader.GetString(intOrdinal);
 
                     intOrdinal = objReader.GetOrdinal("ARCH_TamanoKiloBytes");
-                    pobjI.TamanoKiloBytes = (double)objReader.GetDouble(intOrdinal);
+                    pobjI.TamanoKiloBytes = objReader.GetDouble(intOrdinal);
 
                     intOrdinal = objReader.GetOrdinal("ARCH_Titulo");
                     pobjI.Titulo = objReader.GetString(intOrdinal);
@@ -424,7 +424,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
                     intOrdinal = objReader.GetOrdinal("ARCH_Descripcion");
                     if (!objReader.IsDBNull(intOrdinal))
                     {
-                        pobjI.Descripcion = (string)objReader.GetString(intOrdinal);
+                        pobjI.Descripcion = objReader.GetString(intOrdinal);
                     }
 
                     // Restrictores are loaded while the main reader is still open, as in Select.
@@ -433,7 +433,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
                     intOrdinal = objReader.GetOrdinal("ARCH_EstaHabilitado");
                     if (!objReader.IsDBNull(intOrdinal))
                     {
-                        pobjI.EstaHabilitado = (bool)objReader.GetBoolean(intOrdinal);
+                        pobjI.EstaHabilitado = objReader.GetBoolean(intOrdinal);
                     }
 
                     intOrdinal = objReader.GetOrdinal("ARCH_IDUsuario");
@@ -612,7 +612,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
             {
                 // Any other failure, such as a DBNull or a negative value that ToUInt64 cannot
                 // convert, is wrapped with the command attached for diagnosis.
-                throw new DbGenericException("SYSTEM_ERROR", objCommand, "No pudo ser registrada la informacion de 'Archivo'", objEx);
+                throw new DbGenericException(GenericException.SYSTEM_ERROR, objCommand, "No pudo ser registrada la informacion de 'Archivo'", objEx);
             }
         }
 

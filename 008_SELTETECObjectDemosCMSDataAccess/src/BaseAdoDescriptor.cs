@@ -192,7 +192,7 @@ namespace SELTETEC.Object.Demos.CMS.DataAccesses
             }
             catch (Exception objEx)
             {
-                throw new DbGenericException("SYSTEM_ERROR", objCommand, "No pudo ser registrada la informacion de 'Descriptor'", objEx);
+                throw new DbGenericException(GenericException.SYSTEM_ERROR, objCommand, "No pudo ser registrada la informacion de 'Descriptor'", objEx);
             }
         }
 
