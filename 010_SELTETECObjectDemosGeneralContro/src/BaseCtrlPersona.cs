@@ -87,14 +87,14 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		public static List<Ubicacion> SelectRefArrayOf_Ubicaciones_By_Persona(Persona pobjI)
 		{
 			// Zero means the Persona has never been stored, so there is no row to join against.
-			if (pobjI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Persona es invalido")); }
+			if (pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Persona es invalido")); }
 			return SELTETEC.Object.Demos.General.DataAccesses.BaseAdoPersona.SelectRefArrayOf_Ubicaciones_By_Persona(pobjI);
 		}
 
 
 		public static List<Persona> SelectSelfArrayOf_Persona_By_Ubicaciones(Ubicacion pobjRI)
 		{
-			if (pobjRI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Ubicacion es invalido")); }
+			if (pobjRI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Ubicacion es invalido")); }
 			return SELTETEC.Object.Demos.General.DataAccesses.BaseAdoPersona.SelectSelfArrayOf_Persona_By_Ubicaciones(pobjRI);
 		}
 		#endregion
@@ -112,7 +112,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 
 		public static void SelectByID(ref Persona pobjI)
 		{
-			if (pobjI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Persona es invalido")); }
+			if (pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Persona es invalido")); }
 			SELTETEC.Object.Demos.General.DataAccesses.BaseAdoPersona.SelectByID(ref pobjI);
 		}
 		#endregion
@@ -125,14 +125,14 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		/// </summary>
 		public static void Delete_ArrayOfUbicacionesByUbicacion(Ubicacion pobjI)
 		{
-			if (pobjI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Ubicacion es invalido")); }
+			if (pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Ubicacion es invalido")); }
 			SELTETEC.Object.Demos.General.DataAccesses.BaseAdoPersona.Delete_ArrayOfUbicacionesByUbicacion(pobjI);
 		}
 
 
 		public static void Delete_ArrayOfUbicacionesByPersona(Persona pobjI)
 		{
-			if (pobjI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Persona es invalido")); }
+			if (pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Persona es invalido")); }
 			SELTETEC.Object.Demos.General.DataAccesses.BaseAdoPersona.Delete_ArrayOfUbicacionesByPersona(pobjI);
 		}
 		#endregion
@@ -145,8 +145,8 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		/// </summary>
 		public static void Insert_ArrayOfUbicaciones(Persona pobjA, Ubicacion pobjB)
 		{
-			if (pobjA.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Persona es invalido")); }
-			if (pobjB.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Ubicacion es invalido")); }
+			if (pobjA.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Persona es invalido")); }
+			if (pobjB.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Ubicacion es invalido")); }
 			SELTETEC.Object.Demos.General.DataAccesses.BaseAdoPersona.Insert_ArrayOfUbicaciones(pobjA, pobjB);
 		}
 		#endregion
@@ -155,7 +155,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		#region "Delete"
 		public static void Delete(Persona pobjI)
 		{
-			if (pobjI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Persona es invalido")); }
+			if (pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Persona es invalido")); }
 			SELTETEC.Object.Demos.General.DataAccesses.BaseAdoPersona.DeleteByID(pobjI);
 		}
 		#endregion

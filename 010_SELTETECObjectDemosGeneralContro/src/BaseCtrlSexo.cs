@@ -70,7 +70,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		/// </summary>
 		public static void SelectByID(ref Sexo pobjI)
 		{
-			if (pobjI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Sexo es invalido")); }
+			if (pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Sexo es invalido")); }
 			SELTETEC.Object.Demos.General.DataAccesses.BaseAdoSexo.SelectByID(ref pobjI);
 		}
 		#endregion
@@ -78,7 +78,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		#region "Delete"
 		public static void Delete(Sexo pobjI)
 		{
-			if (pobjI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Sexo es invalido")); }
+			if (pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Sexo es invalido")); }
 			SELTETEC.Object.Demos.General.DataAccesses.BaseAdoSexo.DeleteByID(pobjI);
 		}
 		#endregion

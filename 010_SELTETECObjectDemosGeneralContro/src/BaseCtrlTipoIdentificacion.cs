@@ -73,7 +73,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		/// </summary>
 		public static void SelectByID(ref TipoIdentificacion pobjI)
 		{
-			if (pobjI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de TipoIdentificacion es invalido")); }
+			if (pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de TipoIdentificacion es invalido")); }
 			SELTETEC.Object.Demos.General.DataAccesses.BaseAdoTipoIdentificacion.SelectByID(ref pobjI);
 		}
 
@@ -94,7 +94,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		/// </summary>
 		public static void Delete(TipoIdentificacion pobjI)
 		{
-			if (pobjI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de TipoIdentificacion es invalido")); }
+			if (pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de TipoIdentificacion es invalido")); }
 			SELTETEC.Object.Demos.General.DataAccesses.BaseAdoTipoIdentificacion.DeleteByID(pobjI);
 		}
 		#endregion

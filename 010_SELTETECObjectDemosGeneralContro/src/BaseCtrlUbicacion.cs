@@ -75,7 +75,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		/// </summary>
 		public static void SelectByID(ref Ubicacion pobjI)
 		{
-			if (pobjI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Ubicacion es invalido")); }
+			if (pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Ubicacion es invalido")); }
 			SELTETEC.Object.Demos.General.DataAccesses.BaseAdoUbicacion.SelectByID(ref pobjI);
 		}
 		#endregion
@@ -87,7 +87,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		/// </summary>
 		public static void Delete(Ubicacion pobjI)
 		{
-			if (pobjI.ID == 0) { throw new GenericException("INVALID_ID", string.Format("El Identificador de Ubicacion es invalido")); }
+			if (pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, string.Format("El Identificador de Ubicacion es invalido")); }
 			SELTETEC.Object.Demos.General.DataAccesses.BaseAdoUbicacion.DeleteByID(pobjI);
 		}
 		#endregion
