@@ -42,7 +42,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		/// </summary>
 		public static Persona Instanciate(XmlNode pxmlXML, string pstrOwnerName)
 		{
-			Persona			S;
+			Persona			objI;
 			XmlExtractor	objTool;
 
 			if (pxmlXML == null) {
@@ -54,31 +54,31 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 			objTool.ObjectOwnerName	= pstrOwnerName;
 			objTool.EvaluatedNode	= pxmlXML;
 
-			S	= new Persona();
+			objI	= new Persona();
 
 			// A missing TipoIdentificacion element leaves the property null here. InsertUpdate
 			// rejects that later through FilledObject.
-			S.TipoIdentificacion	= BaseCtrlTipoIdentificacion.Instanciate(pxmlXML["TipoIdentificacion"], objTool.ObjectFullName);
+			objI.TipoIdentificacion	= BaseCtrlTipoIdentificacion.Instanciate(pxmlXML["TipoIdentificacion"], objTool.ObjectFullName);
 			// The pattern allows at most 15 digits, so the 17 upper bound never takes effect. The
 			// real range is 6 to 15 digits.
-			S.NumeroIdentificacion	= objTool.GetAttributeValue(true, "NumeroIdentificacion", "NumeroIdentificacion", 6, 17, @"^\d{1,15}$");
+			objI.NumeroIdentificacion	= objTool.GetAttributeValue(true, "NumeroIdentificacion", "NumeroIdentificacion", 6, 17, @"^\d{1,15}$");
 			// The same letter set, with accented vowels, ñ, period, whitespace and ampersand, is
 			// repeated in InsertUpdate. Any change here must be mirrored there.
-			S.PrimerNombre	= objTool.GetAttributeValue(true, "PrimerNombre", "PrimerNombre", 3, 30, @"^[A-Za-záéíóúñÁÉÍÓÚÑ.\s\&]*$");
-			S.SegundoNombre	= objTool.GetAttributeValue(false, "SegundoNombre", "SegundoNombre", 3, 30, @"^[A-Za-záéíóúñÁÉÍÓÚÑ.\s\&]*$");
-			S.PrimerApellido	= objTool.GetAttributeValue(true, "PrimerApellido", "PrimerApellido", 3, 30, @"^[A-Za-záéíóúñÁÉÍÓÚÑ.\s\&]*$");
-			S.SegundoApellido	= objTool.GetAttributeValue(false, "SegundoApellido", "SegundoApellido", 3, 30, @"^[A-Za-záéíóúñÁÉÍÓÚÑ.\s\&]*$");
+			objI.PrimerNombre	= objTool.GetAttributeValue(true, "PrimerNombre", "PrimerNombre", 3, 30, @"^[A-Za-záéíóúñÁÉÍÓÚÑ.\s\&]*$");
+			objI.SegundoNombre	= objTool.GetAttributeValue(false, "SegundoNombre", "SegundoNombre", 3, 30, @"^[A-Za-záéíóúñÁÉÍÓÚÑ.\s\&]*$");
+			objI.PrimerApellido	= objTool.GetAttributeValue(true, "PrimerApellido", "PrimerApellido", 3, 30, @"^[A-Za-záéíóúñÁÉÍÓÚÑ.\s\&]*$");
+			objI.SegundoApellido	= objTool.GetAttributeValue(false, "SegundoApellido", "SegundoApellido", 3, 30, @"^[A-Za-záéíóúñÁÉÍÓÚÑ.\s\&]*$");
 			// The pattern has only lowercase letters, so an address written with capitals fails
 			// unless the extractor matches without regard to case.
-			S.CorreoElectronico	= objTool.GetAttributeValue(true, "CorreoElectronico", "CorreoElectronico", 1, 150, @"^[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?$");
-			S.FechaNacimiento	= objTool.GetAttributeValueDateTime(false, "FechaNacimiento", "FechaNacimiento");
-			S.Sexo			= BaseCtrlSexo.Instanciate(pxmlXML["Sexo"], objTool.ObjectFullName);
+			objI.CorreoElectronico	= objTool.GetAttributeValue(true, "CorreoElectronico", "CorreoElectronico", 1, 150, @"^[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?$");
+			objI.FechaNacimiento	= objTool.GetAttributeValueDateTime(false, "FechaNacimiento", "FechaNacimiento");
+			objI.Sexo			= BaseCtrlSexo.Instanciate(pxmlXML["Sexo"], objTool.ObjectFullName);
 			// Reads a container element whose children each become one Ubicacion. If the element
 			// is absent, the list stays null rather than empty.
-			S.Ubicaciones = BaseCtrlUbicacion.InstanciateList(pxmlXML["Ubicaciones"], objTool.ObjectFullName);
-			S.EstaHabilitado	= objTool.GetAttributeValueBool(true, "EstaHabilitado", "EstaHabilitado");
+			objI.Ubicaciones = BaseCtrlUbicacion.InstanciateList(pxmlXML["Ubicaciones"], objTool.ObjectFullName);
+			objI.EstaHabilitado	= objTool.GetAttributeValueBool(true, "EstaHabilitado", "EstaHabilitado");
 
-			return S;
+			return objI;
 		}
 		#endregion
 

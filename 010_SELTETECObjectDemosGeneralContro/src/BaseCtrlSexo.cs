@@ -36,7 +36,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		}
 		public static Sexo Instanciate(XmlNode pxmlXML, string pstrOwnerName)
 		{
-			Sexo			S;
+			Sexo			objI;
 			XmlExtractor	objTool;
 
 			if (pxmlXML == null) {
@@ -48,14 +48,14 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 			objTool.ObjectOwnerName	= pstrOwnerName;
 			objTool.EvaluatedNode	= pxmlXML;
 
-			S	= new Sexo();
+			objI	= new Sexo();
 
 			// Both bounds are zero here, unlike TipoIdentificacion's 2 to 3. What 0, 0 means
 			// depends on XmlExtractor, so keep it in step with the Filled call in InsertUpdate.
-			S.Abreviatura	= objTool.GetAttributeValue(true, "Abreviatura", "Abreviatura", 0, 0);
-			S.Nombre	= objTool.GetAttributeValue(true, "Nombre", "Nombre", 0, 16);
+			objI.Abreviatura	= objTool.GetAttributeValue(true, "Abreviatura", "Abreviatura", 0, 0);
+			objI.Nombre	= objTool.GetAttributeValue(true, "Nombre", "Nombre", 0, 16);
 
-			return S;
+			return objI;
 		}
 		#endregion
 

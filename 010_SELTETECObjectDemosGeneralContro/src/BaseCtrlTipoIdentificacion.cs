@@ -37,7 +37,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		}
 		public static TipoIdentificacion Instanciate(XmlNode pxmlXML, string pstrOwnerName)
 		{
-			TipoIdentificacion			S;
+			TipoIdentificacion			objI;
 			XmlExtractor	objTool;
 
 			if (pxmlXML == null) {
@@ -49,15 +49,15 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 			objTool.ObjectOwnerName	= pstrOwnerName;
 			objTool.EvaluatedNode	= pxmlXML;
 
-			S	= new TipoIdentificacion();
+			objI	= new TipoIdentificacion();
 
 			// The abbreviation must be 2 to 3 characters. The same bounds are enforced again in
 			// InsertUpdate.
-			S.Abreviatura	= objTool.GetAttributeValue(true, "Abreviatura", "Abreviatura", 2, 3);
+			objI.Abreviatura	= objTool.GetAttributeValue(true, "Abreviatura", "Abreviatura", 2, 3);
 			// The name has a maximum of 16 characters, matching Sexo's Nombre.
-			S.Nombre	= objTool.GetAttributeValue(true, "Nombre", "Nombre", 0, 16);
+			objI.Nombre	= objTool.GetAttributeValue(true, "Nombre", "Nombre", 0, 16);
 
-			return S;
+			return objI;
 		}
 		#endregion
 

@@ -36,7 +36,7 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 		}
 		public static Ubicacion Instanciate(XmlNode pxmlXML, string pstrOwnerName)
 		{
-			Ubicacion			S;
+			Ubicacion			objI;
 			XmlExtractor	objTool;
 
 			if (pxmlXML == null) {
@@ -48,17 +48,17 @@ namespace SELTETEC.Object.Demos.General.Controllers {
 			objTool.ObjectOwnerName	= pstrOwnerName;
 			objTool.EvaluatedNode	= pxmlXML;
 
-			S	= new Ubicacion();
+			objI	= new Ubicacion();
 
 			// Direccion and Telefono are optional. When present they must be 5 to 40 and 5 to 15
 			// characters, the same bounds as in InsertUpdate.
-			S.Direccion	= objTool.GetAttributeValue(false, "Direccion", "Direccion", 5, 40);
-			S.Telefono	= objTool.GetAttributeValue(false, "Telefono", "Telefono", 5, 15);
+			objI.Direccion	= objTool.GetAttributeValue(false, "Direccion", "Direccion", 5, 40);
+			objI.Telefono	= objTool.GetAttributeValue(false, "Telefono", "Telefono", 5, 15);
 			// Both flags are required when reading from XML and are checked again for presence on
 			// save.
-			S.EsLaPrincipal	= objTool.GetAttributeValueBool(true, "EsLaPrincipal", "EsLaPrincipal");
-			S.EstaHabilitado	= objTool.GetAttributeValueBool(true, "EstaHabilitado", "EstaHabilitado");
-			return S;
+			objI.EsLaPrincipal	= objTool.GetAttributeValueBool(true, "EsLaPrincipal", "EsLaPrincipal");
+			objI.EstaHabilitado	= objTool.GetAttributeValueBool(true, "EstaHabilitado", "EstaHabilitado");
+			return objI;
 		}
 		#endregion
 
