@@ -117,7 +117,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
                     // Only the ID of TipoIdentificacion is filled in. Its other fields stay at
                     // their defaults, because this procedure returns only the foreign key.
                     inst.TipoIdentificacion = new TipoIdentificacion();
-		            inst.TipoIdentificacion.ID =  ((byte)rd.GetByte(intOrdinal));
+		            inst.TipoIdentificacion.ID =  rd.GetByte(intOrdinal);
 
 		            intOrdinal = rd.GetOrdinal("PERSO_NumeroIdentificacion");
 		            // NumeroIdentificacion, PrimerNombre, PrimerApellido and CorreoElectronico are
@@ -152,7 +152,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
                     // Sexo is built as a stub holding only its byte ID. Call
                     // BaseAdoSexo.SelectByID to fill in Abreviatura and Nombre.
                     inst.Sexo = new Sexo();
-		            inst.Sexo.ID =  ((byte)rd.GetByte(intOrdinal));
+		            inst.Sexo.ID =  rd.GetByte(intOrdinal);
 
                     // This runs a separate query for each row while the outer reader is still
                     // open. It depends on the connection handling inside DbReader to allow that.
@@ -306,7 +306,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 
 		            intOrdinal = rd.GetOrdinal("PERSO_IDTipoIdentificacion");
                     inst.TipoIdentificacion = new TipoIdentificacion();
-		            inst.TipoIdentificacion.ID =  ((byte)rd.GetByte(intOrdinal));
+		            inst.TipoIdentificacion.ID =  rd.GetByte(intOrdinal);
 
 		            intOrdinal = rd.GetOrdinal("PERSO_NumeroIdentificacion");
 		            inst.NumeroIdentificacion = rd.GetString(intOrdinal);
@@ -334,7 +334,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 
 		            intOrdinal = rd.GetOrdinal("PERSO_IDSexo");
                     inst.Sexo = new Sexo();
-		            inst.Sexo.ID =  ((byte)rd.GetByte(intOrdinal));
+		            inst.Sexo.ID =  rd.GetByte(intOrdinal);
                     
                     inst.Ubicaciones = BaseAdoPersona.SelectRefArrayOf_Ubicaciones_By_Persona(inst);
 
@@ -465,7 +465,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 
 		            intOrdinal = rd.GetOrdinal("PERSO_IDTipoIdentificacion");
                     pobjI.TipoIdentificacion = new TipoIdentificacion();
-		            pobjI.TipoIdentificacion.ID =  ((byte)rd.GetByte(intOrdinal));
+		            pobjI.TipoIdentificacion.ID =  rd.GetByte(intOrdinal);
 
 		            intOrdinal = rd.GetOrdinal("PERSO_NumeroIdentificacion");
 		            pobjI.NumeroIdentificacion = rd.GetString(intOrdinal);
@@ -493,7 +493,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
 
 		            intOrdinal = rd.GetOrdinal("PERSO_IDSexo");
                     pobjI.Sexo = new Sexo();
-		            pobjI.Sexo.ID =  ((byte)rd.GetByte(intOrdinal));
+		            pobjI.Sexo.ID =  rd.GetByte(intOrdinal);
 
                     pobjI.Ubicaciones = BaseAdoPersona.SelectRefArrayOf_Ubicaciones_By_Persona(pobjI);
 
@@ -539,11 +539,11 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
         /// <param name="pobjB">Instancia de la clase Por Insertar.</param>
         public static void Insert_ArrayOfUbicaciones(Persona pobjA, Ubicacion pobjB)
         {
-            DbCommand cmdDelete = DbReader.CreateCommand("SELTETEC.Object.Demos.DB.ConnectionString", System.Data.CommandType.StoredProcedure);
-            cmdDelete.CommandText = "CSP_General_PERSO_Insert_ArrayOfUBIS";
-            DbReader.AddParameter(ref cmdDelete, "pIDPersona", pobjA.ID);
-            DbReader.AddParameter(ref cmdDelete, "pIDUbicacion", pobjB.ID);            
-            DbWriter.Execute("SELTETEC.Object.Demos.DB.ConnectionString", cmdDelete);
+            DbCommand cmdInsert = DbReader.CreateCommand("SELTETEC.Object.Demos.DB.ConnectionString", System.Data.CommandType.StoredProcedure);
+            cmdInsert.CommandText = "CSP_General_PERSO_Insert_ArrayOfUBIS";
+            DbReader.AddParameter(ref cmdInsert, "pIDPersona", pobjA.ID);
+            DbReader.AddParameter(ref cmdInsert, "pIDUbicacion", pobjB.ID);            
+            DbWriter.Execute("SELTETEC.Object.Demos.DB.ConnectionString", cmdInsert);
         }
         #endregion
         #region DeleteByID
@@ -675,7 +675,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
             {
                 // Any other failure is wrapped with the command attached so that the error context
                 // is preserved.
-                throw new DbGenericException("SYSTEM_ERROR", cmd, "No pudo ser registrada la informacion de 'Persona'", exc);
+                throw new DbGenericException(GenericException.SYSTEM_ERROR, cmd, "No pudo ser registrada la informacion de 'Persona'", exc);
             }
         }
         #endregion

@@ -74,7 +74,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
                     inst = new Sexo();
                     intOrdinal = rd.GetOrdinal("SEXO_ID");
  		            // SEXO_ID is a byte column, so this catalogue holds at most 256 distinct IDs.
- 		            inst.ID =  ((byte)rd.GetByte(intOrdinal));
+ 		            inst.ID =  rd.GetByte(intOrdinal);
 
 		            intOrdinal = rd.GetOrdinal("SEXO_Abreviatura");
 		            // Abreviatura and Nombre have no null check. A NULL in either column throws.
@@ -131,7 +131,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
             if (rd.HasRows && rd.Read())
             {
                     intOrdinal = rd.GetOrdinal("SEXO_ID");
-		            pobjI.ID =  ((byte)rd.GetByte(intOrdinal));
+		            pobjI.ID =  rd.GetByte(intOrdinal);
 
 		            intOrdinal = rd.GetOrdinal("SEXO_Abreviatura");
 		            pobjI.Abreviatura = rd.GetString(intOrdinal);
@@ -199,7 +199,7 @@ namespace SELTETEC.Object.Demos.General.DataAccesses
             }
             catch (Exception exc)
             {
-                throw new DbGenericException("SYSTEM_ERROR", cmd, "No pudo ser registrada la informacion de 'Sexo'", exc);
+                throw new DbGenericException(GenericException.SYSTEM_ERROR, cmd, "No pudo ser registrada la informacion de 'Sexo'", exc);
             }
         }
         #endregion
