@@ -72,7 +72,7 @@ namespace SELTETEC.Object.Demos.Seguridad.Controllers
 		public static void SelectByID(ref Usuario pobjI)
 		{
 			//Si el ID insertado no es un Identificador válido, se envía error.
-			if(pobjI.ID == 0) { throw new GenericException("INVALID_ID", "El Identificador de Usuario es invalido"); }
+			if(pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, "El Identificador de Usuario es invalido"); }
 			//Se llama a la Capa de Datos para ejecutar la acción.
 			BaseAdoUsuario.SelectByID(ref pobjI);
 		}
@@ -83,7 +83,7 @@ namespace SELTETEC.Object.Demos.Seguridad.Controllers
 		public static void Delete(Usuario pobjI)
 		{
 			//Si el ID insertado no es un Identificador válido, se envía error.
-			if(pobjI.ID == 0) { throw new GenericException("INVALID_ID", "El Identificador de Usuario es invalido"); }
+			if(pobjI.ID == 0) { throw new GenericException(GenericException.INVALID_ID, "El Identificador de Usuario es invalido"); }
 			BaseAdoUsuario.DeleteByID(pobjI);
 		}
 
