@@ -15,7 +15,6 @@ namespace SELTETEC.Object.Demos.Seguridad.DataAccesses
 	{
 		private const string ConnectionString = "SELTETEC.Object.Demos.DB.ConnectionString";
 		private const string SP_COUNT = "CSP_Seguridad_USER_Count";
-		private const string SYSTEM_ERROR_MESSAGE = "SYSTEM_ERROR";
 
 		/// <summary>
 		/// Obtiene desde la base de datos la lista de Usuario(s), que corresponden a una
@@ -188,12 +187,12 @@ namespace SELTETEC.Object.Demos.Seguridad.DataAccesses
 			try{
 				pobjI.ID= Convert.ToUInt64(cmd.Parameters["pID"].Value);
 			}
-			catch(DbGenericException canex){
-				canex.ChangeMessage("No se genero correctamente el/la 'Usuario', reintente mas tarde");
-				throw canex;
+			catch(DbGenericException dbeEx){
+				dbeEx.ChangeMessage("No se genero correctamente el/la 'Usuario', reintente mas tarde");
+				throw dbeEx;
 			}
 			catch(Exception ex){
-				throw new DbGenericException(SYSTEM_ERROR_MESSAGE, cmd, 
+				throw new DbGenericException(GenericException.SYSTEM_ERROR, cmd, 
 					"No pudo ser registrada la informacion de 'Usuario'", ex);
 			}
 		}
