@@ -109,14 +109,11 @@ namespace SELTETEC.Object.Services.Builder
             try
             {
                 DirectoryInfo ldiLoad = new DirectoryInfo(lstrLoadFolder);
-                FileInfo lfiCurLoad;
                 // Only files ending in .xml at the top level of the folder are loaded; an empty
                 // folder yields an empty object set without an error.
                 foreach (FileInfo lfiObSetFile in ldiLoad.GetFiles("*.xml"))
                 {
-                    lfiCurLoad = lfiObSetFile;
-
-                    SolGenerator.ObjectSetManager.Add(lfiCurLoad.FullName);
+                    SolGenerator.ObjectSetManager.Add(lfiObSetFile.FullName);
                 }
                 // Close is called only after every XML file in the folder has been added, so the
                 // set is complete before compiling or script generation reads it.
