@@ -67,7 +67,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 			ptxtWriter.Write ("\n\t\t");
 			ptxtWriter.WriteLine ("#region Read Only Functions");
 
-			XmlObject objRI, objA;
+			XmlObject objRI, objRefArrayElement;
 			// Only custom members whose referenced object is an array produce link methods. Custom
 			// members are walked once here and again for the edit region, so the read-only and
 			// edit methods land inside their own #region blocks.
@@ -76,10 +76,10 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 				objRI = SolGenerator.GetObjectBy (objM);
 				if (objRI.IsArray) {
 
-					objA = SolGenerator.ObjectSetManager [objRI.SetName] [objRI.Type];
+					objRefArrayElement = SolGenerator.ObjectSetManager [objRI.SetName] [objRI.Type];
 
-					GenerateSelectRefArrayByMe (ref ptxtWriter, pobjObject, objM, objA);
-					GenerateSelectArraySelfByRef (ref ptxtWriter, pobjObject, objM, objA);
+					GenerateSelectRefArrayByMe (ref ptxtWriter, pobjObject, objM, objRefArrayElement);
+					GenerateSelectArraySelfByRef (ref ptxtWriter, pobjObject, objM, objRefArrayElement);
 				}
 			}
 
@@ -107,11 +107,11 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 				objRI = SolGenerator.GetObjectBy (objM);
 				if (objRI.IsArray) {
 
-					objA = SolGenerator.ObjectSetManager [objRI.SetName] [objRI.Type];
+					objRefArrayElement = SolGenerator.ObjectSetManager [objRI.SetName] [objRI.Type];
 
-					GenerateDeleteArrayByRef (ref ptxtWriter, pobjObject, objM, objA);
-					GenerateDeleteArrayBySelf (ref ptxtWriter, pobjObject, objM, objA);
-					GenerateInsertArray (ref ptxtWriter, pobjObject, objM, objA);
+					GenerateDeleteArrayByRef (ref ptxtWriter, pobjObject, objM, objRefArrayElement);
+					GenerateDeleteArrayBySelf (ref ptxtWriter, pobjObject, objM, objRefArrayElement);
+					GenerateInsertArray (ref ptxtWriter, pobjObject, objM, objRefArrayElement);
 				}
 			}
 
@@ -201,7 +201,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 			ptxtWriter.Write ("\n\t\t\t");
 			ptxtWriter.WriteLine ("objI = new {0} ();", pobjObject.Name);
 
-			XmlObject objRI, objA;
+			XmlObject objRI, objRefArrayElement;
 			foreach (XmlMember objM in pobjObject.Members) {
 
 				ptxtWriter.Write ("\n\t\t\t");
@@ -215,11 +215,11 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
 					objRI = SolGenerator.GetObjectBy (objM);
 					if (objRI.IsArray) {
 
-						objA = SolGenerator.ObjectSetManager [objRI.SetName] [objRI.Type];
-						// For array members the controller of the array's element object (objA) is
+						objRefArrayElement = SolGenerator.ObjectSetManager [objRI.SetName] [objRI.Type];
+						// For array members the controller of the array's element object (objRefArrayElement) is
 						// called, not the member's CustomType.
 						ptxtWriter.Write ("BaseCtrl{0}.InstanciateList (pxmlXML [\"{1}\"], xmlEx.ObjectFullName)", 
-							objA.Name, objM.Name);
+							objRefArrayElement.Name, objM.Name);
 
 					} else {
 

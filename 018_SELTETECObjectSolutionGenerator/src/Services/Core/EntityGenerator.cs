@@ -17,7 +17,7 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
         /// </summary>
         internal static void GenerateClass(TextWriter ptxtWriter, string pstrBaseNamespace, string pstrBaseClassName, XmlObject pobjObject)
         {
-            XmlObject objObject;
+            XmlObject objReferencedObject;
 
             StringBuilder strStructuredMembers = new StringBuilder();
             StringBuilder strSimpleMembers = new StringBuilder();
@@ -94,13 +94,13 @@ namespace SELTETEC.Object.SolutionGenerator.Services.Core
                 // unknown set or type fails here, before anything is written.
                 if (objMember.IsCustom)
                 {
-                    objObject = SolGenerator.GetObjectBy(objMember);
+                    objReferencedObject = SolGenerator.GetObjectBy(objMember);
                     // Array-typed custom members become a List and skip the simple, Use_ and
                     // SetUses parts, so arrays have no Use_ flag.
-                    if (objObject.IsArray)
+                    if (objReferencedObject.IsArray)
                     {
                         strStructuredMembers.Append("\n\t\t");
-                        strStructuredMembers.AppendFormat("public List<{0}> {1};", objObject.Type, objMember.Name);
+                        strStructuredMembers.AppendFormat("public List<{0}> {1};", objReferencedObject.Type, objMember.Name);
                         continue;
                     }
                 }
