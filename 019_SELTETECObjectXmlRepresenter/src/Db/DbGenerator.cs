@@ -217,8 +217,8 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 			// This walks every collection against every member of every non-collection object. The
 			// cost grows as collections times objects times members.
 			foreach (XmlObject pobjObject in this._Objects.FindAll(o => o.IsArray))
-				foreach (XmlObject pobjMembers in this._Objects.FindAll(o => !o.IsArray))
-					foreach (XmlMember pobjMember in pobjMembers.Members.FindAll(m => m.CustomType == pobjObject.Name))
+				foreach (XmlObject pobjOwner in this._Objects.FindAll(o => !o.IsArray))
+					foreach (XmlMember pobjMember in pobjOwner.Members.FindAll(m => m.CustomType == pobjObject.Name))
 					{
 						if (string.IsNullOrEmpty(pobjMember.FromSet))
 							objHelper = this.GetObjectBy(pobjObject.SetName, pobjMember.CustomType);
@@ -228,7 +228,7 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 						// The link table name is built from member and set aliases in the same
 						// pattern used at creation, e.g. "Order.Lines_Sales.Line". Keep the two in
 						// step, or the drop script will name tables that were never created.
-						this.AddDeleteTable(ref stbSql, pobjMembers.SetName, string.Format("{0}.{1}_{2}.{3}", pobjMember.ObjectAlias, pobjMember.Alias, objHelper.SetName, objHelper.Alias));
+						this.AddDeleteTable(ref stbSql, pobjOwner.SetName, string.Format("{0}.{1}_{2}.{3}", pobjMember.ObjectAlias, pobjMember.Alias, objHelper.SetName, objHelper.Alias));
 						stbSql.AppendLine();
 					}
 			stbSql.AppendLine();
@@ -311,18 +311,18 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 
 						pobjObject.Members.FindAll(m => m.Type == ValueTypes.Custom).ForEach(pobjMember =>
 							{
-								XmlObject objRefA;
+								XmlObject objReferedObject;
 								// With no FromSet, the referenced type is looked up in the owner's
 								// own set. Otherwise it is looked up in the named set.
 								if (string.IsNullOrEmpty(pobjMember.FromSet))
-									objRefA = this.GetObjectBy(pobjObject.SetName, pobjMember.CustomType);
+									objReferedObject = this.GetObjectBy(pobjObject.SetName, pobjMember.CustomType);
 								else
-									objRefA = this.GetObjectBy(pobjMember.FromSet, pobjMember.CustomType);
+									objReferedObject = this.GetObjectBy(pobjMember.FromSet, pobjMember.CustomType);
 
-								if (objRefA.IsArray)
+								if (objReferedObject.IsArray)
 								{
 									StringBuilder stbExtraCollectionTable = new StringBuilder();
-									string strTableName = string.Format("{0}.{1}_{2}.{3}", pobjObject.Alias, pobjMember.Alias, objRefA.SetName, objRefA.Alias);
+									string strTableName = string.Format("{0}.{1}_{2}.{3}", pobjObject.Alias, pobjMember.Alias, objReferedObject.SetName, objReferedObject.Alias);
 
 									this.AddComment(ref stbExtraCollectionTable, string.Format("Creación de la Tabla: {0}", strTableName));
 									this.AddStartTable(ref stbExtraCollectionTable, pobjObject.SetName, strTableName);
@@ -330,20 +330,20 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 									stbExtraCollectionTable.Append("\n\t");
 
 									/// Id Tabla
-									if (objRefA.IDType.HasValue)
+									if (objReferedObject.IDType.HasValue)
 									{
-										this.AddPrimaryKeyColumn(ref stbExtraCollectionTable, objRefA.IDType.Value, objRefA.IDLength);
+										this.AddPrimaryKeyColumn(ref stbExtraCollectionTable, objReferedObject.IDType.Value, objReferedObject.IDLength);
 
 										/// Constraint de Relación con Objeto Anterior
 										stbExtraFKs.Append(",\n\t");
-										this.AddForeignConstraint(ref stbExtraFKs, pobjObject, pobjMember, objRefA);
+										this.AddForeignConstraint(ref stbExtraFKs, pobjObject, pobjMember, objReferedObject);
 										stbExtraCollectionTable.Append(",\n\t");
 									}
 	
 									// IDType.Value throws when the collection's element type has
 									// no ID type. The same happens for the owner a few lines
 									// below.
-									XmlObject objTypeA = this.GetObjectBy(objRefA.SetName, objRefA.Type);
+									XmlObject objElementType = this.GetObjectBy(objReferedObject.SetName, objReferedObject.Type);
 
 									/// ID Objeto Anterior
 									this.AddForeignColumn(
@@ -357,25 +357,25 @@ namespace SELTETEC.Object.XmlRepresenter.Db
 									/// ID Tipo Objeto Anterior
 									this.AddForeignColumn(
 											ref stbExtraCollectionTable,
-											string.Concat("ID", objTypeA.Name),
-											(ValueTypes)objTypeA.IDType.Value,
-											objTypeA.IDLength
+											string.Concat("ID", objElementType.Name),
+											(ValueTypes)objElementType.IDType.Value,
+											objElementType.IDLength
 										);
 									stbExtraCollectionTable.Append(",\n\t");
 
 									/// Constraints
-									this.AddForeignConstraint(ref stbExtraCollectionTable, pobjObject, objTypeA.Alias);
+									this.AddForeignConstraint(ref stbExtraCollectionTable, pobjObject, objElementType.Alias);
 									stbExtraCollectionTable.Append(",\n\t");
-									this.AddForeignConstraint(ref stbExtraCollectionTable, pobjObject, pobjMember, objTypeA);
+									this.AddForeignConstraint(ref stbExtraCollectionTable, pobjObject, pobjMember, objElementType);
 
 									this.AddEndTable(ref stbExtraCollectionTable);
 
 									// A second member of the same collection adds its table to the
 									// one waiting under that collection.
-									if (dicExtraFKTables.ContainsKey(objRefA))
-										dicExtraFKTables[objRefA].Append(stbExtraCollectionTable.ToString());
+									if (dicExtraFKTables.ContainsKey(objReferedObject))
+										dicExtraFKTables[objReferedObject].Append(stbExtraCollectionTable.ToString());
 									else
-										dicExtraFKTables.Add(objRefA, stbExtraCollectionTable);
+										dicExtraFKTables.Add(objReferedObject, stbExtraCollectionTable);
 								}
 							});
 
