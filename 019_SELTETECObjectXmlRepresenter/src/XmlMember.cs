@@ -423,7 +423,7 @@ namespace SELTETEC.Object.XmlRepresenter
 								FullName + ".defaultValue", "El valor por defecto debe ser un valor del tipo bool", pxmlReader);
 						break;
 					case ValueTypes.Date:
-						if (!DateTime.TryParse(DefaultValue, out DateTime ldddefaultValue))
+						if (!DateTime.TryParse(DefaultValue, out DateTime ldteDefaultValue))
 							throw new XmlObjectsException("MEMBER_INVALID_ATTRIBUTE",
 								FullName + ".defaultValue", "El valor por defecto debe ser un valor del tipo DateTime", pxmlReader);
 						break;
@@ -468,17 +468,17 @@ namespace SELTETEC.Object.XmlRepresenter
 								FullName + ".defaultValue", "El valor por defecto debe ser un valor del tipo short", pxmlReader);
 						break;
 					case ValueTypes.UnsignedInteger:
-						if (!uint.TryParse(DefaultValue, out var lintDefaultValues))
+						if (!uint.TryParse(DefaultValue, out var luintDefaultValue))
 							throw new XmlObjectsException("MEMBER_INVALID_ATTRIBUTE",
 								FullName + ".defaultValue", "El valor por defecto debe ser un valor del tipo uint", pxmlReader);
 						break;
 					case ValueTypes.UnsignedLong:
-						if (!ulong.TryParse(DefaultValue, out var llngDefaultValues))
+						if (!ulong.TryParse(DefaultValue, out var lulngDefaultValue))
 							throw new XmlObjectsException("MEMBER_INVALID_ATTRIBUTE",
 								FullName + ".defaultValue", "El valor por defecto debe ser un valor del tipo ulong", pxmlReader);
 						break;
 					case ValueTypes.UnsignedShort:
-						if (!ushort.TryParse(DefaultValue, out var lshtDefaultValues))
+						if (!ushort.TryParse(DefaultValue, out var lushDefaultValue))
 							throw new XmlObjectsException("MEMBER_INVALID_ATTRIBUTE",
 								FullName + ".defaultValue", "El valor por defecto debe ser un valor del tipo ushort", pxmlReader);
 						break;
@@ -561,13 +561,13 @@ namespace SELTETEC.Object.XmlRepresenter
 				// ushort rather than byte, because precision and scale can each be up to 255 and
 				// their sum up to 510. For example, precision 60 plus scale 10 gives 70, which
 				// exceeds 65 and is rejected.
-				ushort lbytTotalDigits = _NumericPrecision.Value;
+				ushort lushTotalDigits = _NumericPrecision.Value;
 				if (_NumericScale != null)
-					lbytTotalDigits += _NumericScale.Value;
-				if (lbytTotalDigits > NUMERIC_MAXLENGTH)
+					lushTotalDigits += _NumericScale.Value;
+				if (lushTotalDigits > NUMERIC_MAXLENGTH)
 					throw new XmlObjectsException("MEMBER_INVALID_ATTRIBUTE",
 						string.Format("Los atributos 'numericScale' y 'numericPrecision' juntos no pueden superar los {0} digitos pero tienen {1}",
-						NUMERIC_MAXLENGTH, lbytTotalDigits));
+						NUMERIC_MAXLENGTH, lushTotalDigits));
 			}
 		}
 

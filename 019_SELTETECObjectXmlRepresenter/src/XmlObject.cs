@@ -196,7 +196,7 @@ namespace SELTETEC.Object.XmlRepresenter {
 								// Any value from 0 to 255 passes here. The digit limit for each
 								// IDType is enforced later, in CheckAfterLoad.
 								if (!byte.TryParse(pxmlReader.Value, out bytValue))
-									throw new XmlObjectsException("MEMBER_INVALID_ATTRIBUTE", FullName + ".IDLength", string.Format("El valor no es un numero entre 0 y {0}", 65), pxmlReader);
+									throw new XmlObjectsException("MEMBER_INVALID_ATTRIBUTE", FullName + ".IDLength", string.Format("El valor no es un numero entre 0 y {0}", XmlMember.NUMERIC_MAXLENGTH), pxmlReader);
 								else
 									this._IDLength = bytValue;
 							}
@@ -472,15 +472,15 @@ namespace SELTETEC.Object.XmlRepresenter {
 				// A uniqueValue is only checked when it is present. The member's type decides how
 				// the value is parsed.
 				if (!string.IsNullOrEmpty(urrRule.UniqueValue)) {
-					ValueTypes? elemenTValue;
+					ValueTypes? objElementValueType;
 
-					if(!pdelMemberElementExistsChecker(this._Type, urrRule.Member, out elemenTValue))
+					if(!pdelMemberElementExistsChecker(this._Type, urrRule.Member, out objElementValueType))
 						throw new XmlObjectsException("ONLYONERULE_ATRIBUTE_ERROR", this.Name + ".Rules.OnlyOne.member", string.Format("El Miembro {0} no esta registrado en el objeto {1}", urrRule.Member, this._Type), this._LineNumber, this._LinePosition);
 					else {
 						// Member types with no case here, and a null type, accept any uniqueValue
 						// without parsing. The TryParse calls use the current culture, so decimal
 						// and date formats depend on it.
-						switch (elemenTValue) {
+						switch (objElementValueType) {
 							case ValueTypes.Bool:
 								bool blnValue;
 								if (!bool.TryParse(urrRule.UniqueValue, out blnValue))
@@ -488,20 +488,20 @@ namespace SELTETEC.Object.XmlRepresenter {
 								break;
 
 							case ValueTypes.Byte:
-								byte blnValue1;
-								if (!byte.TryParse(urrRule.UniqueValue, out blnValue1))
+								byte bytValue;
+								if (!byte.TryParse(urrRule.UniqueValue, out bytValue))
 									throw new XmlObjectsException("ONLYONERULE_ATRIBUTE_ERROR", this.Name + ".Rules.OnlyOne.uniqueValue", "El valor por defecto debe ser un valor del tipo byte", this._LineNumber, this._LinePosition);
 								break;
 
 							case ValueTypes.DateTime:
-								DateTime blnValue2;
-								if (!DateTime.TryParse(urrRule.UniqueValue, out blnValue2))
+								DateTime dtmValue;
+								if (!DateTime.TryParse(urrRule.UniqueValue, out dtmValue))
 									throw new XmlObjectsException("ONLYONERULE_ATRIBUTE_ERROR", this.Name + ".Rules.OnlyOne.uniqueValue", "El valor por defecto debe ser un valor del tipo DateTime", this._LineNumber, this._LinePosition);
 								break;
 
 							case ValueTypes.Decimal:
-								decimal blnValue3;
-								if (!decimal.TryParse(urrRule.UniqueValue, out blnValue3))
+								decimal decValue;
+								if (!decimal.TryParse(urrRule.UniqueValue, out decValue))
 									throw new XmlObjectsException("ONLYONERULE_ATRIBUTE_ERROR", this.Name + ".Rules.OnlyOne.uniqueValue", "El valor por defecto debe ser un valor del tipo decimal", this._LineNumber, this._LinePosition);
 								break;
 								
@@ -512,38 +512,38 @@ namespace SELTETEC.Object.XmlRepresenter {
 								break;
 
 							case ValueTypes.Integer:
-								int blnValue4;
-								if (!int.TryParse(urrRule.UniqueValue, out blnValue4))
+								int intValue;
+								if (!int.TryParse(urrRule.UniqueValue, out intValue))
 									throw new XmlObjectsException("ONLYONERULE_ATRIBUTE_ERROR", this.Name + ".Rules.OnlyOne.uniqueValue", "El valor por defecto debe ser un valor del tipo int", this._LineNumber, this._LinePosition);
 								break;
 
 							case ValueTypes.Long:
-								long blnValue5;
-								if (!long.TryParse(urrRule.UniqueValue, out blnValue5))
+								long lngValue;
+								if (!long.TryParse(urrRule.UniqueValue, out lngValue))
 									throw new XmlObjectsException("ONLYONERULE_ATRIBUTE_ERROR", this.Name + ".Rules.OnlyOne.uniqueValue", "El valor por defecto debe ser un valor del tipo long");
 								break;
 
 							case ValueTypes.Short:
-								short blnValue6;
-								if (!short.TryParse(urrRule.UniqueValue, out blnValue6))
+								short shtValue;
+								if (!short.TryParse(urrRule.UniqueValue, out shtValue))
 									throw new XmlObjectsException("ONLYONERULE_ATRIBUTE_ERROR", this.Name + ".Rules.OnlyOne.uniqueValue", "El valor por defecto debe ser un valor del tipo short", this._LineNumber, this._LinePosition);
 								break;
 
 							case ValueTypes.UnsignedInteger:
-								uint blnValue7;
-								if (!uint.TryParse(urrRule.UniqueValue, out blnValue7))
+								uint uintValue;
+								if (!uint.TryParse(urrRule.UniqueValue, out uintValue))
 									throw new XmlObjectsException("ONLYONERULE_ATRIBUTE_ERROR", this.Name + ".Rules.OnlyOne.uniqueValue", "El valor por defecto debe ser un valor del tipo uint", this._LineNumber, this._LinePosition);
 								break;
 
 							case ValueTypes.UnsignedLong:
-								ulong blnValue8;
-								if (!ulong.TryParse(urrRule.UniqueValue, out blnValue8))
+								ulong ulngValue;
+								if (!ulong.TryParse(urrRule.UniqueValue, out ulngValue))
 									throw new XmlObjectsException("ONLYONERULE_ATRIBUTE_ERROR", this.Name + ".Rules.OnlyOne.uniqueValue", "El valor por defecto debe ser un valor del tipo ulong", this._LineNumber, this._LinePosition);
 								break;
 
 							case ValueTypes.UnsignedShort:
-								ushort blnValue9;
-								if (!ushort.TryParse(urrRule.UniqueValue, out blnValue9))
+								ushort ushValue;
+								if (!ushort.TryParse(urrRule.UniqueValue, out ushValue))
 									throw new XmlObjectsException("ONLYONERULE_ATRIBUTE_ERROR", this.Name + ".Rules.OnlyOne.uniqueValue", "El valor por defecto debe ser un valor del tipo ushort", this._LineNumber, this._LinePosition);
 								break;
 						}

@@ -142,7 +142,7 @@ namespace SELTETEC.Object.XmlRepresenter
             }
             XmlMember xmlMemberTemp;
             XmlObject currentObject = null;
-            DateTime _parsedDateTime;
+            DateTime dtmLastModification;
             this.Objects = new List<XmlObject>();
             // A do/while is used because Read() was already called once inside the try, so the
             // first node must be handled before the next Read().
@@ -157,11 +157,11 @@ namespace SELTETEC.Object.XmlRepresenter
                                 // It starts reading the representer
                                 if (xmlObjectReader.MoveToAttribute("lastModificationDateTime"))
                                 {
-                                    if (!DateTime.TryParse(xmlObjectReader.Value, out _parsedDateTime))
+                                    if (!DateTime.TryParse(xmlObjectReader.Value, out dtmLastModification))
                                     {
                                         throw new XmlObjectsException("OBJECTSET_INVALID_ATTRIBUTE", "Representer.lastModificationDateTime", "El valor no corresponde a una fecha valida", xmlObjectReader);
                                     }
-                                    this._LastModificationDateTime = _parsedDateTime;
+                                    this._LastModificationDateTime = dtmLastModification;
                                 }
                                 if (xmlObjectReader.MoveToAttribute("version"))
                                 {
