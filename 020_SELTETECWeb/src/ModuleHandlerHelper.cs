@@ -127,9 +127,9 @@ namespace SELTETEC.Web
 
     public static bool IsEncodingAccepted(HttpContext pContext, string encoding)
     {
-      bool vIsResuestHeaders = pContext.Request.Headers["Accept-encoding"] != null && pContext.Request.Headers["Accept-encoding"].Contains(encoding);
-      bool vResuestServerVars = pContext.Request.ServerVariables["HTTP_ACCEPT_ENCODING"] != null && pContext.Request.ServerVariables["HTTP_ACCEPT_ENCODING"].Contains(encoding);
-      return vIsResuestHeaders || vResuestServerVars;
+      bool vInRequestHeaders = pContext.Request.Headers["Accept-encoding"] != null && pContext.Request.Headers["Accept-encoding"].Contains(encoding);
+      bool vInServerVars = pContext.Request.ServerVariables["HTTP_ACCEPT_ENCODING"] != null && pContext.Request.ServerVariables["HTTP_ACCEPT_ENCODING"].Contains(encoding);
+      return vInRequestHeaders || vInServerVars;
     }
 
     public static void AddSELTETECDescriptionHeader(HttpContext pContext, string pDescription)

@@ -309,9 +309,9 @@ namespace SELTETEC.Web.Modules
                     return;
                 }
             }
-            bool lEsExcluda, lEsPaginaWeb;
-            VerificarURL(ref lContext, out lEsExcluda, out lEsPaginaWeb);
-            if (!lEsExcluda)
+            bool lEsExcluida, lEsPaginaWeb;
+            VerificarURL(ref lContext, out lEsExcluida, out lEsPaginaWeb);
+            if (!lEsExcluida)
             {
                 if (lEsPaginaWeb)
                 {
