@@ -168,7 +168,7 @@ namespace SELTETEC.General.Utilities.DataAccess
                 // "%abc%".
                 strValor = "%" + strValor.Replace("%", string.Empty) + "%";
             }
-            return CreateParameter(pstrConnectionName, strNombre, (object)strValor, ParameterDirection.Input);
+            return CreateParameter(pstrConnectionName, strNombre, strValor, ParameterDirection.Input);
         }
 
         public static DbParameter CreateParameterLIKERight(
@@ -185,7 +185,7 @@ namespace SELTETEC.General.Utilities.DataAccess
                 // Prefix match only, e.g. "ab" becomes "ab%".
                 strValor = strValor.Replace("%", string.Empty) + "%";
             }
-            return CreateParameter(pstrConnectionName, strNombre, (object)strValor, ParameterDirection.Input);
+            return CreateParameter(pstrConnectionName, strNombre, strValor, ParameterDirection.Input);
         }
 
         public static DbParameter CreateParameter(
@@ -379,8 +379,8 @@ namespace SELTETEC.General.Utilities.DataAccess
             dbaAdapter.SelectCommand = dbcCommand;
             if (blnEsPaginado)
             {
-                dbaAdapter.SelectCommand.Parameters.Add(CreateParameter(pstrConnectionName, "pintIndicePagina", (object)inpInfoPaginacion.PageIndex));
-                dbaAdapter.SelectCommand.Parameters.Add(CreateParameter(pstrConnectionName, "pintNumeroRegistrosPagina", (object)inpInfoPaginacion.PageRowCount));
+                dbaAdapter.SelectCommand.Parameters.Add(CreateParameter(pstrConnectionName, "pintIndicePagina", inpInfoPaginacion.PageIndex));
+                dbaAdapter.SelectCommand.Parameters.Add(CreateParameter(pstrConnectionName, "pintNumeroRegistrosPagina", inpInfoPaginacion.PageRowCount));
                 dbaAdapter.SelectCommand.Parameters.Add(CreateParameter(pstrConnectionName, "pintNumeroTotalRegistros", typeof(uint), ParameterDirection.Output));
             }
             DataTable dtbTable = new DataTable();
@@ -665,9 +665,9 @@ namespace SELTETEC.General.Utilities.DataAccess
           out string pstrResultado,
           out ulong pintConteoRegistros)
         {
-            StringBuilder sbXML = new StringBuilder();
-            ExportCSV(ppstrConnectionName, pdbcCommand, new System.IO.StringWriter(sbXML), 0, pchrSeparador, out pintConteoRegistros);
-            pstrResultado = sbXML.ToString();
+            StringBuilder sbCSV = new StringBuilder();
+            ExportCSV(ppstrConnectionName, pdbcCommand, new System.IO.StringWriter(sbCSV), 0, pchrSeparador, out pintConteoRegistros);
+            pstrResultado = sbCSV.ToString();
         }
 
         public static void ExportCSV(
@@ -781,12 +781,12 @@ namespace SELTETEC.General.Utilities.DataAccess
                 return null;
             }
 
-            StringBuilder strCadena = new StringBuilder(pdtbTable.Rows[0][pstrColumnName].ToString());
+            StringBuilder sbCadena = new StringBuilder(pdtbTable.Rows[0][pstrColumnName].ToString());
             for (int i = 1; i < pdtbTable.Rows.Count; i++)
             {
-                strCadena.AppendFormat("{0}{1}", pstrSeparador, pdtbTable.Rows[i][pstrColumnName].ToString());
+                sbCadena.AppendFormat("{0}{1}", pstrSeparador, pdtbTable.Rows[i][pstrColumnName].ToString());
             }
-            return strCadena.ToString();
+            return sbCadena.ToString();
         }
 
         #region Paginacion
