@@ -10,10 +10,7 @@ namespace SELTETEC.Object.Demos.Seguridad.Entities
 
         public ComparisonTypes ComparisonType_Contrasena;
 
-        /// <summary>
-        /// Cast to object forces a reference comparison, so any == overload on Persona is bypassed.
-        /// </summary>
-        public bool IsNull_Persona { get { return ((object)Persona == null); } }
+        public bool IsNull_Persona { get { return (Persona == null); } }
         public bool IsNull_Contrasena { get { return (Contrasena == null); } }
 
         public void EnableUses()
