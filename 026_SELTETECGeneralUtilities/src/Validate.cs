@@ -514,17 +514,14 @@ namespace SELTETEC.General.Utilities
         /// <summary>
         /// Indica si almenos uno de los campos que son dados han sido llenado
         /// </summary>
-        /// <param name="pstrValuees">Cadenas a evaluar</param>
+        /// <param name="pstrValues">Cadenas a evaluar</param>
         /// <returns>Retorna true si uno de las cadenas ha sido llenado, retorna false si todas están vacías</returns>
-        public static bool VerifyLlenoAlMenosUno(params string[] pstrValuees)
+        public static bool VerifyLlenoAlMenosUno(params string[] pstrValues)
         {
-            string strCadena;
+            if (pstrValues.Length == 0) return false;
 
-            if (pstrValuees.Length == 0) return false;
-
-            foreach (string strCadena_loopVariable in pstrValuees)
+            foreach (string strCadena in pstrValues)
             {
-                strCadena = strCadena_loopVariable;
                 if (!IsEmpty(strCadena))
                 {
                     return true;
